@@ -1,0 +1,6 @@
+namespace Alvolix
+{
+    partial class MainForm
+    {
+    }
+}

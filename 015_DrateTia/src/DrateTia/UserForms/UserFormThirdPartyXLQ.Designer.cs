@@ -1,0 +1,203 @@
+namespace DrateTia.UserForms
+{
+    partial class UserFormThirdPartyXLQ
+    {
+
+        private global::System.ComponentModel.IContainer components;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            global::System.ComponentModel.ComponentResourceManager componentResourceManager = new global::System.ComponentModel.ComponentResourceManager(typeof(UserFormThirdPartyXLQ));
+            global::DevExpress.Utils.SuperToolTip superToolTip = new global::DevExpress.Utils.SuperToolTip();
+            global::DevExpress.Utils.ToolTipTitleItem toolTipTitleItem = new global::DevExpress.Utils.ToolTipTitleItem();
+            global::DevExpress.Utils.ToolTipItem toolTipItem = new global::DevExpress.Utils.ToolTipItem();
+            global::DevExpress.Utils.SuperToolTip superToolTip2 = new global::DevExpress.Utils.SuperToolTip();
+            global::DevExpress.Utils.ToolTipTitleItem toolTipTitleItem2 = new global::DevExpress.Utils.ToolTipTitleItem();
+            global::DevExpress.Utils.ToolTipItem toolTipItem2 = new global::DevExpress.Utils.ToolTipItem();
+            global::DevExpress.Utils.SuperToolTip superToolTip3 = new global::DevExpress.Utils.SuperToolTip();
+            global::DevExpress.Utils.ToolTipTitleItem toolTipTitleItem3 = new global::DevExpress.Utils.ToolTipTitleItem();
+            global::DevExpress.Utils.ToolTipItem toolTipItem3 = new global::DevExpress.Utils.ToolTipItem();
+            this.panelControl24 = new global::DevExpress.XtraEditors.PanelControl();
+            this.btnInstall = new global::DevExpress.XtraEditors.SimpleButton();
+            this.btnAddAmiBrokerInstallation = new global::DevExpress.XtraEditors.SimpleButton();
+            this.bntReinstallAmiBroker = new global::DevExpress.XtraEditors.SimpleButton();
+            this.groupControl9 = new global::DevExpress.XtraEditors.GroupControl();
+            this.htmlEditorXLQ = new global::onlyconnect.HtmlEditor();
+            this.btnSubToolsReturn = new global::DevExpress.XtraEditors.SimpleButton();
+            this.labelControl88 = new global::DevExpress.XtraEditors.LabelControl();
+            this.labelControl89 = new global::DevExpress.XtraEditors.LabelControl();
+            this.pictureBox34 = new global::System.Windows.Forms.PictureBox();
+            this.folderBrowserDialogGeneral = new global::System.Windows.Forms.FolderBrowserDialog();
+            ((global::System.ComponentModel.ISupportInitialize)this.panelControl24).BeginInit();
+            this.panelControl24.SuspendLayout();
+            ((global::System.ComponentModel.ISupportInitialize)this.groupControl9).BeginInit();
+            this.groupControl9.SuspendLayout();
+            ((global::System.ComponentModel.ISupportInitialize)this.pictureBox34).BeginInit();
+            base.SuspendLayout();
+            this.panelControl24.AutoSizeMode = global::System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+            this.panelControl24.Controls.Add(this.btnInstall);
+            this.panelControl24.Controls.Add(this.btnAddAmiBrokerInstallation);
+            this.panelControl24.Controls.Add(this.bntReinstallAmiBroker);
+            this.panelControl24.Controls.Add(this.groupControl9);
+            this.panelControl24.Controls.Add(this.btnSubToolsReturn);
+            this.panelControl24.Controls.Add(this.labelControl88);
+            this.panelControl24.Controls.Add(this.labelControl89);
+            this.panelControl24.Controls.Add(this.pictureBox34);
+            this.panelControl24.Dock = global::System.Windows.Forms.DockStyle.Fill;
+            this.panelControl24.Location = new global::System.Drawing.Point(0, 0);
+            this.panelControl24.LookAndFeel.SkinName = "Office 2010 Blue";
+            this.panelControl24.LookAndFeel.UseDefaultLookAndFeel = false;
+            this.panelControl24.Name = "panelControl24";
+            this.panelControl24.Size = new global::System.Drawing.Size(450, 434);
+            this.panelControl24.TabIndex = 6;
+            this.btnInstall.Anchor = global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Right;
+            this.btnInstall.Image = (global::System.Drawing.Image)componentResourceManager.GetObject("btnInstall.Image");
+            this.btnInstall.Location = new global::System.Drawing.Point(305, 408);
+            this.btnInstall.LookAndFeel.SkinName = "Office 2010 Blue";
+            this.btnInstall.LookAndFeel.UseDefaultLookAndFeel = false;
+            this.btnInstall.Name = "btnInstall";
+            this.btnInstall.Size = new global::System.Drawing.Size(140, 21);
+            toolTipTitleItem.Text = "Install Plugin";
+            toolTipItem.LeftIndent = 6;
+            toolTipItem.Text = "Make sure that all instances of XLQ are closed before attempting to installl the plugin.";
+            superToolTip.Items.Add(toolTipTitleItem);
+            superToolTip.Items.Add(toolTipItem);
+            this.btnInstall.SuperTip = superToolTip;
+            this.btnInstall.TabIndex = 39;
+            this.btnInstall.Text = "Install Plugin";
+            this.btnInstall.Visible = false;
+            this.btnInstall.Click += new global::System.EventHandler(this.btnInstall_Click);
+            this.btnAddAmiBrokerInstallation.Anchor = global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Left;
+            this.btnAddAmiBrokerInstallation.Image = (global::System.Drawing.Image)componentResourceManager.GetObject("btnAddAmiBrokerInstallation.Image");
+            this.btnAddAmiBrokerInstallation.Location = new global::System.Drawing.Point(10, 408);
+            this.btnAddAmiBrokerInstallation.LookAndFeel.SkinName = "Office 2010 Blue";
+            this.btnAddAmiBrokerInstallation.LookAndFeel.UseDefaultLookAndFeel = false;
+            this.btnAddAmiBrokerInstallation.Name = "btnAddAmiBrokerInstallation";
+            this.btnAddAmiBrokerInstallation.Size = new global::System.Drawing.Size(165, 21);
+            toolTipTitleItem2.Text = "Add XLQ Location";
+            toolTipItem2.LeftIndent = 6;
+            toolTipItem2.Text = "This button allows you add a custom Location for XLQ if it is not already found above";
+            superToolTip2.Items.Add(toolTipTitleItem2);
+            superToolTip2.Items.Add(toolTipItem2);
+            this.btnAddAmiBrokerInstallation.SuperTip = superToolTip2;
+            this.btnAddAmiBrokerInstallation.TabIndex = 38;
+            this.btnAddAmiBrokerInstallation.Text = "Add XLQ Location";
+            this.btnAddAmiBrokerInstallation.Visible = false;
+            this.btnAddAmiBrokerInstallation.Click += new global::System.EventHandler(this.btnAddXLQInstallation_Click);
+            this.bntReinstallAmiBroker.Anchor = global::System.Windows.Forms.AnchorStyles.Bottom;
+            this.bntReinstallAmiBroker.Image = (global::System.Drawing.Image)componentResourceManager.GetObject("bntReinstallAmiBroker.Image");
+            this.bntReinstallAmiBroker.Location = new global::System.Drawing.Point(191, 408);
+            this.bntReinstallAmiBroker.LookAndFeel.SkinName = "Office 2010 Blue";
+            this.bntReinstallAmiBroker.LookAndFeel.UseDefaultLookAndFeel = false;
+            this.bntReinstallAmiBroker.Name = "bntReinstallAmiBroker";
+            this.bntReinstallAmiBroker.Size = new global::System.Drawing.Size(90, 21);
+            toolTipTitleItem3.Text = "Refresh";
+            toolTipItem3.LeftIndent = 6;
+            toolTipItem3.Text = "Click to recheck XLQ locations and other information.";
+            superToolTip3.Items.Add(toolTipTitleItem3);
+            superToolTip3.Items.Add(toolTipItem3);
+            this.bntReinstallAmiBroker.SuperTip = superToolTip3;
+            this.bntReinstallAmiBroker.TabIndex = 37;
+            this.bntReinstallAmiBroker.Text = "Refresh";
+            this.bntReinstallAmiBroker.Click += new global::System.EventHandler(this.bntReinstallAmiBroker_Click);
+            this.groupControl9.Anchor = (global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Left | global::System.Windows.Forms.AnchorStyles.Right);
+            this.groupControl9.Controls.Add(this.htmlEditorXLQ);
+            this.groupControl9.Location = new global::System.Drawing.Point(8, 109);
+            this.groupControl9.LookAndFeel.SkinName = "Office 2010 Blue";
+            this.groupControl9.LookAndFeel.UseDefaultLookAndFeel = false;
+            this.groupControl9.Name = "groupControl9";
+            this.groupControl9.Size = new global::System.Drawing.Size(437, 293);
+            this.groupControl9.TabIndex = 36;
+            this.htmlEditorXLQ.Anchor = (global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Left | global::System.Windows.Forms.AnchorStyles.Right);
+            this.htmlEditorXLQ.BackColor = global::System.Drawing.SystemColors.Window;
+            this.htmlEditorXLQ.DefaultComposeSettings.BackColor = global::System.Drawing.Color.White;
+            this.htmlEditorXLQ.DefaultComposeSettings.DefaultFont = new global::System.Drawing.Font("Arial", 8.25f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, 0);
+            this.htmlEditorXLQ.DefaultComposeSettings.Enabled = true;
+            this.htmlEditorXLQ.DefaultComposeSettings.ForeColor = global::System.Drawing.Color.Black;
+            this.htmlEditorXLQ.DefaultPreamble = onlyconnect.EncodingType.UTF8;
+            this.htmlEditorXLQ.DocumentEncoding = onlyconnect.EncodingType.Unicode;
+            this.htmlEditorXLQ.IsActivationEnabled = false;
+            this.htmlEditorXLQ.IsActiveContentEnabled = false;
+            this.htmlEditorXLQ.IsContextMenuEnabled = false;
+            this.htmlEditorXLQ.Location = new global::System.Drawing.Point(2, 20);
+            this.htmlEditorXLQ.Name = "htmlEditorXLQ";
+            this.htmlEditorXLQ.SelectionAlignment = global::System.Windows.Forms.HorizontalAlignment.Left;
+            this.htmlEditorXLQ.SelectionBackColor = global::System.Drawing.Color.Empty;
+            this.htmlEditorXLQ.SelectionBullets = false;
+            this.htmlEditorXLQ.SelectionFont = null;
+            this.htmlEditorXLQ.SelectionForeColor = global::System.Drawing.Color.Empty;
+            this.htmlEditorXLQ.SelectionNumbering = false;
+            this.htmlEditorXLQ.Size = new global::System.Drawing.Size(434, 272);
+            this.htmlEditorXLQ.TabIndex = 25;
+            this.htmlEditorXLQ.Text = "htmlEditor1";
+            this.htmlEditorXLQ.VisibleChanged += new global::System.EventHandler(this.UserFormThirdPartyXLQ_VisibleChanged);
+            this.btnSubToolsReturn.Anchor = (global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Right);
+            this.btnSubToolsReturn.Appearance.Font = new global::System.Drawing.Font("Tahoma", 11f);
+            this.btnSubToolsReturn.Appearance.Options.UseFont = true;
+            this.btnSubToolsReturn.Image = (global::System.Drawing.Image)componentResourceManager.GetObject("btnSubToolsReturn.Image");
+            this.btnSubToolsReturn.ImageLocation = global::DevExpress.XtraEditors.ImageLocation.MiddleCenter;
+            this.btnSubToolsReturn.Location = new global::System.Drawing.Point(405, 2);
+            this.btnSubToolsReturn.LookAndFeel.SkinName = "Office 2010 Blue";
+            this.btnSubToolsReturn.LookAndFeel.UseDefaultLookAndFeel = false;
+            this.btnSubToolsReturn.Name = "btnSubToolsReturn";
+            this.btnSubToolsReturn.Size = new global::System.Drawing.Size(43, 43);
+            this.btnSubToolsReturn.TabIndex = 30;
+            this.labelControl88.Anchor = (global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left | global::System.Windows.Forms.AnchorStyles.Right);
+            this.labelControl88.AutoSizeMode = global::DevExpress.XtraEditors.LabelAutoSizeMode.Vertical;
+            this.labelControl88.Location = new global::System.Drawing.Point(78, 38);
+            this.labelControl88.LookAndFeel.SkinName = "Office 2010 Blue";
+            this.labelControl88.Name = "labelControl88";
+            this.labelControl88.Size = new global::System.Drawing.Size(321, 26);
+            this.labelControl88.TabIndex = 9;
+            this.labelControl88.Text = "Shows information about XLQ installations found on your machine.\r\n\r\n";
+            this.labelControl89.Appearance.Font = new global::System.Drawing.Font("Tahoma", 12f, global::System.Drawing.FontStyle.Bold);
+            this.labelControl89.Location = new global::System.Drawing.Point(78, 13);
+            this.labelControl89.LookAndFeel.SkinName = "Office 2010 Blue";
+            this.labelControl89.Name = "labelControl89";
+            this.labelControl89.Size = new global::System.Drawing.Size(179, 19);
+            this.labelControl89.TabIndex = 8;
+            this.labelControl89.Text = "XLQ Status && Settings";
+            this.pictureBox34.Image = (global::System.Drawing.Image)componentResourceManager.GetObject("pictureBox34.Image");
+            this.pictureBox34.Location = new global::System.Drawing.Point(8, 13);
+            this.pictureBox34.Name = "pictureBox34";
+            this.pictureBox34.Size = new global::System.Drawing.Size(64, 64);
+            this.pictureBox34.SizeMode = global::System.Windows.Forms.PictureBoxSizeMode.AutoSize;
+            this.pictureBox34.TabIndex = 7;
+            this.pictureBox34.TabStop = false;
+            this.folderBrowserDialogGeneral.ShowNewFolderButton = false;
+            base.AutoScaleDimensions = new global::System.Drawing.SizeF(6f, 13f);
+            base.AutoScaleMode = global::System.Windows.Forms.AutoScaleMode.Font;
+            base.Controls.Add(this.panelControl24);
+            base.Name = "UserFormThirdPartyXLQ";
+            base.Size = new global::System.Drawing.Size(450, 434);
+            ((global::System.ComponentModel.ISupportInitialize)this.panelControl24).EndInit();
+            this.panelControl24.ResumeLayout(false);
+            this.panelControl24.PerformLayout();
+            ((global::System.ComponentModel.ISupportInitialize)this.groupControl9).EndInit();
+            this.groupControl9.ResumeLayout(false);
+            ((global::System.ComponentModel.ISupportInitialize)this.pictureBox34).EndInit();
+            base.ResumeLayout(false);
+        }
+
+        private global::DevExpress.XtraEditors.PanelControl panelControl24;
+        private global::DevExpress.XtraEditors.LabelControl labelControl88;
+        private global::DevExpress.XtraEditors.LabelControl labelControl89;
+        private global::System.Windows.Forms.PictureBox pictureBox34;
+        private global::DevExpress.XtraEditors.GroupControl groupControl9;
+        private global::onlyconnect.HtmlEditor htmlEditorXLQ;
+        private global::System.Windows.Forms.FolderBrowserDialog folderBrowserDialogGeneral;
+        public global::DevExpress.XtraEditors.SimpleButton btnSubToolsReturn;
+        private global::DevExpress.XtraEditors.SimpleButton btnInstall;
+        private global::DevExpress.XtraEditors.SimpleButton btnAddAmiBrokerInstallation;
+        private global::DevExpress.XtraEditors.SimpleButton bntReinstallAmiBroker;
+    }
+}
