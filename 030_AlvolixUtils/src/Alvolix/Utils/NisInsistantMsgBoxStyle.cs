@@ -1,0 +1,7 @@
+namespace Alvolix.Utils
+{
+    public enum NisInsistantMsgBoxStyle
+    {
+        NoIcon,
+    }
+}
