@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
-using Pelsalia.Tools;
+using Nis.Tools;
 using Alvolix;
 using Alvolix.G;
 using Microsoft.Win32;

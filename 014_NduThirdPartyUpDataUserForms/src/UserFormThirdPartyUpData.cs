@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Alvolix.Utils.MessageBoxExLib;
+using Pelsalia = Nis;
 
 namespace NduThirdPartyUpData.UserForms
 {

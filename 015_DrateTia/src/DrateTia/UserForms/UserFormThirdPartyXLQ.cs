@@ -1,7 +1,7 @@
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using Distribution;
-using Pelsalia.Tools;
+using Nis.Tools;
 using Alvolix;
 using Alvolix.Utils;
 using Alvolix.Utils.MessageBoxExLib;
