@@ -65,8 +65,7 @@ namespace Alvolix.Tests
             cmd.Parameters[2].Value = new DateTime(2024, 3, 1).ToOADate();
             cmd.Parameters[3].Value = null;
             cmd.ExecuteNonQuery();
-            db.Commit();
-            // Named parameters, given out of order; left pending until Close.
+            // Named parameters, given out of order.
             cmd = new NisDBCommand("INSERT INTO apps (name, msg) VALUES(@name, @msg)", db.dbCon);
             cmd.Parameters.Add(new NisDBParameter("@msg", "hello"));
             cmd.Parameters.Add(new NisDBParameter("@name", "b"));
@@ -91,6 +90,16 @@ namespace Alvolix.Tests
             tbl.Next();
             Assert.True(tbl.EOF);
             tbl.Close();
+
+            // As the integration tools do: walk a table while another NGDB writes the same file.
+            tbl = new NGTable(db.dbCon, "SELECT name FROM apps");
+            for (; !tbl.EOF; tbl.Next())
+            {
+                var writer = new NGDB(file);
+                writer.ExecSQL("UPDATE apps SET ver = 9 WHERE name = '" + tbl.FieldAsString(0) + "'");
+                writer.Close();
+            }
+            Assert.Equal(9, new NGTable(db.dbCon, "SELECT MIN(ver) FROM apps").FieldAsInteger(0));
             db.Close();
         }
 

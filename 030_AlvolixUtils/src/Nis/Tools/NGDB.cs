@@ -3,20 +3,19 @@ using Nis.Data;
 namespace Nis.Tools
 {
     /// <summary>
-    /// An SQLite database file opened for a batch of work. The file is created when it is not
-    /// there. The statements run inside one transaction: Commit stores what has run so far and
-    /// starts the next one, and Close stores what is left and closes the file.
+    /// An SQLite database file opened for a batch of work; the file is created when it is not
+    /// there. Each statement is stored as it runs (SQLite's autocommit), so no lock is held between
+    /// statements: the integration tools read a table through one NGDB while writing rows of the
+    /// same file through another.
     /// </summary>
     public class NGDB
     {
         public NisDBConnection dbCon;
-        private System.Data.Common.DbTransaction transaction;
 
         public NGDB(string fileName)
         {
             dbCon = new NisDBConnection("Data Source=" + fileName + ";version=3");
             dbCon.Open();
-            transaction = dbCon.BeginTransaction();
         }
 
         /// <summary>Runs a statement that returns no rows.</summary>
@@ -28,22 +27,14 @@ namespace Nis.Tools
             }
         }
 
+        /// <summary>Marks the end of a batch; every statement has been stored already as it ran.</summary>
         public void Commit()
         {
-            if (transaction == null)
-                return;
-            transaction.Commit();
-            transaction = dbCon.BeginTransaction();
         }
 
-        /// <summary>Commits what is pending and closes the file; closing twice does nothing.</summary>
+        /// <summary>Closes the file; closing twice does nothing.</summary>
         public void Close()
         {
-            if (transaction != null)
-            {
-                transaction.Commit();
-                transaction = null;
-            }
             dbCon.Close();
         }
     }

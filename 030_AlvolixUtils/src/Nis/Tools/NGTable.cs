@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.Common;
 using System.Globalization;
 using Nis.Data;
@@ -7,41 +8,57 @@ namespace Nis.Tools
 {
     /// <summary>
     /// The rows of a query, walked with EOF/Next: after construction the first row (if any) is
-    /// current. FieldAsX gives a column of the current row, with NULL as 0, "", false or
-    /// DateTime.MinValue; FieldNAsX gives null for NULL. Dates are stored as OLE Automation day
-    /// numbers.
+    /// current. The rows are read in full when the table is made, so the database is not held
+    /// while the caller walks them (and writes the same file meanwhile). FieldAsX gives a column
+    /// of the current row, with NULL as 0, "", false or DateTime.MinValue; FieldNAsX gives null
+    /// for NULL. Dates are stored as OLE Automation day numbers.
     /// </summary>
     public class NGTable
     {
-        private readonly DbDataReader reader;
-        private readonly DbCommand ownCommand;
+        private readonly List<object[]> rows = new List<object[]>();
+        private int current;
 
         public NGTable(DbCommand command)
         {
-            reader = command.ExecuteReader();
-            Next();
+            Load(command);
         }
 
         public NGTable(NisDBConnection connection, string sql)
         {
-            ownCommand = new NisDBCommand(sql, connection);
-            reader = ownCommand.ExecuteReader();
-            Next();
+            using (var command = new NisDBCommand(sql, connection))
+            {
+                Load(command);
+            }
+        }
+
+        private void Load(DbCommand command)
+        {
+            using (DbDataReader reader = command.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    var row = new object[reader.FieldCount];
+                    for (int i = 0; i < row.Length; i++)
+                        row[i] = reader.IsDBNull(i) ? null : reader.GetValue(i);
+                    rows.Add(row);
+                }
+            }
         }
 
         /// <summary>True when there is no current row (past the last one, or none at all).</summary>
-        public bool EOF { get; private set; }
+        public bool EOF
+        {
+            get { return current >= rows.Count; }
+        }
 
         public void Next()
         {
-            EOF = !reader.Read();
+            current++;
         }
 
         public void Close()
         {
-            reader.Close();
-            if (ownCommand != null)
-                ownCommand.Dispose();
+            rows.Clear();
         }
 
         public string FieldAsString(int i)
@@ -101,7 +118,7 @@ namespace Nis.Tools
         /// <summary>The column's value in the current row, or null for NULL.</summary>
         private object Value(int i)
         {
-            return reader.IsDBNull(i) ? null : reader.GetValue(i);
+            return rows[current][i];
         }
     }
 }
