@@ -99,6 +99,12 @@ namespace Nis.Tools
             return v == null ? (int?)null : Convert.ToInt32(v, CultureInfo.InvariantCulture);
         }
 
+        public long? FieldNAsInt64(int i)
+        {
+            object v = Value(i);
+            return v == null ? (long?)null : Convert.ToInt64(v, CultureInfo.InvariantCulture);
+        }
+
         public double? FieldNAsDouble(int i)
         {
             object v = Value(i);
