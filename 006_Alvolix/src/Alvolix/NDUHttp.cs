@@ -30,6 +30,9 @@ namespace Alvolix
             UseAynch = Convert.ToBoolean(NduRegFuncs.ReadNduTradApps("aSynch", UseAynch));
         }
 
+        /// <summary>Server i's base URL (1-5), always ending with '/'.</summary>
+        public string GetCascadingURL(int i) => ServerUrls[i].AppendTrailingChar('/');
+
         public override void SaveSettings()
         {
             NduRegFuncs.WriteNduTradApps("AccessType", (int)AccessType);

@@ -157,7 +157,57 @@ namespace Alvolix
         /// Partial-distribution failures are told apart by which core database was corrupt.
         /// </summary>
         DistributionFailPartial_PrimaryCoreCorrupt = 90,
-        DistributionFailPartial_OtherCoreCorrupt = 91
+        DistributionFailPartial_OtherCoreCorrupt = 91,
+
+        // Program upgrade (UpgradeProcs).
+        ShowMiscStatusWindow = 92,
+        AddLineToMiscStatusWindow = 93,
+        CloseMiscStatusWindow = 94,
+        AttemptCloseUpgradeStatusWindow = 95,
+        ShowUpgradingStatusWindow = 96,
+        ErrorCloseWindowFailedDownload = 97,
+        UpgradeError = 98,
+        DisplayNotifyIcon = 99,
+        // Database download, parallel.
+        DownloadStarted = 100,
+        DownloadCancelled = 101,
+        DownloadError = 102,
+        DownloadAllFilesFinished = 103,
+        DownloadHistoryNoValidDBs = 104,
+        DownloadNoInternetConnectivity = 105,
+        DownloadNoMissingDbs = 106,
+        Error_Download_Db_Outdated = 107,
+        InitialDownloadHideStatus = 108,
+        InitialDownloadPercent = 109,
+        initialDownloadStatusStringMessage = 110,
+        LogLine = 111,
+        // Database download, single thread.
+        papse_DBDownLoadExternalCancel = 112,
+        papse_DBDownloadFinished = 113,
+        papse_DBupdateFalseNoPriceDBAvail = 114,
+        papse_DNSfail = 115,
+        papse_NDUdownloadFailed = 116,
+        papse_addNDUsessionProblemLog = 117,
+        papse_customErrorStart = 118,
+        papse_downloadingDB = 119,
+        papse_extractingDBlog = 120,
+        papse_ndu_startlog = 121,
+        papse_progressBarResetDownloadDB = 122,
+        // Export runs.
+        ExporterMsg = 123,
+        FullExportFail = 124,
+        PartialExportFail = 125,
+        NoExportTasks = 126,
+        OtherERROR = 127,
+        UpdateExportComplete = 128,
+        UserCancelledExport = 129,
+        // Log-off.
+        LogoffCompleteError = 130,
+        // Plug-in hub progress bar.
+        nducbProgressBarErrorOff = 131,
+        nducbProgressBarErrorOn = 132,
+        nducbProgressBarErrorOnMessageOn = 133,
+        nducbSetProgressCaption = 134
     }
 
     #endregion

@@ -9,7 +9,11 @@ namespace Alvolix
     {
         price,
         core,
-        custom
+        custom,
+        // Spellings the callers use: NG and Core mean the core type; Unknown is a database whose type was not read.
+        NG = core,
+        Core = core,
+        Unknown = 3
     }
 
     /// <summary>

@@ -8,7 +8,6 @@ using Nis.Tools;
 using Nis.Data;
 using Microsoft.Win32;
 using Alvolix.Utils;
-using Alvolix.G;
 
 namespace OBVEREN
 {

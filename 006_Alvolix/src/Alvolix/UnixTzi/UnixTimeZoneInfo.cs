@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using Alvolix.Utils;
-using DbRsrc;
 using System.ComponentModel;
 
 namespace Alvolix.UnixTzi
