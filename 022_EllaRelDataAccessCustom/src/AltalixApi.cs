@@ -1,4 +1,3 @@
-using EllaRel.DataAccess.Console;
 using System.Collections.Generic;
 
 namespace EllaRel.DataAccess.Custom

@@ -37,7 +37,7 @@ namespace EllaRel
                     {
                         return (OperationResult.AccessDenied, period);
                     }
-                    return dbBase.GetWLExecutableRange(assetIdDatabase.assetId, indexname);
+                    return dbBase.GetWLExecutableRange(assetIdDatabase.AssetID, indexname);
                 }
                 /// <summary>
                 /// Same lookup and failure mapping as GetExecutableRange; keep the two in step when
@@ -61,7 +61,7 @@ namespace EllaRel
                     {
                         return (OperationResult.AccessDenied, eventOccurance);
                     }
-                    return dbBase.GetWLEventDataPoints(assetIdDatabase.assetId, startDate);
+                    return dbBase.GetWLEventDataPoints(assetIdDatabase.AssetID, startDate);
                 }
             }
         }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EllaRel.WatchListLibrary;
-using Alvolix.Config;
-using EllaRel.Data;
 using System.Diagnostics;
 using System.IO;
 using Alvolix.Utils;

@@ -15,46 +15,13 @@ namespace EllaRel.DataAccess
 {
     public static partial class Api
     {
-        /// <summary>
-        /// Serialises opening in GetDBBaseFor, so one thread at a time loads a database.
-        /// </summary>
-        static readonly object _dbbaseopener = new object();
-
-        static DateTime start1990 = new DateTime(1990, 1, 1);
-        static DateTime start1992 = new DateTime(1992, 1, 1);
-        static DateTime start20yearago;
-        static DateTime start10yearago;
-        static DateTime start5yearago;
-        static DateTime endmax;
-        static DateTime minstartdate;
-        static int intflavour;
-        static int codemaploadedEditionID;
-        static DateTime codemaplastmodified;
-        static DateTime codemaplastcheck;
-        static bool codemapIsDirty;
-        static bool codemapalreadyHasALock;
-        static string logpath;
         private static ApiFinazlier _apiFinalizer;
-        /// <summary>
-        /// Call counts per operation name. statsTimes holds the matching summed elapsed
-        /// milliseconds.
-        /// </summary>
-        private static ConcurrentDictionary<string, long> statsCalls;
-        private static ConcurrentDictionary<string, double> statsTimes;
-        static object codeMapLock = new object();
 
         #region 
 
         #region METHODS RELATED TO DIVIDENDS AND THE BROWSE SYSTEM
 
-        public static uint UpdaterMessageID;
-        static string NDUMessagename;
 
-        /// <summary>
-        /// Keys are the databases that may be opened. A null value means the database is not yet
-        /// open or its last open failed.
-        /// </summary>
-        static Dictionary<Database, DBBase> dbList;
 
         public static OperationResult GetData(int assetID,
                                               out List<RecOHLC> result,
@@ -829,12 +796,12 @@ namespace EllaRel.DataAccess
         }
 
         internal static EditionCollection Editions;
-        static Dictionary<string, AssetidDatabase> symbolToAssetidDatabase;
-        static Dictionary<int, SymbolDatabase> assetidToSymbolDatabase;
-        static Dictionary<int, string> assetidToSecurityName;
-        static Dictionary<int, string> assetidToSecurityNameShort;
-        static Dictionary<int, string> assetidSymbol;
-        static Dictionary<string, int> symbolAssetid;
+        static Dictionary<string, AssetidDatabase> symbolToAssetidDatabase = new Dictionary<string, AssetidDatabase>();
+        static Dictionary<int, SymbolDatabase> assetidToSymbolDatabase = new Dictionary<int, SymbolDatabase>();
+        static Dictionary<int, string> assetidToSecurityName = new Dictionary<int, string>();
+        static Dictionary<int, string> assetidToSecurityNameShort = new Dictionary<int, string>();
+        static Dictionary<int, string> assetidSymbol = new Dictionary<int, string>();
+        static Dictionary<string, int> symbolAssetid = new Dictionary<string, int>();
         static List<string> vdb = new List<string>() {DataBaseGlobals.DJIAIndex,
                                                             DataBaseGlobals.FTSE100Index,
                                                             DataBaseGlobals.NASDAQ100Index,
@@ -861,7 +828,7 @@ namespace EllaRel.DataAccess
         /// succeed. Only a successful load is stored, so a failed open is tried again on the next
         /// call.
         /// </summary>
-        private static DBBase GetDBBaseFor(Database db)
+        internal static DBBase GetDBBaseFor(Database db)
         {
             if (!dbList.ContainsKey(db))
             {
@@ -918,7 +885,7 @@ namespace EllaRel.DataAccess
 
                 // Only a loaded database is kept in dbList. On failure the entry stays null, and
                 // the method returns that null.
-                if (rv.DBLoaded != DBLoaded.DatabaseNotLoaded)
+                if (rv.DBLoaded != TypeOfPriceDatabase.None)
                 {
                     AppendToAPILog("Opened " + db.ToString(), true);
                     dbList[db] = rv;

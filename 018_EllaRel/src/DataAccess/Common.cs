@@ -174,7 +174,7 @@ namespace EllaRel.DataAccess
     }
 
     [ComVisible(false)]
-    class DilutionInfo
+    public class DilutionInfo
     {
         public DateTime ExDate;
         public DateTime EntitlementDate;
@@ -355,7 +355,7 @@ namespace EllaRel.DataAccess
             {
                 return string.Format("{0} - {1}", this.Symbol, this.Name + " " + this.Description); 
             }
-            else if (this.DStyle == DisplayStyle.ByNameOnly)
+            else if (this.DStyle == DisplayStyle.ByName)
             {
                 return string.Format("{0}", this.Name + " " + this.Description); 
             }

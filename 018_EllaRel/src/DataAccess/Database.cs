@@ -215,6 +215,25 @@ namespace EllaRel.DataAccess
         [Description("World Indices Extended")]
         worldindexext = 36,
 
+        [Description("Sharadar Equities")]
+        Sharadar_Equities = 37,
+        [Description("Sharadar Equities Unadjusted")]
+        Sharadar_Equities_Unadjusted = 38,
+        [Description("Sharadar Equities OTC")]
+        Sharadar_Equities_OTC = 39,
+        [Description("Sharadar Equities OTC Unadjusted")]
+        Sharadar_Equities_OTC_Unadjusted = 40,
+        [Description("FireAnt SlickCharts Combined")]
+        FireAntSlickCharts_Combined = 41,
+        [Description("FireAnt SlickCharts Combined Unadjusted")]
+        FireAntSlickCharts_Combined_Unadjusted = 42,
+
+        /// <summary>
+        /// A name that matches no database (Api.GetDatabaseFromName).
+        /// </summary>
+        [Description("Invalid")]
+        Invalid = -1,
+
         /// <summary>
         /// Reserved and never used.
         /// </summary>

@@ -175,7 +175,9 @@ namespace EllaRel.DataAccess
 
             // The id comes from RegisterWindowMessage, so every process registering this same name
             // gets the same message id.
-            UpdaterMessageID = RegisterWindowMessage(NDUMessagename);
+            // Mono has no user32 RegisterWindowMessage: the id then stays 0.
+            try { UpdaterMessageID = RegisterWindowMessage(NDUMessagename); }
+            catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException) { }
 
             Editions = new EditionCollection();
 
@@ -227,7 +229,7 @@ namespace EllaRel.DataAccess
         }
 
 
-        static Dictionary<Nis.Data.Database, DBBase> dbList = new Dictionary<Nis.Data.Database, DBBase>();
+        static Dictionary<Database, DBBase> dbList = new Dictionary<Database, DBBase>();
 
         /// <summary>
         /// Re-initializes the list of databases in the NGDB folder.  You normally wouldn't have to call this although there are some corner cases.  Call it in response to database availablility messages
@@ -244,7 +246,7 @@ namespace EllaRel.DataAccess
             dbList.Clear();
 
             //scan through all our databases and intialise dbbase if we have it.
-            foreach (Nis.Data.Database db in Enum.GetValues(typeof(Nis.Data.Database)))
+            foreach (Database db in Enum.GetValues(typeof(Database)))
             {
                 DBBase dbb = null;
                 //this section should check to see if we have these databases. identify the names first
@@ -388,7 +390,7 @@ namespace EllaRel.DataAccess
         /// </summary>
         /// <param name="db">The database to check</param>
         /// <returns>Returns True if the database is present (user has purchased, or it has been made available to all users universally) and False otherwise</returns>
-        public static bool DBAvailable(Nis.Data.Database db)
+        public static bool DBAvailable(Database db)
         {
             // Only databases found at the last RefreshDatabaseList can be reported available, even
             // if their files have appeared since.
@@ -448,7 +450,7 @@ namespace EllaRel.DataAccess
         /// <param name="ngdbPath">path to ngdbs</param>
         /// <param name="db">the database that needs to be checked</param>
         /// <returns>true or false</returns>
-        static bool cobraDatabaseExists(string ngdbPath, Nis.Data.Database db)
+        static bool cobraDatabaseExists(string ngdbPath, Database db)
         {
             // All seven index, data and info files for price, dilutions and database info must
             // exist. Any one missing means the cobra form is absent.
@@ -1000,7 +1002,7 @@ namespace EllaRel.DataAccess
         /// </summary>
         /// <param name="symbol">The symbol in question</param>
         /// <returns>an assetid/database object (internal to the API)</returns>
-        private static AssetidDatabase GetAssetIdAndDatabase(string symbol)
+        internal static AssetidDatabase GetAssetIdAndDatabase(string symbol)
         {
             CheckAndRefreshAssetMapping(globalNgdbPath);
 
@@ -1209,7 +1211,7 @@ namespace EllaRel.DataAccess
 
         private static void CloseDatabases()
         {
-            foreach (Nis.Data.Database db in Enum.GetValues(typeof(Nis.Data.Database)))
+            foreach (Database db in Enum.GetValues(typeof(Database)))
             {
                 if (dbList.ContainsKey(db))
                 {

@@ -13,6 +13,10 @@ namespace EllaRel.DataAccess
         /// <summary>
         /// EstimatedHolidays - aggregation will try to estimate the last trading day of a given month if that day where a market holiday. 
         /// </summary>
-        EstimatedHolidays
+        EstimatedHolidays,
+        /// <summary>
+        /// Padded - the last, still open month is returned too.
+        /// </summary>
+        Padded
     };
 }

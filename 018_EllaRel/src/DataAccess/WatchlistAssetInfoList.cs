@@ -11,7 +11,7 @@ namespace EllaRel.DataAccess
     /// that many bytes. The constructor and ToByteArray must change together.
     /// </summary>
     [Serializable()]
-    internal class WatchlistAssetInfoList : List<Alvolix.AssetidLvItem>
+    internal class WatchlistAssetInfoList : List<AssetidLvItem>
     {
         public WatchlistAssetInfoList()
             : base()
@@ -29,7 +29,7 @@ namespace EllaRel.DataAccess
                         // A truncated buffer returns fewer bytes than the length asks for rather
                         // than throwing, so the item gets a short array. A missing length or count
                         // field throws EndOfStreamException.
-                        this.Add(new Alvolix.AssetidLvItem(br.ReadBytes((int)b)));
+                        this.Add(new AssetidLvItem(br.ReadBytes((int)b)));
                     }
                 }
             }
@@ -42,7 +42,7 @@ namespace EllaRel.DataAccess
             MemoryStream m = new MemoryStream();
             using (BinaryWriter bw = new BinaryWriter(m)) {
                 bw.Write(this.Count);
-                foreach (Alvolix.AssetidLvItem a in this) {
+                foreach (AssetidLvItem a in this) {
                     Byte[] arr = a.ToByteArray();
                     bw.Write(arr.Length);
                     bw.Write(arr);

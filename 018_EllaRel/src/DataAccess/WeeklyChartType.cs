@@ -15,6 +15,10 @@ namespace EllaRel.DataAccess
         /// <summary>
         /// EstimatedHolidays - aggregation will try to estimate the last trading day of a given week if that day where a market holiday. 
         /// </summary>
-        EstimatedHolidays
+        EstimatedHolidays,
+        /// <summary>
+        /// Padded - the last, still open week is returned too.
+        /// </summary>
+        Padded
     };
 }

@@ -49,7 +49,7 @@ namespace EllaRel.WatchListLibrary
             {
                 var nf = g.WatchList.FilterList[activeIds[i]];
 
-                if (fg.FilterGroupType == FilterGroupType.Check)
+                if (fg.FilterGroupType == FilterGroupType.CheckBox)
                 {
                     FilterCheckBox cb = new FilterCheckBox(g, nf, cbcc);
                     cb.Parent = flp;

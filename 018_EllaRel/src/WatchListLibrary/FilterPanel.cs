@@ -267,7 +267,7 @@ namespace EllaRel.WatchListLibrary
 
                     // A check group with every filter checked adds no condition, since it would
                     // not narrow the result.
-                    if (fg.FilterGroupType == FilterGroupType.Check && allFiltersActive(fg.FilterGroupID))
+                    if (fg.FilterGroupType == FilterGroupType.CheckBox && allFiltersActive(fg.FilterGroupID))
                     {
                         ok2Proceed = false;
                     }

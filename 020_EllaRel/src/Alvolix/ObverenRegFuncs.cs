@@ -38,7 +38,7 @@ namespace Alvolix
             {
                 // Any exception from the lookup is swallowed and defVal is returned, so a read
                 // failure looks the same as a missing value.
-                return Utils.NgRegUtils.readRegValue(Microsoft.Win32.Registry.CurrentUser, @"Software\OBVEREN\" + Utils.GlobalProcs.ObverenFlavorName, item, defVal);
+                return Utils.NgRegUtils.readRegValue(Microsoft.Win32.Registry.CurrentUser, @"Software\OBVEREN\" + Utils.GlobalProcs.NduFlavorName, item, defVal);
             }
             catch
             {
@@ -97,7 +97,7 @@ namespace Alvolix
             {
                 // Reads come from Software\OBVEREN\<flavor>\<key> under HKCU. Any exception gives
                 // defVal.
-                return Utils.NgRegUtils.readRegValue(Microsoft.Win32.Registry.CurrentUser, string.Format(@"Software\OBVEREN\{0}\{1}", Utils.GlobalProcs.ObverenFlavorName, key), item, defVal);
+                return Utils.NgRegUtils.readRegValue(Microsoft.Win32.Registry.CurrentUser, string.Format(@"Software\OBVEREN\{0}\{1}", Utils.GlobalProcs.NduFlavorName, key), item, defVal);
             }
             catch
             {
@@ -155,7 +155,7 @@ namespace Alvolix
         {
             // Unlike the reads, writes have no catch here, so an exception from writeRegValue
             // reaches the caller.
-            return Utils.NgRegUtils.writeRegValue(Microsoft.Win32.Registry.CurrentUser, @"Software\OBVEREN\" + Utils.GlobalProcs.ObverenFlavorName, item, value);
+            return Utils.NgRegUtils.writeRegValue(Microsoft.Win32.Registry.CurrentUser, @"Software\OBVEREN\" + Utils.GlobalProcs.NduFlavorName, item, value);
         }
 
 
@@ -194,7 +194,7 @@ namespace Alvolix
         public static bool WriteObverenTradApps(string key, string item, object value)
         {
             // Writes go to Software\OBVEREN\<flavor>\<key> under HKCU.
-            return Utils.NgRegUtils.writeRegValue(Microsoft.Win32.Registry.CurrentUser, string.Format(@"Software\OBVEREN\{0}\{1}", Utils.GlobalProcs.ObverenFlavorName, key), item, value);
+            return Utils.NgRegUtils.writeRegValue(Microsoft.Win32.Registry.CurrentUser, string.Format(@"Software\OBVEREN\{0}\{1}", Utils.GlobalProcs.NduFlavorName, key), item, value);
         }
         #endregion
 
@@ -237,7 +237,7 @@ namespace Alvolix
         public static void DeleteObverenTradApps(string item)
         {
             // Deletes only from the flavor key itself, not from a subkey.
-            Utils.NgRegUtils.deleteRegValue(Microsoft.Win32.Registry.CurrentUser, @"Software\OBVEREN\" + Utils.GlobalProcs.ObverenFlavorName, item);
+            Utils.NgRegUtils.deleteRegValue(Microsoft.Win32.Registry.CurrentUser, @"Software\OBVEREN\" + Utils.GlobalProcs.NduFlavorName, item);
         }
         /// <summary>
         /// <para>Exist the value from the OBVEREN HKCU state registry key
@@ -247,7 +247,7 @@ namespace Alvolix
         public static bool ExistsObverenTradApps(string item)
         {
             // Checks only the flavor key itself, not subkeys.
-            return Utils.NgRegUtils.existsRegValue(Microsoft.Win32.Registry.CurrentUser, @"Software\OBVEREN\" + Utils.GlobalProcs.ObverenFlavorName, item);
+            return Utils.NgRegUtils.existsRegValue(Microsoft.Win32.Registry.CurrentUser, @"Software\OBVEREN\" + Utils.GlobalProcs.NduFlavorName, item);
         }
         #endregion
 

@@ -5,13 +5,9 @@ using System.Data.Sql;
 
 using System.Runtime;
 
-using Nis.Defines;
-using Nis.Defines.Serialization;
-using Nis.Events.Serialization;
 using Nis.Tools;
 using Nis.Data;
 
-using namehelper;
 
 using EllaRel.DataAccess;
 

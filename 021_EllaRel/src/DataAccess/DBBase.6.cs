@@ -10,18 +10,6 @@ namespace EllaRel.DataAccess
     using System.Data;
     using System.IO;
     using System.Diagnostics;
-    using static Helper;
-
-    using RecSession_ = RecSession;
-    using static Session_;
-    using static DateTimeUtilEx;
-    using cStr_ = String;
-    using static MyStringUtils;
-    using static math;
-    using static Temp;
-    using RecOHLC = System.ValueTuple<double, double, double, double, double>;
-    using EllaRel.DataAccess.Extensions;
-    using Nis.CobraSupport;
 
     public partial class DBBase
     {

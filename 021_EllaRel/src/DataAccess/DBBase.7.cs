@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.IO;
-using EllaRel.Native;
-using alvolix.data.dotnet.helper.win;
 using System.Threading.Tasks;
 using System.Threading;
 using System.Linq;

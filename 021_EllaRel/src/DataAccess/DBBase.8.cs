@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Linq;
 using System.IO;
-using alvolix.data.dotnet.helper.win;
 
 namespace EllaRel.DataAccess
 {

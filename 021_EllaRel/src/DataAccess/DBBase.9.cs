@@ -324,9 +324,7 @@ namespace EllaRel.DataAccess
 		internal delegate void ProgressChangedEventHandler(int progressbar, int percent);
 		internal delegate void ErrorThrownEventHandler(int value, string error);
 		internal delegate void AddLogLineEventHandler(string logline);
-		internal delegate void OnSetAdjustmentTypeEvent(AdjustmentType setval);
 		internal delegate void OnSetMonthlyChartTypeEvent(MonthlyChartType setval);
-		internal delegate void OnSetPaddingTypeEvent(PaddingType setval);
 		internal delegate void OnSetWeeklyChartTypeEvent(WeeklyChartType setval);
 		
 	}

@@ -5,15 +5,12 @@ using System.IO;
 using System.Linq;
 
 
-using Talneto;
 
 namespace EllaRel.DataAccess
 {
 	public partial class DBBase
 	{
 		#region Members
-		private AssetComparer ac = new AssetComparer();
-		private DilutionComparer dc = new DilutionComparer();
 
 		private RecBlockIndex workingblock;
 		private RecAssetIndex workingai;

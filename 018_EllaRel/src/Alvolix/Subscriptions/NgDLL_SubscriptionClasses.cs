@@ -15,13 +15,13 @@ namespace Alvolix.Subscriptions
     }
 
     [Serializable]
-    internal class SubscriptionClass
+    public class SubscriptionClass
     {
         public List<PackageClass> Packages = new List<PackageClass>();
     }
 
     [Serializable]
-    internal class PackageClass
+    public class PackageClass
     {
         public int packageid;
         public string Name;
@@ -33,7 +33,7 @@ namespace Alvolix.Subscriptions
     }
 
     [Serializable]
-    internal class DbClass
+    public class DbClass
     {
         public string Name;
         public int ID;
@@ -50,7 +50,7 @@ namespace Alvolix.Subscriptions
     }
 
     [Serializable]
-    internal class DbListClass : List<DbClass>
+    public class DbListClass : List<DbClass>
     {
         public bool ContainsName(string name)
         {

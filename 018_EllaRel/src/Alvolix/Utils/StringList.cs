@@ -4,7 +4,7 @@ namespace Alvolix.Utils {
    /// Its optimised to avoid creating new item objects all the time
    /// gc pressure
    /// </summary>
-   internal class StringList {
+   public class StringList {
       private System.Collections.ArrayList items = new System.Collections.ArrayList();
       /// <summary>
       /// A struct, so each Add stores a boxed copy, and reusing this field later leaves earlier
