@@ -80,7 +80,7 @@ namespace EllaRel.DataAccess.WebAPI
                 foreach (var symbol in symbols)
                 {
                     (result, int assetID) = Api.GetAssetId(symbol);
-                    (result, string securityName) = Api.GetSecurityName(symbol);
+                    (result, string securityName) = Helpers.Found(Api.GetSecurityName(symbol));
                     // The name is wrapped in double quotes so commas inside it stay in one CSV
                     // field.
                     sb.Append(symbol + "," + assetID.ToString() + "," + "\"" + securityName + "\"" + "\n");
@@ -102,7 +102,7 @@ namespace EllaRel.DataAccess.WebAPI
                 {
                     e.symbol = symbol;
                     (result, e.assetID) = Api.GetAssetId(symbol);
-                    (result, e.securityName) = Api.GetSecurityName(symbol);
+                    (result, e.securityName) = Helpers.Found(Api.GetSecurityName(symbol));
                     // Only the success of the security-name lookup decides inclusion, because
                     // result is overwritten by that call. Symbols without a name are left out, so
                     // the list can be shorter than the X-EllaRel-Record-Count header.

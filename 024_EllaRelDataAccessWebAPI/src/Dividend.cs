@@ -112,7 +112,7 @@ namespace EllaRel.DataAccess.WebAPI
 
             var (startDate, endDate) = Helpers.parse_start_end(start_date, end_date);
 
-            var (result, unadjDivList) = Api.GetUnadjustedDividendList(assetID, startDate, endDate);
+            var (result, unadjDivList) = Helpers.Found(Api.GetUnadjustedDividendList(assetID, startDate, endDate));
 
             if (result.IsSuccess())
             {

@@ -53,7 +53,7 @@ namespace EllaRel.DataAccess.WebAPI
                 return NotFound();
             }
 
-            var op_DateTime = Api.GetLastPriceUpdateTime(assetid);
+            var op_DateTime = Helpers.Found(Api.GetLastPriceUpdateTime(assetid));
             OperationResult op = op_DateTime.Item1;
             System.DateTime lastupdatetime = op_DateTime.Item2;
             if (op.IsSuccess())

@@ -77,7 +77,7 @@ namespace EllaRel.DataAccess.WebAPI
             }
             foreach (var rec in result)
             {
-                ms.Write(BitConverter.GetBytes((float)rec.Value.Value), 0, 4);
+                ms.Write(BitConverter.GetBytes((float)rec.value.Value), 0, 4);
             }
             return ms;
         }
@@ -96,7 +96,7 @@ namespace EllaRel.DataAccess.WebAPI
             }
             foreach (var rec in result)
             {
-                ms.Write(BitConverter.GetBytes((int)rec.Value.Value), 0, 4);
+                ms.Write(BitConverter.GetBytes((int)rec.value.Value), 0, 4);
             }
             return ms;
         }
@@ -112,7 +112,7 @@ namespace EllaRel.DataAccess.WebAPI
             foreach (var rec in result)
             {
                 ms.Write(BitConverter.GetBytes(getDateTime(rec.Date, datetimestyle)), 0, datestructlength);
-                ms.Write(BitConverter.GetBytes((float)rec.Value.Value), 0, 4);
+                ms.Write(BitConverter.GetBytes((float)rec.value.Value), 0, 4);
             }
             return ms;
         }
@@ -123,7 +123,7 @@ namespace EllaRel.DataAccess.WebAPI
             foreach (var rec in result)
             {
                 ms.Write(BitConverter.GetBytes(getDateTime(rec.Date, datetimestyle)), 0, datestructlength);
-                ms.Write(BitConverter.GetBytes((int)rec.Value.Value), 0, 4);
+                ms.Write(BitConverter.GetBytes((int)rec.value.Value), 0, 4);
             }
             return ms;
         }
@@ -218,7 +218,7 @@ namespace EllaRel.DataAccess.WebAPI
             foreach (var rec in result)
             {
                 ms.Write(BitConverter.GetBytes(getDateTime(rec.Date, datetimestyle)), 0, datestructlength);
-                ms.Write(BitConverter.GetBytes((int)rec.Value.Value), 0, 4);
+                ms.Write(BitConverter.GetBytes((int)rec.value.Value), 0, 4);
             }
             return ms;
         }
@@ -321,7 +321,7 @@ namespace EllaRel.DataAccess.WebAPI
                 // yyyymmdd or yyyy-mm-dd.
                 sb.Append((string)getDateTime(rec.Date, datetimestyle));
                 sb.Append(",");
-                sb.Append(((double)rec.Value.Value).ToString());
+                sb.Append(((double)rec.value.Value).ToString());
                 sb.Append("\n");
             }
             return sb.ToByteArray();
@@ -463,7 +463,7 @@ namespace EllaRel.DataAccess.WebAPI
             // the date column.
             return "unknown";
         }
-        public static (DateTimeStyle datetimestyle, string npdatetime64, int datestructlength) DetermineDateTimeFormats(string format, string datetimeformat)
+        public static (DateTimeStyle resDateTimeStyle, string resDateFormat, int resFormatCount) DetermineDateTimeFormats(string format, string datetimeformat)
         {
             // When no date format is given, the output format chooses one. An unrecognised format
             // leaves it empty, which resolves to unknown with a length of 0.
@@ -493,7 +493,7 @@ namespace EllaRel.DataAccess.WebAPI
         /// declares, and the byte width written per date. These three must stay consistent with one
         /// another.
         /// </summary>
-        public static (DateTimeStyle datetimestyle, string npdatetime64, int datestructlength) pythonDateTimeFormat(string datetimeformat)
+        public static (DateTimeStyle resDateTimeStyle, string resDateFormat, int resFormatCount) pythonDateTimeFormat(string datetimeformat)
         {
             // A null format is checked before ToLower, which would throw on null. Matching is
             // case-insensitive.

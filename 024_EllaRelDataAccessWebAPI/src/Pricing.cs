@@ -181,7 +181,7 @@ namespace EllaRel.DataAccess.WebAPI
             {
                 // FIELDS HEADER
                 
-                (operationResult, var fieldnamedesclist) = Api.FieldnameDescriptions(assetid);
+                (operationResult, var fieldnamedesclist) = Helpers.Found(Api.FieldnameDescriptions(assetid));
 
                 // Date is always the first column, whatever fields were asked for.
                 includedFields.Add("Date");

@@ -1,6 +1,4 @@
-using EllaRel.DataAccess.API;
 
-using EllaRel.Storage;
 
 using System;
 using System.Collections.Generic;
@@ -153,7 +151,7 @@ namespace EllaRel.DataAccess.WebAPI
                 }
                 else
                 {
-                    (result, ohlc) = Api.GetData(assetid, DateTime.Now.AddMonths(-24), DateTime.UtcNow, PaddingType.TradingDays, AdjustmentType.TotalReturn, -1, "D", getmetadata: true);
+                    (result, ohlc) = Api.GetData(assetid, DateTime.Now.AddMonths(-24), DateTime.UtcNow, PaddingType.AllMarketDays, AdjustmentType.TotalReturn, -1, "D", getmetadata: true);
                 }
                 // For each horizon, the base is the last bar on or before its comparison date,
                 // found as the point where the next bar crosses that date. The check on HasValue
@@ -189,12 +187,12 @@ namespace EllaRel.DataAccess.WebAPI
                 double? retd;
                 DateTime? asof;
 
-                (result, retd, asof) = Api.GetFundamentals(symbol, "mktcap");
+                (result, retd, asof) = Api.GetFundamentals(assetid, "mktcap");
                 if (retd != null)
                 {
                     tempout.metadata.marketCap = retd;
                 }
-                (result, retd, asof) = Api.GetFundamentals(symbol, "ttmepsxclx");
+                (result, retd, asof) = Api.GetFundamentals(assetid, "ttmepsxclx");
                 if (retd != null)
                 {
                     tempout.metadata.eps = Math.Round(retd.Value, 3);
@@ -209,23 +207,23 @@ namespace EllaRel.DataAccess.WebAPI
                     }
                     tempout.metadata.earningYield = Math.Round(100.0 * retd.Value / ohlc[ohlc.Count - 1].Close.Value, 1);
                 }
-                (result, retd, asof) = Api.GetFundamentals(symbol, "ttmdivshr");
+                (result, retd, asof) = Api.GetFundamentals(assetid, "ttmdivshr");
                 if (retd != null)
                 {
                     tempout.metadata.dividendRate = Math.Round(retd.Value, 3);
                 }
-                (result, retd, asof) = Api.GetFundamentals(symbol, "divyield_curttm");
+                (result, retd, asof) = Api.GetFundamentals(assetid, "divyield_curttm");
                 if (retd != null)
                 {
                     tempout.metadata.dividendYield = Math.Round(retd.Value, 1);
                 }
-                (result, retd, asof) = Api.GetFundamentals(symbol, "frankedpct");
+                (result, retd, asof) = Api.GetFundamentals(assetid, "frankedpct");
                 if (retd != null)
                 {
                     tempout.metadata.frankedPct = Math.Round(retd.Value, 1);
                 }
 
-                (result, retd, asof) = Api.GetFundamentals(symbol, "sharesoutstanding");
+                (result, retd, asof) = Api.GetFundamentals(assetid, "sharesoutstanding");
                 if (retd != null)
                 {
                     tempout.metadata.issue = retd;

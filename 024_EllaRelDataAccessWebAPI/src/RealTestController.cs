@@ -1,4 +1,3 @@
-using EllaRel.DataAccess.API;
 
 using System;
 using System.IO;

@@ -1,4 +1,3 @@
-using EllaRel.DataAccess.API;
 
 
 using Microsoft.AspNetCore.Hosting;

@@ -1,8 +1,6 @@
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Linq;
-using EllaRel.DataAccess.API;
-using EllaRel.DataAccess.Core;
 
 namespace EllaRel.DataAccess.WebAPI
 {
@@ -580,7 +578,7 @@ namespace EllaRel.DataAccess.WebAPI
             }
             else
             {
-                var r = Api.GetSecurityName(assetid);
+                var r = Helpers.Found(Api.GetSecurityName(assetid));
 
                 var status = r.Item1;
                 securityname = r.Item2;
@@ -828,7 +826,7 @@ namespace EllaRel.DataAccess.WebAPI
             }
             else
             {
-                var r = Api.GetFinancialSummary(assetid);
+                var r = Helpers.Found(Api.GetFinancialSummary(assetid));
                 var status = r.Item1;
                 var summary = r.Item2;
                 if (status.IsSuccess())
@@ -884,7 +882,7 @@ namespace EllaRel.DataAccess.WebAPI
             else
             {
 
-                var r = Api.GetBusinessSummary(assetid);
+                var r = Helpers.Found(Api.GetBusinessSummary(assetid));
 
                 var status = r.Item1;
                 summary = r.Item2;
@@ -925,7 +923,7 @@ namespace EllaRel.DataAccess.WebAPI
         {
             // The route binds assetid as an int, so a non-numeric value fails model binding before
             // this call and never reaches the API.
-            var r = Api.GetSymbol(assetid);
+            var r = Helpers.Found(Api.GetSymbol(assetid));
             var status = r.Item1;
             var symbol = r.Item2;
             if (status.IsSuccess())
@@ -1080,7 +1078,7 @@ namespace EllaRel.DataAccess.WebAPI
             }
             else
             {
-                var r = Api.GetSecondLastQuotedDate(assetid);
+                var r = Helpers.Found(Api.GetSecondLastQuotedDate(assetid));
 
                 var status = r.Item1;
                 lastquoteddate = r.Item2;

@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 
 using Microsoft.AspNetCore.Mvc;
-using EllaRel.DataAccess.WebAPI;
+using EllaRel.WatchListLibrary;
 
 namespace EllaRel.DataAccess.WebAPI
 {
@@ -74,7 +74,7 @@ namespace EllaRel.DataAccess.WebAPI
                     {
                         // Only the security name is quoted; quote marks inside the name are not
                         // escaped.
-                        output.Append(entry.Symbol + "," + entry.AssetId.ToString() + ",\"" + entry.Name + "\"\n");
+                        output.Append(entry.Symbol + "," + entry.AssetID.ToString() + ",\"" + entry.Name + "\"\n");
                     }
                     return File(output.ToByteArray(), "text/csv", watchlistname + ".csv");
                 }
