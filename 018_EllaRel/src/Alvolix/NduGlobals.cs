@@ -61,7 +61,7 @@ namespace Alvolix
         }
     }
 
-    public static class NduRegFuncs
+    static class NduRegFuncs
     {
         /// <summary>
         /// All read failures, including access errors, return defVal, so callers cannot tell a
