@@ -387,7 +387,7 @@ namespace Alvolix
                 if (iCurPntr > 4)
                     iCurPntr = 1;
 
-                int loginID = cascadeOrder[iCurPntr];
+                int loginID = cascadeOrder[iCurPntr - 1];
                 serversTried = serversTried + $"#{loginID} ";
                 StringBuilder sbURL = new StringBuilder(urls[loginID]);
                 sbURL.Append(fileName);
