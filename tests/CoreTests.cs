@@ -16,6 +16,11 @@ namespace Alvolix.Tests
 {
     // The core library (Alvolix.dll): G and ConfigNDU on a fresh data folder, the saved settings,
     // the history-database list, the integrations database and NDUHttp against servers on 127.0.0.1.
+    // They point LocalAppData (XDG_DATA_HOME) at a temporary folder, so they run apart from the other classes.
+    [CollectionDefinition("Core", DisableParallelization = true)]
+    public class CoreCollection { }
+
+    [Collection("Core")]
     public class CoreTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "core-" + Guid.NewGuid().ToString("N"));
