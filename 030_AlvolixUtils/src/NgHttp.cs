@@ -76,7 +76,7 @@ namespace Alvolix.Utils
 				errorCount++;
 				if (cascadeCount > 4) cascadeCount = 1;
 
-				int k = cascadeOrder[cascadeCount];
+				int k = cascadeOrder[cascadeCount - 1];
 				var sb = new StringBuilder(urls[k]);
 
 				sb.Append(fileName);
@@ -566,7 +566,7 @@ namespace Alvolix.Utils
 				errorCount++;
 				if (cascadeCount > 4) cascadeCount = 1;
 
-				int k = cascadeOrder[cascadeCount];
+				int k = cascadeOrder[cascadeCount - 1];
 				var sb = new StringBuilder(urls[k]);
 				sb.Replace("datafeed/", "");
 				sb.Append(script);
