@@ -6,7 +6,6 @@ using Nis.Tools;
 using System.Windows.Forms;
 using System.IO.Compression;
 using Alvolix.Utils;
-using Alvolix.Helpers;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using System.Globalization;

@@ -4,14 +4,14 @@ using System.IO;
 using System.Windows.Forms;
 using Nis.Tools;
 using Alvolix;
-using Alvolix.G;
+using static Alvolix.G;
 using Microsoft.Win32;
 
 namespace Distribution
 {
     /// <summary>
     /// Tracks OpenQuant2014 detection and plugin state as rows of the applicationpaths table in
-    /// obveren_integrations.ngdb under the data folder; every database helper returns quietly when
+    /// ndu_integrations.ngdb under the data folder; every database helper returns quietly when
     /// that file does not exist.
     /// </summary>
     public static class OpenQuant2014Tools
@@ -80,7 +80,7 @@ namespace Distribution
             CheckRegistryForOpenQuant2014();
             NGDB localngdb = null;
 
-            string ngdbpath =Cfg.DataPth+"obveren_integrations.ngdb" ;
+            string ngdbpath =Cfg.DataPth+"ndu_integrations.ngdb" ;
             if (!File.Exists(ngdbpath))
                 return;
             try
@@ -136,7 +136,7 @@ namespace Distribution
             int[] platforms = { 32, 64 };
             Cfg.AddLogLine("Dumping OpenQuant2014 detailed configuration", logfile);
             for (int i = 0; i < platforms.Length; i++)
-                Cfg.AddLogLine(ObverenRegFuncs.DumpRegistryTree("HKLM", "Software\\OpenQuant2014", platforms[i], true), logfile);
+                Cfg.AddLogLine(NduRegFuncs.DumpRegistryTree("HKLM", "Software\\OpenQuant2014", platforms[i], true), logfile);
 
         }
 
@@ -171,7 +171,7 @@ namespace Distribution
             NGDB ndb = null;
             try
             {
-                string ngdbpath =Cfg.DataPth+"obveren_integrations.ngdb" ;
+                string ngdbpath =Cfg.DataPth+"ndu_integrations.ngdb" ;
                 if (!File.Exists(ngdbpath))
                     return;
 
@@ -217,7 +217,7 @@ namespace Distribution
             NGDB ndb = null;
             try
             {
-                string ngdbpath =Cfg.DataPth+"obveren_integrations.ngdb" ;
+                string ngdbpath =Cfg.DataPth+"ndu_integrations.ngdb" ;
                 if (!File.Exists(ngdbpath))
                     return;
 
@@ -261,7 +261,7 @@ namespace Distribution
             NGDB ndb = null;
             try
             {
-                string ngdbpath =Cfg.DataPth+"obveren_integrations.ngdb" ;
+                string ngdbpath =Cfg.DataPth+"ndu_integrations.ngdb" ;
                 if (!File.Exists(ngdbpath))
                     return;
 
@@ -374,7 +374,7 @@ namespace Distribution
             {
                 bool retval = false;
                 NGDB ndb = null;
-                string ngdbpath =Cfg.DataPth+"obveren_integrations.ngdb" ;
+                string ngdbpath =Cfg.DataPth+"ndu_integrations.ngdb" ;
 
                 if (!File.Exists(ngdbpath))
                     return false;
@@ -412,7 +412,7 @@ namespace Distribution
             {
                 bool retval = false;
                 NGDB ndb = null;
-                string ngdbpath =Cfg.DataPth+"obveren_integrations.ngdb" ;
+                string ngdbpath =Cfg.DataPth+"ndu_integrations.ngdb" ;
 
                 if (!File.Exists(ngdbpath))
                     return false;

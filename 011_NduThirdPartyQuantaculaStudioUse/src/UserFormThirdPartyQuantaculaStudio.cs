@@ -1,4 +1,5 @@
 using System;
+using NduThirdPartyWealthLab.UserForms;
 using System.IO;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;

@@ -8,6 +8,7 @@ namespace CyviRix.UserForms
 	using Alvolix.Utils.MessageBoxExLib;
 	using Alvolix.Utils;
 	using DevExpress.XtraEditors;
+	using NduThirdPartyWealthLab.UserForms;
 
 	/// <summary>
 	/// Settings panel for RightEdge. It lists the RightEdge installations found, their versions,
@@ -92,7 +93,7 @@ namespace CyviRix.UserForms
 			#region DISABLE BUTTONS IF INSTALLING, OR IF NEED UDAPTE
 			// The same two files gate the status text in getRightEdgeStatusInfo. Without either
 			// file, every action is blocked, and the return skips the AppInstalled check.
-			if (!File.Exists(Alvolix.G.Cfg.DataPth + "obveren_integrations.ngdb")
+			if (!File.Exists(Alvolix.G.Cfg.DataPth + "ndu_integrations.ngdb")
 				|| !File.Exists(Alvolix.G.Cfg.DataPth + "core.ngdb"))
 			{
 				this.btnAddAmiBrokerInstallation.Enabled = false;
@@ -158,7 +159,7 @@ namespace CyviRix.UserForms
 			// returned.
 			try
 			{
-				if (!File.Exists(Alvolix.G.Cfg.DataPth + "core.ngdb") || !File.Exists(Alvolix.G.Cfg.DataPth + "obveren_integrations.ngdb") )
+				if (!File.Exists(Alvolix.G.Cfg.DataPth + "core.ngdb") || !File.Exists(Alvolix.G.Cfg.DataPth + "ndu_integrations.ngdb") )
 				{
 					htmlStatusInfo += "<br><br>The RightEdge plugin cannot be installed since there are essential files missing.  "
 						+ "This can happen if you have just installed OBVEREN but have not yet run an update.  Please click the "

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Data.SQLite;
 using System.Globalization;
 using System.Windows.Forms;
 using Microsoft.Win32;

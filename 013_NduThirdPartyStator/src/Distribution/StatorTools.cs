@@ -8,7 +8,7 @@ using NDU_ThirdParty_Stator;
 using Nis.Tools;
 using Alvolix;
 using System.Data.OleDb;
-using NduThirdPartyStator.Properties;
+using EllaRel.Integration.Stator.Properties;
 using Microsoft.Win32;
 
 namespace Distribution

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using System.Windows.Forms.Design;
-using CalriNex.Distribution;
+using Distribution;
 
 namespace CalriNex
 {
@@ -149,7 +149,7 @@ namespace CalriNex
             // rightedge.exe and a plugins folder. The first match is enough.
             if (id == ThirdPartySources.RightEdge)
             {
-                string[] tryPaths = OBVEREN.Integration.GetApplicationPaths("rightedge", true);
+                var tryPaths = OBVEREN.Integration.GetApplicationPaths("rightedge", true);
 
                 foreach (string path in tryPaths)
                 {
@@ -581,7 +581,7 @@ namespace CalriNex
         static NduThirdPartyTuringTrader.UserForms.UserFormThirdPartyTuringTrader baseTuringTraderForm;
         static NduThirdPartyZipline.UserForms.UserFormThirdPartyZipline baseZiplineForm;
         static NduThirdPartyRealTest.UserForms.UserFormThirdPartyRealTest baseRealTestForm;
-        static NduThirdPartyUpdata.UserForms.UserFormThirdPartyUpdata baseUpDataForm;
+        static NduThirdPartyUpData.UserForms.UserFormThirdPartyUpData baseUpDataForm;
         static NduThirdPartyEdgeRaterPRO.UserForms.UserFormThirdPartyEdgeRaterPRO baseEdgeRaterPROForm;
         static NduThirdPartyQuantumX.UserForms.UserFormThirdPartyQuantumX baseQuantumXForm;
 
@@ -742,10 +742,10 @@ namespace CalriNex
 
                 case ThirdPartySources.Updata:
 
-                    baseUpDataForm = new NduThirdPartyUpdata.UserForms.UserFormThirdPartyUpdata();
+                    baseUpDataForm = new NduThirdPartyUpData.UserForms.UserFormThirdPartyUpData();
 
                     baseUpDataForm.btnSubToolsReturn.Click += new EventHandler(btnSubToolsReturn_1_Click);
-                    baseUpDataForm.DoCallbackToMainAssembly_UpdateGUI += new NduThirdPartyUpdata.UserForms.UserFormThirdPartyUpdata.CallbackToMainAssembly_UpdateGUIEvent(uform_UpData_DoCallbackToMainAssembly_UpdateGUI);
+                    baseUpDataForm.DoCallbackToMainAssembly_UpdateGUI += new NduThirdPartyUpData.UserForms.UserFormThirdPartyUpData.CallbackToMainAssembly_UpdateGUIEvent(uform_UpData_DoCallbackToMainAssembly_UpdateGUI);
 
                     return baseUpDataForm;
 
@@ -1277,7 +1277,7 @@ namespace CalriNex
         {
             try
             {
-                UpdataTools.EnsureAllInstallsAreUpgraded();
+                UpDataTools.EnsureAllInstallsAreUpgraded();
             }
             catch
             {
@@ -1370,7 +1370,7 @@ namespace CalriNex
                 OpenQuant2014Tools.EnsureAllInstallsAreUpgraded();
                 TuringTraderTools.EnsureAllInstallsAreUpgraded();
                 RealTestTools.EnsureAllInstallsAreUpgraded();
-                UpdataTools.EnsureAllInstallsAreUpgraded();
+                UpDataTools.EnsureAllInstallsAreUpgraded();
                 ZiplineTools.EnsureAllInstallsAreUpgraded();
 
                 // The integrations are reported after the upgrades so the log shows the state they

@@ -30,10 +30,12 @@ namespace CalriNex
   /// Enum values are the icon edge lengths in pixels, so casting a member to int gives the size
   /// directly; Small is 16 and Large is 32.
   /// </summary>
-  public enum OBVERENImageSize
+  public enum NDUImageSize
   {
     Small = 16,
-    Large = 32
+    Large = 32,
+    _16 = 16,
+    _32 = 32
   }
 
 
@@ -43,6 +45,8 @@ namespace CalriNex
   /// </summary>
   public enum ThirdPartySources
   {
+    NotDefined = -1,
+    None = 0,
     AmiBroker = 1,
     CandleScanner = 2,
     Metastock = 3,
@@ -64,7 +68,9 @@ namespace CalriNex
     Matlab = 62,
     NinjaTrader = 65,
     R = 66,
-    OpenQuant2014 = 67
+    OpenQuant2014 = 67,
+    CSI = 100,
+    EllaRel = 101
   }
 
   public enum ThirdPartyUsageState

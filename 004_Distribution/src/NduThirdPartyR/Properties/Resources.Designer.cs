@@ -1,4 +1,4 @@
-namespace NduThirdPartyR.Properties {
+namespace EllaRel.Integration.R.Properties {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>

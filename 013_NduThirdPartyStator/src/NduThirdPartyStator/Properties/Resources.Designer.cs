@@ -1,4 +1,4 @@
-namespace NduThirdPartyStator.Properties {
+namespace EllaRel.Integration.Stator.Properties {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>

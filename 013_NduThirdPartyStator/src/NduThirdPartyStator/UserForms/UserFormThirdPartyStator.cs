@@ -2,6 +2,7 @@ using Distribution;
 using EllaRel;
 using Nis.Tools;
 using System;
+using NduThirdPartyWealthLab.UserForms;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;

@@ -6,6 +6,7 @@ using Alvolix;
 using Alvolix.Utils;
 using Alvolix.Utils.MessageBoxExLib;
 using System;
+using NduThirdPartyWealthLab.UserForms;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
