@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace EllaRel.WatchListLibrary
 {
-    internal class DrawingControl
+    internal static class DrawingControl
     {
         private const Int32 WM_SETREDRAW = 11;
 
@@ -15,7 +15,7 @@ namespace EllaRel.WatchListLibrary
         /// Sends WM_SETREDRAW false so the control stops painting until ResumeDrawing; reading
         /// Handle creates the handle if needed.
         /// </summary>
-        public static void SuspendDrawing(Control parent)
+        public static void SuspendDrawing(this Control parent)
         {
             if (parent != null)
             {
@@ -23,7 +23,7 @@ namespace EllaRel.WatchListLibrary
             }
         }
 
-        public static void ResumeDrawing(Control parent)
+        public static void ResumeDrawing(this Control parent)
         {
             if (parent != null)
             {

@@ -4,16 +4,12 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using EllaRel.DataAccess;
-using EllaRel.DataAccess.Providers;
-using DataAccessHelpersWin;
 using BrightIdeasSoftware;
 using System.Threading;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using System.Diagnostics;
-using DataAccessHelpersWin.Tools;
 using System.Text.RegularExpressions;
-using EllaRel.DataAccess.Binding;
 
 namespace EllaRel.WatchListLibrary {
 	internal class FormWLSelector : System.Windows.Forms.Form

@@ -17,7 +17,7 @@ using System.Windows.Forms;
 
 namespace EllaRel.WatchListLibrary
 {
-    public class Watchlist
+    public partial class Watchlist
     {
         public DateTime CreationDate;
 
@@ -87,6 +87,10 @@ namespace EllaRel.WatchListLibrary
 
                 case ".wls":
                     WatchListType = WatchListType.Static;
+                    break;
+
+                case ".wlc":
+                    WatchListType = WatchListType.Set;
                     break;
             }
             Name = fi.Name.Replace(fi.Extension, "");
@@ -160,6 +164,7 @@ namespace EllaRel.WatchListLibrary
                         // load() reads it only when bytes remain, and otherwise keeps the field
                         // initializer's value.
                         bw.Write(schemaID);
+                        if (WatchListType == WatchListType.Set) writeCombined(bw);
 
                         bw.Close();
                     }
@@ -311,6 +316,7 @@ namespace EllaRel.WatchListLibrary
                                 {
                                     schemaID = br.ReadUInt16();
                                 }
+                                if (WatchListType == WatchListType.Set) readCombined(br);
                                 br.Close();
                             }
                             catch
@@ -318,6 +324,9 @@ namespace EllaRel.WatchListLibrary
                         }
                         fs.Close();
                     }
+
+                    // A fast load (no navigation tree or filters read) stops at the file's contents.
+                    if (FilterList == null) return;
 
                     // Navids 1650 to 1699 are delisted categories, so filter 18 defaults to
                     // checked for them. This must run before the schema upgrades and the final

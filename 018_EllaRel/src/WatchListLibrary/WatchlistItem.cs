@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.IO;
+using System.Collections.Generic;
 
 namespace EllaRel.WatchListLibrary
 {
@@ -10,6 +11,12 @@ namespace EllaRel.WatchListLibrary
         public WatchListType WatchlistType;
         public int Size;
         public string Author;
+        public bool WasChecked;
+        public List<WatchListCombineItem> CombinedWatchlists;
+
+        // The library grid's Type and Author columns bind to these names.
+        public string WLType { get { return WatchlistType.ToString(); } }
+        public string WLAuthor { get { return Author; } }
 
         private FileInfo fi;
         public DateTime Created

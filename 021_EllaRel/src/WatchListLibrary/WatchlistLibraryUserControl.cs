@@ -9,9 +9,7 @@ using System.Windows.Forms;
 
 using Microsoft.Win32;
 
-using ICSharpCode.SharpZipLib.Zip;
 
-using EllaRel.DataAccess.WatchlistUI;
 using EllaRel.DataAccess;
 
 using Alvolix.Utils;
@@ -140,7 +138,7 @@ namespace EllaRel.WatchListLibrary
                 MessageBox.Show("Database files missing, corrupt or inaccessible - no databases could be opened.\n" +
                                  "This may be because you no longer have a subscription or a free trial.", caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
-            ExtensionMethod.DoubleBuffered(dgvWatchlistLibrary, true);
+            ControlExtensions.DoubleBuffered(dgvWatchlistLibrary, true);
             try
             {
                 int n = EllaRel.DataAccess.Properties.Settings.Default.WLLMainColOne;
@@ -425,14 +423,14 @@ namespace EllaRel.WatchListLibrary
                 }
                 bool dynamic = false;
                 Button b = sender as Button;
-                // A Tag of "1" on the sender opens the maker in dynamic mode. Any other tag, or
-                // none, opens it in static mode.
+                // The flag is the maker's isStatic: Create Static has Tag "1", Create Dynamic "0"
+                // (any other tag, or none, opens it in dynamic mode).
                 if (b.Tag != null && ((string)b.Tag) == "1")
                 {
                     dynamic = true;
                 }
 
-                FormWLMaker f = new FormWLMaker(g, dynamic);
+                FormWLMaker f = new FormWLMaker(g, dynamic, "");
                 f.Owner = ParentForm;
                 f.Activate();
                 f.Focus();
@@ -503,7 +501,7 @@ namespace EllaRel.WatchListLibrary
                 {
                     // Found is read from g after the maker has been built. If the list did not
                     // load, the form is closed without being shown and a message is shown instead.
-                    FormWLMaker f = new FormWLMaker(g, wli.WatchlistType, wli.Name);
+                    FormWLMaker f = new FormWLMaker(g, wli.WatchlistType == WatchListType.Static, wli.Name);
                     if (g.WatchList.Found)
                     {
                         f.ShowDialog();
@@ -612,7 +610,7 @@ namespace EllaRel.WatchListLibrary
                                     Name = f.SelectedName
                                 };
                                 wl.Save();
-                                UpdateWatchlistConstituents.RefreshTextfiles(wl.Name);
+                                UpdateDynamicWatchlistConstituents.RefreshTextfiles(wl.Name);
                                 cont = false;
                             }
                             initListView();
@@ -1306,7 +1304,7 @@ namespace EllaRel.WatchListLibrary
                     {
                         OnClickWatchlistRename(oldN, f.SelectedName.Trim());
                     }
-                    UpdateWatchlistConstituents.RefreshTextfiles(wli.Name);
+                    UpdateDynamicWatchlistConstituents.RefreshTextfiles(wli.Name);
                 }
                 initListView();
                 clearCheckedItems();
@@ -1469,7 +1467,7 @@ namespace EllaRel.WatchListLibrary
                         // file holds the combined constituents.
                         wl.BuildAssetListFromCombined();
                         wl.Save();
-                        UpdateWatchlistConstituents.RefreshTextfiles(wl.Name);
+                        UpdateDynamicWatchlistConstituents.RefreshTextfiles(wl.Name);
                         cont = false;
                     }
                 }

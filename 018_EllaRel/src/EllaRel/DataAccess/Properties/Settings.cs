@@ -5,7 +5,8 @@ namespace EllaRel.DataAccess.Properties
 {
     /// <summary>
     /// The watch-list screens' user settings: window sizes, splitter positions and column widths.
-    /// 0 and an empty size mean "not saved yet", which the screens treat as "use the designer's".
+    /// A splitter position or column width of 0 means "not saved yet", which the screens treat as
+    /// "use the designer's"; the maker and selector windows start at 1000 x 700 (they take the size as it is).
     /// </summary>
     internal sealed class Settings : ApplicationSettingsBase
     {
@@ -13,10 +14,10 @@ namespace EllaRel.DataAccess.Properties
 
         public static Settings Default { get { return defaultInstance; } }
 
-        [UserScopedSetting, DefaultSettingValue("0, 0")]
+        [UserScopedSetting, DefaultSettingValue("1000, 700")]
         public Size DynamicFwlSize { get { return (Size)this["DynamicFwlSize"]; } set { this["DynamicFwlSize"] = value; } }
 
-        [UserScopedSetting, DefaultSettingValue("0, 0")]
+        [UserScopedSetting, DefaultSettingValue("1000, 700")]
         public Size StaticFwlSize { get { return (Size)this["StaticFwlSize"]; } set { this["StaticFwlSize"] = value; } }
 
         [UserScopedSetting, DefaultSettingValue("0")]
