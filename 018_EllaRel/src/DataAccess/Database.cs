@@ -228,6 +228,27 @@ namespace EllaRel.DataAccess
         [Description("FireAnt SlickCharts Combined Unadjusted")]
         FireAntSlickCharts_Combined_Unadjusted = 42,
 
+        [Description("CA Equities Delisted")]
+        cadelisted = 43,
+
+        // The exporter's database groups (switched on by its folder splitting).
+        [Description("Securities History")]
+        SecuritiesHistory = 44,
+        [Description("Securities Extended History")]
+        SecuritiesExtendedHistory = 45,
+        [Description("Equity CFD History")]
+        EquityCFDHistory = 46,
+        [Description("Nordic No CFDs History")]
+        NordicNoCFDsHistory = 47,
+        [Description("Indices")]
+        Indices = 48,
+        [Description("Indices CFDs")]
+        IndicesCFDs = 49,
+        [Description("Fundamentals Equities")]
+        FundamentalsEquities = 50,
+        [Description("Commodity Cash History")]
+        CommodityCashHistory = 51,
+
         /// <summary>
         /// A name that matches no database (Api.GetDatabaseFromName).
         /// </summary>

@@ -59,7 +59,7 @@ namespace EllaRel.DataAccess
                     //by convention we have a npx and wlh files as well
                     if (fi.FullName.EndsWith("wlh") == false)
                     {
-                        EllaRel.WatchListLibrary.Watchlist wl = new EllaRel.WatchListLibrary.Watchlist(fi.FullName);
+                        EllaRel.DataAccess.Watchlist wl = new EllaRel.DataAccess.Watchlist(fi.FullName);
                         // Files that open but are not found are skipped without marking an error.
                         if (wl.Found)
                             watchlistNames.Add(wl.Name);

@@ -14,7 +14,7 @@ namespace EllaRel.WatchListLibrary
 		private string name;
 
 
-		internal Security(int assetid, string symbol, string name)
+		public Security(int assetid, string symbol, string name)
 		{
 			AssetID = assetid;
 			Symbol = symbol;

@@ -15,7 +15,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace EllaRel.WatchListLibrary
+namespace EllaRel.DataAccess
 {
     public partial class Watchlist
     {
@@ -946,6 +946,10 @@ namespace EllaRel.WatchListLibrary
         }
     }
 
+}
+
+namespace EllaRel.WatchListLibrary
+{
     class GlobalsForNavtreeStuff
     {
         public ToolTip TT;

@@ -107,5 +107,31 @@ namespace EllaRel.DataAccess
             releaseLock();
             return types;
         }
+
+        /// <summary>
+        /// The watch lists of the watch-list folder, as GetAllWatchlists(out ...) gives them.
+        /// </summary>
+        public static (OperationResult operationResult, List<Watchlist> data) GetAllWatchlists()
+        {
+            OperationResult result = GetAllWatchlists(out List<Watchlist> watchlists);
+            return (result, watchlists);
+        }
+
+        /// <summary>
+        /// The asset's bars of dataType "D", "W" or "M", padded and adjusted as asked: all of them,
+        /// or the last records of them.
+        /// </summary>
+        public static (OperationResult, List<RecOHLC>) GetData(int assetId, PaddingType paddingType, AdjustmentType adjustmentType, string dataType = "D", int records = -1)
+        {
+            return GetData(assetId, DateTime.MinValue, DateTime.MaxValue, paddingType, adjustmentType, records, dataType);
+        }
+
+        /// <summary>
+        /// The asset's bars of dataType "D", "W" or "M" from from to to, padded and adjusted as asked.
+        /// </summary>
+        public static (OperationResult, List<RecOHLC>) GetData(int assetId, DateTime from, DateTime to, PaddingType paddingType, AdjustmentType adjustmentType, string dataType = "D")
+        {
+            return GetData(assetId, from, to, paddingType, adjustmentType, -1, dataType);
+        }
     }
 }

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
-using EllaRel.DataAccess;
+using EllaRel.WatchListLibrary;
 
-namespace EllaRel.WatchListLibrary
+namespace EllaRel.DataAccess
 {
     /// <summary>
     /// Loading without the navigation tree, and combined (Set, ".wlc") watch lists: a union or an
