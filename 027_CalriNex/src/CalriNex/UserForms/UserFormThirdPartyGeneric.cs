@@ -43,6 +43,7 @@ namespace CalriNex.UserForms
             this.find = find;
             this.install = install;
 
+            SuspendLayout();
             var title = new DevExpress.XtraEditors.LabelControl { Text = productName + " Status && Settings", Location = new Point(78, 13), AutoSize = true };
             title.Appearance.Font = new Font("Tahoma", 12F, FontStyle.Bold);
             var info = new DevExpress.XtraEditors.LabelControl { Text = "Shows information about " + productName + " installations found on your machine.", Location = new Point(78, 42), AutoSize = true };
@@ -60,8 +61,12 @@ namespace CalriNex.UserForms
             htmlEditorStatus.VisibleChanged += (s, e) => UpdateGUI();
             folderBrowserDialogGeneral = new FolderBrowserDialog { ShowNewFolderButton = false };
 
+            AutoScaleDimensions = new SizeF(6F, 13F);   // scaled to the font, as the designer panels are
+            AutoScaleMode = AutoScaleMode.Font;
+            Size = new Size(450, 434);   // before the anchored controls are added
             Controls.AddRange(new Control[] { title, info, icon, btnSubToolsReturn, group, btnAddInstallation, btnRefresh, btnInstall });
-            Size = new Size(450, 434);
+            ResumeLayout(false);
+            PerformLayout();
             find?.Invoke();
         }
 
