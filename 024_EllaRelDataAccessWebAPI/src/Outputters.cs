@@ -48,14 +48,14 @@ namespace EllaRel.DataAccess.WebAPI
             }
 
             // The block order here is the column order the reader expects.
-            ms.Write(opn.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 4);
-            ms.Write(high.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 4);
-            ms.Write(low.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 4);
-            ms.Write(close.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 4);
-            ms.Write(vol.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 4);
-            ms.Write(aux1.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 4);
-            ms.Write(aux2.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 4);
-            ms.Write(aux3.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 4);
+            ms.Write(opn.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 8);
+            ms.Write(high.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 8);
+            ms.Write(low.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 8);
+            ms.Write(close.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 8);
+            ms.Write(vol.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 8);
+            ms.Write(aux1.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 8);
+            ms.Write(aux2.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 8);
+            ms.Write(aux3.SelectMany(value => BitConverter.GetBytes(value)).ToArray(), 0, result.Count * 8);
 
 
             // The stream's position is left at its end after writing, so the caller must rewind it
@@ -139,10 +139,10 @@ namespace EllaRel.DataAccess.WebAPI
 
             foreach (var rec in result)
             {
-                // Text and byte[] date styles cannot go through BitConverter, so they are split
+                // The ascii (byte[]) date styles cannot go through BitConverter, so they are split
                 // off here. Every numeric style is converted to bytes and cut to datestructlength.
                 dynamic dateval = getDateTime(rec.Date, datetimestyle);
-                if (datetimestyle == DateTimeStyle.isoyyyymmdd || datetimestyle == DateTimeStyle.yyyymmdd)
+                if (datetimestyle == DateTimeStyle.isoyyyymmddascii || datetimestyle == DateTimeStyle.yyyymmddascii)
                 {
                     ms.Write(dateval, 0, datestructlength);
                 }

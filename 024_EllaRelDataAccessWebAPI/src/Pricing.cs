@@ -224,7 +224,7 @@ namespace EllaRel.DataAccess.WebAPI
 
                 // Optional columns are matched by their descriptive name, not by volume or
                 // aux1..3. So callers must ask for them by the name the asset uses.
-                foreach (FieldnameControlClass fnc in fieldnamedesclist)
+                foreach (FieldnameControlClass fnc in fieldnamedesclist.OrderBy(f => f.OriginalName != "volume"))
                 {
                     if (fnc.OriginalName == "volume" && fnc.IsUsed)
                     {

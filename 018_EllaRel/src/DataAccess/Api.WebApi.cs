@@ -173,6 +173,11 @@ namespace EllaRel.DataAccess
                 ?? (dbList.ContainsKey(Database.contfuture) ? GetDBBaseFor(Database.contfuture) : null);
         }
 
+        static (OperationResult, List<string>) Listed((OperationResult, List<string>) r)
+        {
+            return (r.Item1, r.Item2 ?? new List<string>());
+        }
+
         static (OperationResult, T) OfFutures<T>(OutCall<T> call)
         {
             DBBase db = FuturesDBBase();
@@ -196,9 +201,9 @@ namespace EllaRel.DataAccess
         public static (OperationResult, double) GetFuturesMarketPointValue(string market) { return OfFutures((DBBase db, out double v) => db.GetFuturesMarketPointValue(market, out v)); }
         public static (OperationResult, double) GetFuturesMarketTickSize(string market) { return OfFutures((DBBase db, out double v) => db.GetFuturesMarketTickSize(market, out v)); }
         public static (OperationResult, string) GetFuturesMarketSessionType(string session) { return OfFutures((DBBase db, out string v) => db.GetFuturesMarketSessionType(session, out v)); }
-        public static (OperationResult, List<string>) GetFuturesMarketSymbols() { return OfFutures((DBBase db, out List<string> v) => db.GetFuturesMarketSymbols(out v)); }
-        public static (OperationResult, List<string>) GetFuturesMarketSessionSymbols() { return OfFutures((DBBase db, out List<string> v) => db.GetFuturesMarketSessionSymbols(out v)); }
-        public static (OperationResult, List<string>) GetFuturesMarketSessionContracts(string session) { return OfFutures((DBBase db, out List<string> v) => db.GetFuturesMarketSessionContracts(session, out v)); }
+        public static (OperationResult, List<string>) GetFuturesMarketSymbols() { return Listed(OfFutures((DBBase db, out List<string> v) => db.GetFuturesMarketSymbols(out v))); }
+        public static (OperationResult, List<string>) GetFuturesMarketSessionSymbols() { return Listed(OfFutures((DBBase db, out List<string> v) => db.GetFuturesMarketSessionSymbols(out v))); }
+        public static (OperationResult, List<string>) GetFuturesMarketSessionContracts(string session) { return Listed(OfFutures((DBBase db, out List<string> v) => db.GetFuturesMarketSessionContracts(session, out v))); }
         public static (OperationResult, string) GetFuturesMarketName(string market) { return TextOfFutures(db => db.GetFuturesMarketName(market)); }
         public static (OperationResult, string) GetFuturesMarketSessionName(string session) { return TextOfFutures(db => db.GetFuturesMarketSessionName(session)); }
 
@@ -268,7 +273,13 @@ namespace EllaRel.DataAccess
         /// <summary>1 on the days the asset was a blank-check company (SPAC), else 0.</summary>
         public static (OperationResult, List<RecIndicator>) GetBlankCheckCompanyTimeSeries(int assetid, DateTime start, DateTime end, PaddingType paddingSetting, int limit)
         {
-            return GetIndexConstituentTimeSeries(assetid, "BlankCheckCompany", start, end, paddingSetting, limit);
+            DBBase db = DBBaseOfAsset(assetid);
+            if (db == null)
+                return (OperationResult.AccessDenied, new List<RecIndicator>());
+            OperationResult result = GetValidDates(assetid, out List<RecIndicator> series, start, end, paddingSetting);
+            if (result.IsSuccess())
+                result = db.GetBlankCheckCompanyTimeSeries(assetid, ref series);
+            return (result, Last(series, limit));
         }
 
         public static (OperationResult, List<RecIndicator>) GetIndexConstituentTimeSeries(int assetid, string indexname, DateTime start, DateTime end, PaddingType paddingSetting, int limit)

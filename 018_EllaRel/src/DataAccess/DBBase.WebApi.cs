@@ -16,6 +16,20 @@ namespace EllaRel.DataAccess
         }
 
         /// <summary>
+        /// 1 on the dates the asset was a blank-check company (HICDict's BlankCheckCompany
+        /// membership), else 0; like the other index memberships, only with the HIC privilege.
+        /// </summary>
+        internal OperationResult GetBlankCheckCompanyTimeSeries(int assetID, ref List<RecIndicator> results)
+        {
+            foreach (RecIndicator r in results)
+                r.value = 0;
+            if (!CheckHICPrivs())
+                return OperationResult.AccessDenied;
+            processCobraICHTable(assetID, HICDict["BlankCheckCompany"], ref results);
+            return OperationResult.Success;
+        }
+
+        /// <summary>
         /// Daily bars as bars of interval W, M, Q or Y (D and anything else stay daily). Weeks and
         /// months are this database's own weekly and monthly bars; a quarter or a year opens with
         /// its first bar, closes with its last, takes the highest high and lowest low and sums the
