@@ -108,7 +108,7 @@ namespace DevExpress.XtraEditors
     public class GroupControl : GroupBox, ISupportInitialize
     {
         private bool showCaption = true;
-        private string caption;
+        private string caption = "";
         public GroupControl() { Appearance = new AppearanceObject(this); }
         public AppearanceObject Appearance { get; }
         public BorderStyles BorderStyle { get; set; }

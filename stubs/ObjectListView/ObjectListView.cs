@@ -352,7 +352,16 @@ namespace BrightIdeasSoftware
         }
 
         /// <summary>Refills the rows from the models.</summary>
-        public virtual void BuildList()
+        public virtual void BuildList() => BuildRows();
+
+        /// <summary>Takes the models and fills the rows from them (for subclasses that make their own models).</summary>
+        protected void ShowModels(IEnumerable collection)
+        {
+            objects = collection?.Cast<object>().ToList() ?? new List<object>();
+            BuildRows();
+        }
+
+        private void BuildRows()
         {
             object[] selected = SelectedItems.OfType<OLVListItem>().Select(i => i.RowObject).ToArray();
             BeginUpdate();
@@ -565,7 +574,7 @@ namespace BrightIdeasSoftware
         public override void BuildList()
         {
             List<object> models = FromSource();
-            if (models != null) base.SetObjects(models); else base.BuildList();
+            if (models != null) ShowModels(models); else base.BuildList();
         }
     }
 
@@ -599,7 +608,7 @@ namespace BrightIdeasSoftware
                 }
             }
             Walk(roots, 0);
-            base.SetObjects(rows);
+            ShowModels(rows);
         }
 
         internal override string Indent(object model) =>
