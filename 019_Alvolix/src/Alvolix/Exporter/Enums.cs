@@ -7,6 +7,7 @@ namespace Alvolix.Exporter
 	public enum AlvolixExportRecordRange
 	{
 		All,
+		AllRecords = All,
 		Last,
 		DateRange,
 		DateFrom
@@ -32,7 +33,8 @@ namespace Alvolix.Exporter
 	{
 		DontDivideFutures,
 		ExchangeFolders,
-		CommodityLikeFolders
+		CommodityLikeFolders,
+		FutureFolders
 	}
 
 	[System.Serializable]
@@ -70,6 +72,9 @@ namespace Alvolix.Exporter
 
 		[System.ComponentModel.Description("MS")]
 		MetastockLegacy,
+
+		[System.ComponentModel.Description("MS")]
+		Metastock971 = MetastockLegacy,
 
 		[System.ComponentModel.Description("MSLocal")]
 		MetastockLocal

@@ -1826,8 +1826,7 @@ namespace Alvolix.Exporter.GenericExport.Metastock.ExternalLibraries
                 case EllaRel.DataAccess.Database.IndicesCFDs:
                     if (exportTask.DivideEquitiesIntoAZSubFolders)
                     {
-                        // Sorted by the raw symbol. Unlike the watchlist split, each time a symbol
-                        // falls outside the current bucket the subset moves forward only one step.
+                        // Sorted by the raw symbol; the subset moves forward until the symbol fits.
                         tempExpectedSubFolderAssetIDSListDB.Sort((p1, p2) => p1.Symbol.CompareTo(p2.Symbol));
                         sortLeftOver = true;
 
@@ -1854,7 +1853,8 @@ namespace Alvolix.Exporter.GenericExport.Metastock.ExternalLibraries
                                     results.Add(buildfolder);
                                 }
                                 buildfolder = new GenericExportFolderControl();
-                                strSubset = incrementCurrentLetter(strSubset);
+                                while (!isInCurrentFolder(strSubset, aipair.Symbol.ToUpper()) && strSubset != "")
+                                    strSubset = incrementCurrentLetter(strSubset);
                                 if (strSubset == "")
                                 {
                                     break;
