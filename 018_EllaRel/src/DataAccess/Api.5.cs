@@ -1427,7 +1427,7 @@ namespace EllaRel.DataAccess
         /// <summary>
         /// An unknown symbol yields an empty list rather than null.
         /// </summary>
-        internal static List<string> GetRightEdgeSymbolInfo(string symbol)
+        public static List<string> GetRightEdgeSymbolInfo(string symbol)
         {
             AssetidDatabase ad = GetAssetIdAndDatabase(symbol);
             if (ad == null)

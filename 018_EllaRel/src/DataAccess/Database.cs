@@ -255,6 +255,9 @@ namespace EllaRel.DataAccess
         [Description("Invalid")]
         Invalid = -1,
 
+        /// <summary>The updater's name for Invalid.</summary>
+        ERR = Invalid,
+
         /// <summary>
         /// Reserved and never used.
         /// </summary>

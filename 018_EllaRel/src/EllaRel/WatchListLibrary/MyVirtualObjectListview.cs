@@ -6,7 +6,7 @@ namespace EllaRel.WatchListLibrary
     /// The securities lists of the watch-list maker and selector: a VirtualObjectListView whose rows
     /// come from a VirtualListDataSource, with the two counters the forms keep on it.
     /// </summary>
-    internal class MyVirtualObjectListview : VirtualObjectListView
+    public class MyVirtualObjectListview : VirtualObjectListView
     {
         /// <summary>Number of rows the form counts as checked (all, none, or the checked objects).</summary>
         public int CheckedCount { get; set; }

@@ -11,7 +11,7 @@ namespace EllaRel.WatchListLibrary
     /// one list leaves the other list's rows alone), shown in order, optionally narrowed to those
     /// whose ticker (column 0) or name (column 1) contains a search text.
     /// </summary>
-    internal class VirtualListDataSource : IVirtualListDataSource
+    public class VirtualListDataSource : IVirtualListDataSource
     {
         private readonly List<Security> all = new List<Security>();
         private List<Security> shown;
@@ -26,6 +26,12 @@ namespace EllaRel.WatchListLibrary
         public int GetObjectCount()
         {
             return shown.Count;
+        }
+
+        /// <summary>All the securities, before the search filter.</summary>
+        public int GetFullObjectCount()
+        {
+            return all.Count;
         }
 
         public object GetNthObject(int n)
