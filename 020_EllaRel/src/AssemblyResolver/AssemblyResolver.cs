@@ -39,7 +39,7 @@ namespace AssemblyResolver
             RegistryKey StartPath = Registry.CurrentUser.OpenSubKey(KeyName);
             if (StartPath != null)
             {
-                NduBinPath = (string)StartPath.GetValue("BasePath");
+                NduBinPath = (string)StartPath.GetValue("BasePath", "");
             }
             if (NduBinPath.Length > 0)
             {

@@ -121,7 +121,7 @@ namespace EllaRel.Integration.RightEdge
             if (Api.GetLastPriceUpdateTime(symbolfreq.Symbol.Name) > lastUpdate
                 || Api.LastChangeOfPaddingAndAdjustmentSettings > lastUpdate)
             {
-                dateCounterMajorExchangeListed = 0;
+                dateCounterPaddingStatus = 0;
                 DateTime longStartDate = new DateTime(1950, 1, 1);
                 Api.RefreshPadAndAdjSettings("rightdge");
 
@@ -142,7 +142,7 @@ namespace EllaRel.Integration.RightEdge
         {
             Api.RefreshPadAndAdjSettings("RightEdge");
             string fileName = GetIndicatorFileName(symbolfreq, "unadjclose");
-            DateTime lastUpdate = GetIndicatorCacheLastUpdate(symbolfreq, "origclose");
+            DateTime lastUpdate = GetIndicatorCacheLastUpdate(symbolfreq, "unadjclose");
 
             // Slashes are removed from the symbol only for this freshness lookup. The series
             // itself is fetched with the name unchanged.
@@ -172,7 +172,7 @@ namespace EllaRel.Integration.RightEdge
             if (Api.GetLastPriceUpdateTime(symbolfreq.Symbol.Name.Replace("/", "")) > lastUpdate
                 || Api.LastChangeOfPaddingAndAdjustmentSettings > lastUpdate)
             {
-                dateCounterUnadjustedClose = 0;
+                dateCounterAux1 = 0;
                 DateTime longStartDate = new DateTime(1950, 1, 1);
 
                 aux1 = Api.GetAux1TimeSeries(symbolfreq.Symbol.Name, longStartDate,

@@ -49,19 +49,19 @@ namespace EllaRel.Integration.RightEdge
                 switch (arg)
                 {
                     case "/AlvolixPriceAdjustment:None":
-                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("rightedge", AdjustmentType.RawUnadjusted);
+                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("rightedge", AdjustmentType.None);
                         break;
                     case "/AlvolixPriceAdjustment:Capital":
-                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("rightedge", AdjustmentType.CapitalAdjusted);
+                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("rightedge", AdjustmentType.Capital);
                         break;
                     case "/AlvolixPriceAdjustment:CapitalSpecial":
-                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("rightedge", AdjustmentType.CapitalSpecialAdjusted);
+                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("rightedge", AdjustmentType.CapitalSpecial);
                         break;
                     case "/AlvolixPriceAdjustment:TotalReturn":
                         EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("rightedge", AdjustmentType.TotalReturn);
                         break;
                     case "/AlvolixDatePadding:None":
-                        EllaRel.DataAccess.Api.StorePaddingSetting("rightedge", PaddingType.NoPadding);
+                        EllaRel.DataAccess.Api.StorePaddingSetting("rightedge", PaddingType.None);
                         break;
                     case "/AlvolixDatePadding:AllMarketDays":
                         EllaRel.DataAccess.Api.StorePaddingSetting("rightedge", PaddingType.AllMarketDays);

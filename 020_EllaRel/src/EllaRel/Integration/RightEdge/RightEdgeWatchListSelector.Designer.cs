@@ -219,6 +219,7 @@ namespace EllaRel.Integration.RightEdge
             this.btnTest.TabIndex = 3;
             this.btnTest.Text = "Test";
             this.btnTest.UseVisualStyleBackColor = true;
+            this.btnTest.Visible = false;
             this.btnTest.Click += new System.EventHandler(this.btnTest_Click);
             // 
             // tbNameSearch

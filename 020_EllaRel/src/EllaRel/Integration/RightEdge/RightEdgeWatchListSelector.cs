@@ -29,9 +29,6 @@ namespace EllaRel.Integration.RightEdge
 		
 		BrightIdeasSoftware.CellBorderDecoration cellDecoration;
 
-		private TD.SandBar.ContextMenuBarItem symbolContextMenuBarItem;
-		private TD.SandBar.MenuButtonItem menuItemQuickChart;
-		private TD.SandBar.MenuButtonItem menuItemSavedChartTypes;
 		
 		public RightEdgeWatchListSelector(IRightEdgeApp rightEdgeApp)
 		{
@@ -819,8 +816,8 @@ namespace EllaRel.Integration.RightEdge
 				return;
 			}
 
-			// Shift state is read from the WPF keyboard at click time; either shift key counts.
-			Boolean shiftPressed = System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftShift) || System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.RightShift);
+			// Shift state is read from the keyboard at click time; either shift key counts.
+			Boolean shiftPressed = (Control.ModifierKeys & Keys.Shift) == Keys.Shift;
 
 			int firstRow = e.RowIndex;
 			int lastRow = firstRow;
