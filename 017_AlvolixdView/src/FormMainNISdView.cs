@@ -1,6 +1,7 @@
 using BrightIdeasSoftware;
 using Microsoft.Win32;
 using EllaRel.DataAccess;
+using EllaRel.WatchListLibrary;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -107,12 +108,12 @@ namespace Alvolix.dView
         /// <summary>
         /// The registry is read again on every access; nothing is cached.
         /// </summary>
-        private bool isNDUInstalled => checkForNDUInstallKey();
+        private static bool isNDUInstalled => checkForNDUInstallKey();
         /// <summary>
         /// Empty unless the install flag is set, the bin folder exists and the dll is in it.
         /// tbinpath always ends in a backslash, so plain concatenation gives the file path.
         /// </summary>
-        string actualAPILocation
+        static string actualAPILocation
         {
             get
             {
@@ -134,7 +135,7 @@ namespace Alvolix.dView
         /// <summary>
         /// Re-checks the registry and the file system each time it is read.
         /// </summary>
-        bool isAPIavailable
+        static bool isAPIavailable
         {
             get
             {
@@ -148,7 +149,7 @@ namespace Alvolix.dView
         /// Only loads attempted after this registration reach the resolver. The runtime raises
         /// AssemblyResolve only when its normal probing fails.
         /// </summary>
-        public void HandleUnresovledAssemblies()
+        public static void HandleUnresovledAssemblies()
         {
             AppDomain currentDomain = AppDomain.CurrentDomain;
             currentDomain.AssemblyResolve += new ResolveEventHandler(currentDomain_AssemblyResolve);
@@ -158,7 +159,7 @@ namespace Alvolix.dView
         /// Only alvolix.data.dotnet is redirected, by exact, case-sensitive name. Returning null
         /// for any other assembly leaves the runtime's normal failure in place.
         /// </summary>
-        private Assembly currentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
+        private static Assembly currentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
             string assemblyName = new AssemblyName(args.Name).Name;
             if (assemblyName == "alvolix.data.dotnet" && isAPIavailable)
@@ -263,8 +264,8 @@ namespace Alvolix.dView
             // falls to the Weekdays button.
             savedPadType = (PaddingType)Enum.ToObject(typeof(PaddingType), Properties.Settings.Default.PadSetting);
             if (savedPadType == PaddingType.None) ribbonButtonDatePadNone.Checked = true;
-            else if (savedPadType == PaddingType.Cal) ribbonButtonDatePadCal.Checked = true;
-            else if (savedPadType == PaddingType.Market) ribbonButtondatePadMarket.Checked = true;
+            else if (savedPadType == PaddingType.AllCalendarDays) ribbonButtonDatePadCal.Checked = true;
+            else if (savedPadType == PaddingType.AllMarketDays) ribbonButtondatePadMarket.Checked = true;
             else ribbonButtonDatePadWeekdays.Checked = true;
 
             // AdjSetting is converted without a range check, just as PadSetting is.
@@ -366,9 +367,9 @@ namespace Alvolix.dView
             if (doLoadOnStart == LoadOnStart.Watchlist)
             {
                 tabControlLeftSideBarTop.SelectTab(tabPageWatchList);
-                foreach (Watchlist obj in fastDataListViewWatchlists.Objects)
+                foreach (UnloadedWatchlist obj in fastDataListViewWatchlists.Objects)
                 {
-                    if (obj.FullPathName == loadOnStartItem)
+                    if (obj.FullFilePath == loadOnStartItem)
                     {
                         this.fastDataListViewWatchlists.SelectObject(obj);
                         break;
@@ -491,19 +492,19 @@ namespace Alvolix.dView
                 {
                     if (isEquity(current)) foundEquityDB = true;
                     // Futures options are offered only when AFR or CME is available.
-                    if (current == Database.AFR || current == Database.CME) foundFuturesDB = true;
+                    if (current == Database.future || current == Database.contfuture) foundFuturesDB = true;
                     dblist.Add(new DatabaseNameItem(name, current));
-                    if (current == Database.AUS && auDelisted)
+                    if (current == Database.au && auDelisted)
                     {
-                        dblist.Add(new DatabaseNameItem(GetEnumDesc(Database.AUSDELISTED), Database.AUSDELISTED));
+                        dblist.Add(new DatabaseNameItem(GetEnumDesc(Database.asxdelisted), Database.asxdelisted));
                     }
-                    else if (current == Database.CAN && caDelisted)
+                    else if (current == Database.ca && caDelisted)
                     {
-                        dblist.Add(new DatabaseNameItem(GetEnumDesc(Database.CANDELISTED), Database.CANDELISTED));
+                        dblist.Add(new DatabaseNameItem(GetEnumDesc(Database.cadelisted), Database.cadelisted));
                     }
-                    else if (current == Database.USA && usDelisted)
+                    else if (current == Database.us && usDelisted)
                     {
-                        dblist.Add(new DatabaseNameItem(GetEnumDesc(Database.USADELISTED), Database.USADELISTED));
+                        dblist.Add(new DatabaseNameItem(GetEnumDesc(Database.usdelisted), Database.usdelisted));
                     }
                 }
             }
@@ -516,16 +517,12 @@ namespace Alvolix.dView
         /// </summary>
         private static bool isEquity(Database db)
         {
-            if (db == Database.USA ||
-             db == Database.USADELISTED ||
-             db == Database.AUS ||
-             db == Database.AUSDELISTED ||
-             db == Database.CRYPTO ||
-             db == Database.US_INDICES ||
-             db == Database.CAN ||
-             db == Database.ASEAN_PACIFIC ||
-             db == Database.CAN_30_Minute ||
-             db == Database.USA_30_Minute)
+            if (db == Database.us ||
+             db == Database.usdelisted ||
+             db == Database.au ||
+             db == Database.asxdelisted ||
+             db == Database.usindex ||
+             db == Database.ca)
                 return true;
             else
                 return false;
@@ -1000,7 +997,7 @@ namespace Alvolix.dView
         /// the stored value must end in a backslash: "C:\NDU\" gives "C:\NDU\bin\". A value that is
         /// not a string throws on the cast, is caught, and gives false.
         /// </summary>
-        private bool getNDUBinPath(out string binPath)
+        private static bool getNDUBinPath(out string binPath)
         {
             bool retVal = false;
             binPath = "";
@@ -1045,7 +1042,7 @@ namespace Alvolix.dView
         /// Only a DWORD equal to exactly 1 counts as installed. A string value fails the int cast
         /// and is caught as false.
         /// </summary>
-        private bool checkForNDUInstallKey()
+        private static bool checkForNDUInstallKey()
         {
             bool retVal = false;
 
@@ -1132,12 +1129,11 @@ namespace Alvolix.dView
                 clearContextMenu();            
                 #region - GET DATA -
 
-                var result = Api.FieldnameDescriptions(lastSelectedSecurity.AssetId);
+                var fnlist = Api.FieldnameDescriptions(lastSelectedSecurity.AssetID);
               
-                var fnlist = result.fieldNameList;
-                var opres = result.result;
+                OperationResult opres;
 
-                var fcontrol = Api.GetPriceController(lastSelectedSecurity.AssetId, Properties.Settings.Default.FormatFuturesAsQuoted);
+                var fcontrol = Api.GetPriceController(lastSelectedSecurity.AssetID, Properties.Settings.Default.FormatFuturesAsQuoted);
 
                 // Each aux column takes its caption, format and default visibility from the field
                 // descriptions of the selected asset, so the columns change meaning between
@@ -1313,11 +1309,11 @@ namespace Alvolix.dView
                 // Monthly are tested first, and anything else loads daily data.
                 if (ribbonButtonPeriodWeekly.Checked)
                 {
-                    int assetid = lastSelectedSecurity.AssetId;
+                    int assetid = lastSelectedSecurity.AssetID;
                     PaddingType padding = savedPadType;
                     AdjustmentType adj = savedAdjType;
 
-                    var result2 = Api.GetData(assetid, new DateTime(), new DateTime(), padding, adj, -1, "W", true, false);
+                    (OperationResult result, List<RecOHLC> data) result2 = Api.GetData(assetid, new DateTime(), DateTime.MaxValue, padding, adj, -1, "W", true, false);
                     
                     opres = result2.result;
                     pricedatalist = result2.data;
@@ -1326,11 +1322,11 @@ namespace Alvolix.dView
                 }
                 else if (ribbonButtonPeriodMonthly.Checked)
                 {
-                    int assetid = lastSelectedSecurity.AssetId;
+                    int assetid = lastSelectedSecurity.AssetID;
                     PaddingType padding = savedPadType;
                     AdjustmentType adj = savedAdjType;
 
-                    var result2 = Api.GetData(assetid, new DateTime(), new DateTime(), padding, adj, -1, "M", true, false);
+                    (OperationResult result, List<RecOHLC> data) result2 = Api.GetData(assetid, new DateTime(), DateTime.MaxValue, padding, adj, -1, "M", true, false);
                     
                     opres = result2.result;
                     pricedatalist = result2.data;
@@ -1339,11 +1335,11 @@ namespace Alvolix.dView
                 }
                 else
                 {
-                    int assetid = lastSelectedSecurity.AssetId;
+                    int assetid = lastSelectedSecurity.AssetID;
                     PaddingType padding = savedPadType;
                     AdjustmentType adj = savedAdjType;
 
-                    var result2 = Api.GetData(assetid, new DateTime(), new DateTime(), padding, adj, -1, "D", true, false);
+                    (OperationResult result, List<RecOHLC> data) result2 = Api.GetData(assetid, new DateTime(), DateTime.MaxValue, padding, adj, -1, "D", true, false);
                    
                     opres = result2.result;
                     pricedatalist = result2.data;
@@ -1361,7 +1357,7 @@ namespace Alvolix.dView
                 if (lblCodeOrAssetId.Text == "Code:")
                     txtCode.Text = (lastSelectedSecurity as Security).Symbol;
                 else
-                    txtCode.Text = (lastSelectedSecurity as Security).AssetId.ToString();
+                    txtCode.Text = (lastSelectedSecurity as Security).AssetID.ToString();
 
                 ribbonButtonScrollPrevious.Enabled = true;
                 ribbonButtonScrollNext.Enabled = true;
@@ -1923,15 +1919,15 @@ namespace Alvolix.dView
             }
             else if (ribbonButtonDatePadCal.Checked)
             {
-                savedPadType = PaddingType.Cal;
+                savedPadType = PaddingType.AllCalendarDays;
             }
             else if (ribbonButtondatePadMarket.Checked)
             {
-                savedPadType = PaddingType.Market;
+                savedPadType = PaddingType.AllMarketDays;
             }
             else
             {
-                savedPadType = PaddingType.Weekdays;
+                savedPadType = PaddingType.AllWeekDays;
             }
 
             Properties.Settings.Default.PadSetting = (uint)savedPadType;
@@ -2009,19 +2005,19 @@ namespace Alvolix.dView
                     bool junkandusermarket = false;
                     // AUSDELISTED, CANDELISTED and USADELISTED map to AUS, CAN and USA before the
                     // asset list is fetched. Only the status filter below tells them apart.
-                    if (DBToLoad == Database.AUSDELISTED)
+                    if (DBToLoad == Database.asxdelisted)
                     {
-                        DBToLoad = Database.AUS;
+                        DBToLoad = Database.au;
                         junkandusermarket = true;
                     }
-                    else if (DBToLoad == Database.CANDELISTED)
+                    else if (DBToLoad == Database.cadelisted)
                     {
-                        DBToLoad = Database.CAN;
+                        DBToLoad = Database.ca;
                         junkandusermarket = true;
                     }
-                    else if (DBToLoad == Database.USADELISTED)
+                    else if (DBToLoad == Database.usdelisted)
                     {
-                        DBToLoad = Database.USA;
+                        DBToLoad = Database.us;
                         junkandusermarket = true;
                     }
 
@@ -2032,10 +2028,8 @@ namespace Alvolix.dView
                         // The suffix comes from the first asset's symbol alone and is then
                         // appended to every symbol. If the first symbol is "BHP.au", every entry
                         // becomes Symbol + ".au". An empty asset list adds no suffix.
-                        var getSymbolRes = Api.GetSymbol(assetList[0].AssetId);
+                        string Symbol = Api.GetSymbol(assetList[0].AssetID);
 
-                        OperationResult result = getSymbolRes.result;
-                        string Symbol =getSymbolRes.asxSymbol;
                         if (Symbol.EndsWith(".au"))
                         {
                             posfix = ".au";
@@ -2065,7 +2059,7 @@ namespace Alvolix.dView
                         // status 100, so the two lists never overlap.
                         if (((junkandusermarket && a.StatusCode == 100) || (!junkandusermarket && a.StatusCode != 100)))
                         {
-                            securitryList.Add(new Security(a.AssetId, a.Symbol + posfix, a.Name + " " + a.Description));
+                            securitryList.Add(new Security(a.AssetID, a.Symbol + posfix, a.Name + " " + a.Description));
                         }
                     }
 
