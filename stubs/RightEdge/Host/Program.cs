@@ -24,8 +24,7 @@ namespace RightEdge.Host
         public static int Main(string[] args)
         {
             string pluginFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins");
-            List<Type> types = Directory.GetFiles(pluginFolder, "*.dll").SelectMany(f => Assembly.LoadFrom(f).GetExportedTypes())
-                .Where(t => t.IsClass && !t.IsAbstract).ToList();
+            List<Type> types = Directory.GetFiles(pluginFolder, "*.dll").SelectMany(ExportedTypes).Where(t => t.IsClass && !t.IsAbstract).ToList();
             // Found by their interfaces alone: the plug-in's types load its libraries only once it has registered its resolver.
             Type storeType = types.FirstOrDefault(t => t.GetInterfaces().Contains(typeof(IDataStore)));
             Type watchListType = types.FirstOrDefault(t => t.GetInterfaces().Contains(typeof(IWatchListPlugin)));
@@ -77,6 +76,19 @@ namespace RightEdge.Host
                 }
             });
             return 0;
+        }
+
+        /// <summary>The types of a dll in Plugins that load (a plug-in's own libraries may sit beside it).</summary>
+        private static IEnumerable<Type> ExportedTypes(string file)
+        {
+            try
+            {
+                return Assembly.LoadFrom(file).GetExportedTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
         }
 
         private static string NameOf(Type t)

@@ -49,28 +49,28 @@ namespace EllaRel.Integration.RightEdge
                 switch (arg)
                 {
                     case "/AlvolixPriceAdjustment:None":
-                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("rightedge", AdjustmentType.None);
+                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("RightEdge", AdjustmentType.None);
                         break;
                     case "/AlvolixPriceAdjustment:Capital":
-                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("rightedge", AdjustmentType.Capital);
+                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("RightEdge", AdjustmentType.Capital);
                         break;
                     case "/AlvolixPriceAdjustment:CapitalSpecial":
-                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("rightedge", AdjustmentType.CapitalSpecial);
+                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("RightEdge", AdjustmentType.CapitalSpecial);
                         break;
                     case "/AlvolixPriceAdjustment:TotalReturn":
-                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("rightedge", AdjustmentType.TotalReturn);
+                        EllaRel.DataAccess.Api.StorePriceAdjustmentSetting("RightEdge", AdjustmentType.TotalReturn);
                         break;
                     case "/AlvolixDatePadding:None":
-                        EllaRel.DataAccess.Api.StorePaddingSetting("rightedge", PaddingType.None);
+                        EllaRel.DataAccess.Api.StorePaddingSetting("RightEdge", PaddingType.None);
                         break;
                     case "/AlvolixDatePadding:AllMarketDays":
-                        EllaRel.DataAccess.Api.StorePaddingSetting("rightedge", PaddingType.AllMarketDays);
+                        EllaRel.DataAccess.Api.StorePaddingSetting("RightEdge", PaddingType.AllMarketDays);
                         break;
                     case "/AlvolixDatePadding:AllWeekDays":
-                        EllaRel.DataAccess.Api.StorePaddingSetting("rightedge", PaddingType.AllWeekDays);
+                        EllaRel.DataAccess.Api.StorePaddingSetting("RightEdge", PaddingType.AllWeekDays);
                         break;
                     case "/AlvolixDatePadding:AllCalendarDays":
-                        EllaRel.DataAccess.Api.StorePaddingSetting("rightedge", PaddingType.AllCalendarDays);
+                        EllaRel.DataAccess.Api.StorePaddingSetting("RightEdge", PaddingType.AllCalendarDays);
                         break;
                 }
             }
