@@ -255,8 +255,11 @@ namespace EllaRel.DataAccess
         [Description("Invalid")]
         Invalid = -1,
 
-        /// <summary>The updater's name for Invalid.</summary>
-        ERR = Invalid,
+        /// <summary>
+        /// The updater's answer for a subscribed name that matches no database (MainForm's task wizard).
+        /// </summary>
+        [Description("ERR")]
+        ERR = -2,
 
         /// <summary>
         /// Reserved and never used.
