@@ -391,8 +391,6 @@ using System.Collections.Generic;
                 else if (comboBoxContractType.SelectedIndex == 2)
                     ccNewUserItem.CType = ContractType.Proportional;
 
-                // The constructor reads the roll day from TDay, but the result is written to
-                // RollBefore.
                 if (comboBoxRollBefore.SelectedIndex == 0)
                     ccNewUserItem.RollBefore = TradingDay.LTD;
                 else if (comboBoxRollBefore.SelectedIndex == 1)

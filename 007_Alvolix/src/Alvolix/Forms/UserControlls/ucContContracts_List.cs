@@ -79,7 +79,7 @@ namespace Alvolix.Forms.UserControlls
 
             foreach (CCControllerItem item in listOfCC)
             {                
-                if (item.RollBefore == RollType.FirstNoticeDate)
+                if (item.RollBefore == TradingDay.FND)
                 {
                     item.NumDays = primarySettings.DaysBeforeFirstNoticeDate;
                 }
