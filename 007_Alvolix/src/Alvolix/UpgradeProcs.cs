@@ -533,6 +533,8 @@ public class UpgradeProcs
                             try
                             {
                                 File.Delete(downloadTempFile);
+                                if (File.Exists(backupfile))
+                                    File.Move(backupfile, localFile);
                             }
                             catch { }
                             string txt = txt1;

@@ -85,7 +85,7 @@ namespace Distribution
                 // empty.
                 if (G.Cfg.MissingFiles == null || G.Cfg.MissingFiles.Count <= 0)
                 {
-                    GetListOfMissingDBs();
+                    DownloadNewDBProcs.GetListOfMissingDBs();
                 }
 
                 if (cancelled)
@@ -202,9 +202,11 @@ namespace Distribution
                     NduRegFuncs.WriteNduTradApps("SegmentedType", 1);
                     maxthreads = 1;
                 }
-                // Neither a cancelled nor a failed download calls getNextDatabase, so the download
-                // chain stops here after the temporary file is removed.
+                // A cancelled download ends the chain here. A failed one goes on with the next
+                // server (after the connectivity ping) once the temporary file is removed.
                 cleanUpFiles();
+                if (!e.Cancelled)
+                    getNextDatabase();
             }
         }
 
@@ -484,7 +486,7 @@ namespace Distribution
                 if (lastDownloadHadPossibleInternetConnectionFail)
                 {
                     IPStatus pingStatus;
-                    if (!doPing("8.8.8.8", out pingStatus))
+                    if (!DownloadNewDBProcs.doPing("8.8.8.8", out pingStatus))
                     {
                         goToFinished(CallbackFlag.DownloadNoInternetConnectivity);
                         return;
@@ -773,41 +775,6 @@ namespace Distribution
 
         }
         
-        /// <summary>
-        /// This returns true only for a successful reply within 5 seconds. Any exception gives
-        /// false with Unknown status.
-        /// </summary>
-        private bool doPing(string pingUrl, out IPStatus returnval)
-        {
-            string who = pingUrl;
-
-            Ping pingSender = new Ping();
-
-            try
-            {
-                // Wait 5 seconds for a reply.
-                PingReply reply = pingSender.Send(who, 5000);
-
-                returnval = reply.Status;
-                if (reply.Status == IPStatus.Success)
-                {
-                    return true;
-                }
-                else
-                    return false;
-            } // try
-
-            catch
-            {
-
-                //Ignore
-            } // catch
-
-            
-            returnval = IPStatus.Unknown;
-            return false;
-        }
-
         #endregion
 
         #region General helper functions
@@ -822,208 +789,6 @@ namespace Distribution
             G.Cfg.AddDBProblemEvent(database, dbFileName, msg);
         }
 
-        public static void GetListOfMissingDBs()
-        {
-            bool missingDBs; bool outofdateDBs;
-            GetListOfMissingDBs(false, out missingDBs, out outofdateDBs);
-        }
-
-        public static void GetListOfMissingDBs(out bool missingDBs, out bool outofdateDBs)
-        {
-            GetListOfMissingDBs(false, out missingDBs, out outofdateDBs);
-        }
-
-        public static void GetListOfMissingDBs(Boolean includeDisabledHistoryDownloads, out bool missingDBs, out bool outofdateDBs)
-        {
-            G.Cfg.MissingFiles = new List<HistoryToDownload>();
-
-            missingDBs = false;
-            outofdateDBs = false;
-
-            foreach (ValidDBClass vdb in G.Cfg.PS.ValidHistoryDBs)
-            {
-                bool checkthisdb = vdb.DownloadHistory;
-
-                if (includeDisabledHistoryDownloads)
-                    checkthisdb = true;
-
-                bool dbIsEmpty = FileIsEmpty(vdb.DBName);
-                bool isMissingCobraPair = DBPairIsMissing(vdb.DBName);
-                bool outofdate = OutOfDateEdition(vdb.CommonDBName);
-                bool missingfile = DBIsMissing(vdb.DBName);
-
-                // A database with history download turned off is still checked if it is active.
-                if (!checkthisdb)
-                    checkthisdb = vdb.Active;
-
-                if (checkthisdb)
-                {
-                    // NG-type databases are included only when missing, empty or missing their
-                    // pair. An out-of-date edition alone does not add them.
-                    if (((isMissingCobraPair || missingfile || (((vdb.TypeOfDB == DBType.NG) ? false : outofdate))) || dbIsEmpty))
-                    {
-                        if (dbIsEmpty || isMissingCobraPair || missingfile)
-                        {
-                            missingDBs = true;
-                        }
-                        if (outofdate)
-                        {
-                            outofdateDBs = true;
-                        }
-
-                        //If it is out of date then it can't be downloaded anyway
-                        if ((outofdate) && (!isMissingCobraPair))
-                        {
-                            vdb.Active = false;
-                        }
-
-                        if (vdb.Active)
-                        {
-                            if (!vdb.Halted)
-                            {
-                                // Halted databases are never queued, and
-                                // AddFileToListOfMissingFiles ignores a name that is already in
-                                // the list.
-                                AddFileToListOfMissingFiles(ref G.Cfg.MissingFiles, vdb.DBName, vdb.Active);
-                            }
-                        }
-                    }
-                }
-            }
-
-            if ((!File.Exists(G.Cfg.DataPth + "core.ngdb")) && (G.Cfg.PS.ValidHistoryDBs.Count > 0))
-            {
-                // Core goes to the front so it is downloaded before any other database.
-                G.Cfg.MissingFiles.Insert(0, new HistoryToDownload("core", true));
-            }
-        }
-
-        /// <summary>
-        /// True when the info cannot be read, when there is no pricecurrent entry, or when its last
-        /// date is more than six months old.
-        /// </summary>
-        private static bool OutOfDateEdition(string exchange)
-        {
-            DateTime dtLast = DateTime.MinValue;
-
-            CobraDatabaseInfo cdbi = CobraExtraTools.GetCobraDatabaseInfo(exchange);
-            if (cdbi == null)
-            {
-                G.Cfg.AddLogLine("Could not deserliaze last updated information for DB : " + exchange);
-                return true;
-            }
-
-            foreach (LastUpdateClass db in cdbi.TablesLastUpdated)
-            {
-                if (db.Item == "pricecurrent")
-                {
-                    // LastDate is stored as an OLE Automation date, which is a day count.
-                    dtLast = DateTime.FromOADate((double)db.LastDate);
-                    break;
-                }
-            }
-
-            if (dtLast != DateTime.MinValue)
-            {
-                if (DateTime.Now.AddMonths(-6) > dtLast)
-                {
-                    return true;
-                }
-                else
-                    return false;
-            }
-
-            return true;
-        }
-
-        private static void AddFileToListOfMissingFiles(ref List<HistoryToDownload> missingFiles, string filename, bool active)
-        {
-            if (missingFiles.Find(delegate(HistoryToDownload h)
-            { return h.Filename == filename; }) == null)
-            {
-                missingFiles.Add(new HistoryToDownload(filename, active));
-            }
- 
-        }
-
-        private static bool DBPairIsMissing(string dbname)
-        {
-            if (dbname == "core")
-            {
-                if (!System.IO.File.Exists((G.Cfg.DataPth + "core.ngdb")))
-                {
-                    return true;
-                }
-                else
-                {
-                    return false;
-                }
-            }
-
-            // The pair counts as missing only when the core_ file is absent and the matching price
-            // folder is not in the OK state.
-            bool core = false;
-            if (dbname.StartsWith("core_"))
-            {
-                core = !(System.IO.File.Exists((G.Cfg.DataPth + dbname + ".ngdb")));
-            }
-                
-            //For the moment just focus on COBRA price folders on disk
-            string cobraex = dbname.Replace("price_", "").Replace("core_", "");
-            if (core && (CobraExtraTools.IsValidCobraPriceDatabase(cobraex) != CobraExtraTools.CobraDBDiskState.OK))
-            {
-                return true;
-            }
-
-            return false;
-        }
-
-        private static bool DBIsMissing(string dbname)
-        {
-            if (dbname == "core")
-            {
-                if (!System.IO.File.Exists((G.Cfg.DataPth + "core.ngdb")))
-                {
-                    return true;
-                }
-                else
-                {
-                    return false;
-                }
-            }
-
-            return !(System.IO.File.Exists((G.Cfg.DataPth + dbname + ".ngdb")));
-        }
-
-        private static string GetFullDBPath(string dbname)
-        {
-            if (dbname == "core")
-            {
-                return G.Cfg.DataPth + "core.ngdb";
-            }
-            return G.Cfg.DataPth + dbname + ".ngdb";
-        }
-
-        /// <summary>
-        /// A file that is missing or cannot be read also counts as empty.
-        /// </summary>
-        public static bool FileIsEmpty(string dbname)
-        {
-            try
-            {
-                FileInfo fi = new FileInfo(GetFullDBPath(dbname));
-                if (fi.Length == 0)
-                {
-                    return true;
-                }
-                return false;
-            }
-            catch
-            {
-                return true;
-            }
-        }
-        
         private void controller_Message(string msg)
         {
             G.Cfg.AddLogLine(msg);
@@ -1081,7 +846,7 @@ namespace Distribution
                         FileStream fs = File.OpenRead(decompressNGDBLName);
                         // This sets the code page used for entry names in every ZipFile in the
                         // process, not just this one.
-                        ZipConstants.DefaultCodePage = 437;
+                        ZipStrings.CodePage = 437;
                         zFile = new ZipFile(fs);
 
                         foreach (ZipEntry zipEntry in zFile)

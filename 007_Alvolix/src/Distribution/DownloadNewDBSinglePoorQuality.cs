@@ -180,7 +180,7 @@ namespace Distribution
 
                 if (G.Cfg.MissingFiles == null || G.Cfg.MissingFiles.Count <= 0)
                 {
-                    DownloadNewDBSinglePoorQuality.GetListOfMissingDBs();
+                    DownloadNewDBProcs.GetListOfMissingDBs();
                 }
 
                 if (this.cancelled)
@@ -353,25 +353,6 @@ namespace Distribution
         }
 
 
-        private bool doPing(string pingUrl, out IPStatus returnval)
-        {
-            string what = pingUrl;
-
-            Ping pingSender = new Ping();
-            try
-            {
-                PingReply reply = pingSender.Send(what, 5000);
-                returnval = reply.Status;
-                if (reply.Status == IPStatus.Success) return true;
-                else return false;
-            }
-            catch
-            {
-            }
-            returnval = IPStatus.Unknown;
-            return false;
-        }
-
 
         private void getNextDatabase()
         {
@@ -396,7 +377,7 @@ namespace Distribution
                 if (lastDownloadHadPossibleInternetConnectionFail)
                 {
                     IPStatus status;
-                    if (!doPing("8.8.8.8", out status))
+                    if (!DownloadNewDBProcs.doPing("8.8.8.8", out status))
                     {
                         goToFinished(CallbackFlag.papse_DNSfail);
                     }
@@ -707,98 +688,12 @@ namespace Distribution
         {
         }
 
-        private void Dl_DownloadProgressChanged(object sender, CSMultiThreadedWebDownloader.DownloadProgressChangedEventArgs e)
-        {
-            //prevent a screen flood by only notifying every 1 second.
-            if (DateTime.Now > this.lastNotificationTime.AddSeconds(1))
-            {
-                doProgressBar(0, (int)((long)e.ReceivedSize * 100 / e.TotalSize));
-                this.lastNotificationTime = DateTime.Now;
-            }
-        }
-
         #endregion
 
 
         #endregion
 
 
-
-        public static void GetListOfMissingDBs(bool includeDisabledHistoryDownloads)
-        {
-            bool missing, outofdate;
-            GetListOfMissingDBs(includeDisabledHistoryDownloads, out missing, out outofdate);
-        }
-
-        public static void GetListOfMissingDBs()
-        {
-            bool missingdb, outofdatedb;
-            GetListOfMissingDBs(false, out missingdb, out outofdatedb);
-        }
-
-        public static void GetListOfMissingDBs(out bool missingDBs, out bool outofdateDBs)
-        {
-            GetListOfMissingDBs(false, out missingDBs, out outofdateDBs);
-        }
-
-        public static void GetListOfMissingDBs(bool includeDisabledHistoryDownloads, out bool missingDBs, out bool outofdateDBs)
-        {
-            G.Cfg.MissingFiles = new List<HistoryToDownload>();
-            missingDBs = false;
-            outofdateDBs = false;
-
-            foreach (ValidDBClass db in G.Cfg.PS.ValidHistoryDBs)
-            {
-
-                bool downloadDBHistory = db.DownloadHistory;
-                if (includeDisabledHistoryDownloads)
-                {
-                    downloadDBHistory = true;
-                }
-
-
-                bool fileisempty = DownloadNewDBSinglePoorQuality.FileIsEmpty(db.DBName);
-                bool dbpairismissing = DBPairIsMissing(db.DBName);
-                bool outofdatedition = OutOfDateEdition(db.CommonDBName);
-                bool dbismissing = DBIsMissing(db.DBName);
-
-                if (!downloadDBHistory)
-                {
-                    downloadDBHistory = db.Active;
-                }
-
-                if (downloadDBHistory)
-                {
-                    if ((dbpairismissing || dbismissing || (db.TypeOfDB != DBType.Core && outofdatedition)) || fileisempty)
-                    {
-                        if (fileisempty || dbpairismissing || dbismissing)
-                        {
-                            missingDBs = true;
-                        }
-
-                        if (outofdatedition) outofdateDBs = true;
-
-                        if (outofdatedition && !dbpairismissing) db.Active = false;
-                        if (dbismissing) db.Active = true;
-
-
-                        ////fix #3 - when the database is misisng, or out of date, but for some reason the active status is "false" from a factory setting (test pdu's) then set the active status to "true" to force a download
-
-                        if (db.Active && !db.Halted) DownloadNewDBSinglePoorQuality.AddFileToListOfMissingFiles(ref G.Cfg.MissingFiles, db.DBName, db.Active);
-                    }
-                }
-            }
-
-            //core support - if core database is totally missing then download it
-            string corename = G.Cfg.DataPth + "core.ngdb";
-            if (!File.Exists(corename))
-            {
-                if (G.Cfg.PS.ValidHistoryDBs.Count > 0)
-                {
-                    G.Cfg.MissingFiles.Insert(0, new HistoryToDownload("core", true));
-                }
-            }
-        }
 
         private void doProgressBar(int bar, int percent)
         {
@@ -820,117 +715,9 @@ namespace Distribution
             doProgressBar(0, (int)percentout);
         }
 
-        private static bool OutOfDateEdition(string exchange)
-        {
-            DateTime priceCurrentMax = DateTime.MinValue;
-
-            //check and renew priceCurrenMax as we go
-            EllaRel.DataAccess.CobraDatabaseInfo cdi = CobraExtraTools.GetCobraDatabaseInfo(exchange);
-            if (cdi == null)
-            {
-                G.Cfg.AddLogLine("Could not deserliaze last updated information for DB : " + exchange);
-                //safe option
-                return true;
-            }
-            foreach (EllaRel.DataAccess.LastUpdateClass item in cdi.TablesLastUpdated)
-            {
-                if (item.Item == "pricecurrent")
-                {
-                    priceCurrentMax = DateTime.FromOADate(item.LastDate);
-                    break;
-                }
-            }
-            if (priceCurrentMax != DateTime.MinValue)
-            {
-                if (DateTime.Now.AddMonths(-6) > priceCurrentMax)
-                {
-                    return true;
-                }
-                else
-                {
-                    return false;
-                }
-            }
-
-            return true;
-        }
-
-        private static void AddFileToListOfMissingFiles(ref List<HistoryToDownload> missingFiles, string filename, bool active)
-        {
-            HistoryToDownload dd = missingFiles.Find(delegate(HistoryToDownload h) { return h.Filename == filename; });
-            if (dd == null)
-            {
-                missingFiles.Add(new HistoryToDownload(filename, active));
-            }
-
-        }
-
         private void sendEventCallback(CallbackFlag flag, int param1, int param2, string msg, bool log)
         {
             Message?.Invoke(flag, param1, param2, msg, log);
-        }
-
-        private static bool DBPairIsMissing(String dbname)
-        {
-            if (dbname == "core")
-            {
-                string DBName = G.Cfg.DataPth + "core.ngdb";
-                return !File.Exists(DBName);
-            }
-            else
-            {
-                bool needsCorePair = false;
-                if (dbname.StartsWith("core_"))
-                {
-                    string DBName2 = G.Cfg.DataPth + dbname + ".ngdb";
-                    needsCorePair = !File.Exists(DBName2);
-                }
-
-                string priceDBName = dbname.Replace("price_", "").Replace("core_", "");
-                if (needsCorePair && (CobraExtraTools.IsValidCobraPriceDatabase(priceDBName) != CobraExtraTools.CobraDBDiskState.OK))
-                {
-                    return true;
-                }
-                return false;
-            }
-        }
-
-        private static bool DBIsMissing(String dbname)
-        {
-            if (dbname == "core")
-            {
-                string DBName = G.Cfg.DataPth + "core.ngdb";
-                return !File.Exists(DBName);
-            }
-            else
-            {
-                string DBName = G.Cfg.DataPth + dbname + ".ngdb";
-                return !File.Exists(DBName);
-            }
-        }
-
-        private static String GetFullDBPath(String dbname)
-        {
-            if (dbname == "core")
-            {
-                return G.Cfg.DataPth + "core.ngdb";
-            }
-            else
-            {
-                return G.Cfg.DataPth + dbname + ".ngdb";
-            }
-        }
-
-        public static bool FileIsEmpty(String dbname)
-        {
-            try
-            {
-                System.IO.FileInfo fi = new System.IO.FileInfo(GetFullDBPath(dbname));
-                return (fi.Length == 0);
-            }
-            catch
-            { }
-            return true;
         }
 
         private void decompress()
@@ -959,7 +746,7 @@ namespace Distribution
                     {
                         FileStream fs = File.OpenRead(decompressNGDBLName);
                         // set the config setting so we don't ant to use the new libarry unicode interpretation - won't matter in ngdb file
-                        ZipConstants.DefaultCodePage = 437;
+                        ZipStrings.CodePage = 437;
                         zf = new ZipFile(fs);
 
                         foreach (ZipEntry zipEntry in zf)
