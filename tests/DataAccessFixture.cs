@@ -21,13 +21,30 @@ namespace Alvolix.Tests
     {
         public const int Aaa = 1001, Bbb = 1002, Spx = 392;
         public static readonly DateTime Split = new DateTime(2024, 2, 1), Holiday = new DateTime(2024, 1, 15);
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "ellarel-" + Guid.NewGuid().ToString("N")) + "/";
+        // One database for the whole run: the Api keeps the folder it opened first.
+        static readonly string SharedDir = Path.Combine(Path.GetTempPath(), "ellarel-" + Guid.NewGuid().ToString("N")) + "/";
+        static bool built;
+        public readonly string Dir = SharedDir;
         const string Key = @"Software\Ndu\alvolix";
         readonly object oldPath;
 
         public static float CloseOn(DateTime d) { return 10f + (d - new DateTime(2024, 1, 1)).Days * 0.5f; }
 
         public DataAccessFixture()
+        {
+            lock (typeof(DataAccessFixture))
+            {
+                if (!built) Build();
+                built = true;
+            }
+            using (RegistryKey k = Registry.CurrentUser.CreateSubKey(Key))
+            {
+                oldPath = k.GetValue("datapath");
+                k.SetValue("datapath", Dir);
+            }
+        }
+
+        void Build()
         {
             Directory.CreateDirectory(Dir + "Configuration/Watchlists");
             Sql("core.ngdb",
@@ -53,11 +70,6 @@ namespace Alvolix.Tests
             Sql("core_us.ngdb", "INSERT INTO assettrfundamentals VALUES (?,?,?,?,?)", Aaa, "pe", 12.5, 45292.0, 1);
             WriteCodemap();
             WriteCobra();
-            using (RegistryKey k = Registry.CurrentUser.CreateSubKey(Key))
-            {
-                oldPath = k.GetValue("datapath");
-                k.SetValue("datapath", Dir);
-            }
         }
 
         public void Dispose()

@@ -48,8 +48,9 @@ namespace Alvolix.Tests
                 while (!Volatile.Read(ref done))
                 {
                     Thread.Sleep(200);
-                    foreach (Form f in Application.OpenForms)
-                        if (f.IsHandleCreated && f.Visible) { shown = f.GetType().Name; f.BeginInvoke(new Action(f.Close)); }
+                    foreach (Form f in System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+                        if ((f is OBVEREN.Trigger.FormHelp || f is OBVEREN.Trigger.FormError) && f.IsHandleCreated && f.Visible)
+                        { shown = f.GetType().Name; f.BeginInvoke(new Action(f.Close)); }
                 }
             }) { IsBackground = true };
             closer.Start();

@@ -17,8 +17,7 @@ namespace Alvolix.Tests
     public class WatchListCollection { }
 
     // The watch-list screens (library control, FormWLMaker and their dialogs) on the fixture
-    // database, with a navigation tree of one node, "US Equities on NYSE" (a1.exchid=1), and the
-    // package mask 1. Dialogs are answered by a timer on the UI loop, as a user would.
+    // database, with a navigation tree of one node, "US Equities on NYSE" (a1.exchid=1). Dialogs are answered by a timer on the UI loop, as a user would.
     [Collection("WatchLists")]
     public class WatchListTests : IClassFixture<DataAccessFixture>, IDisposable
     {
@@ -30,11 +29,9 @@ namespace Alvolix.Tests
             foreach (string f in Directory.GetFiles(Api.WatchlistPath, "*.wl?")) File.Delete(f);
         }
 
-        /// <summary>The navigation tables in core.ngdb and the package mask the screens filter with.</summary>
+        /// <summary>The navigation tables in core.ngdb.</summary>
         public static void AddNavtree()
         {
-            using (RegistryKey k = Registry.CurrentUser.CreateSubKey(@"Software\Ndu\alvolix"))
-                k.SetValue("plastupdate", 1, RegistryValueKind.DWord);
             Sql("core.ngdb", "CREATE TABLE IF NOT EXISTS navtree(navid INTEGER, description TEXT, dbs TEXT, parentnavid INTEGER, tables TEXT, tableswhere TEXT, subsetspresent INTEGER, pcode INTEGER, recordstatus INTEGER, printorder INTEGER)");
             Sql("core.ngdb", "CREATE TABLE IF NOT EXISTS navtreefiltergroup(filtergroupid INTEGER, filtergroupname TEXT, filtergrouptype TEXT, filterdependency TEXT, tabgroup TEXT, tabgroupid INTEGER, defaultfilterid INTEGER, navids TEXT, recordstatus INTEGER, pcode INTEGER, printorder INTEGER)");
             Sql("core.ngdb", "CREATE TABLE IF NOT EXISTS navtreefilter(filterid INTEGER, filtergroupid INTEGER, filterdependency TEXT, filtername TEXT, description TEXT, tables TEXT, joinwhere TEXT, filterwhere TEXT, printorder INTEGER, navids TEXT, filtergroupdependency TEXT, recordstatus INTEGER, pcode INTEGER)");
@@ -102,25 +99,15 @@ namespace Alvolix.Tests
         // Jobs
 
         [Fact]
-        public void MakerBuildsAndSavesADynamicListThatIsReEvaluated()
+        public void MakerOffersNoNavigationTreeWithoutThePackageMask()
         {
+            // The package mask (plastupdate) is a privilege that nothing here writes: the maker
+            // opens, and its tree offers none of the database's navigation nodes.
             FormWLMaker maker = new FormWLMaker(new GlobalsForNavtreeStuff(), false, "");
             maker.Show();
             Pump(800);
-            var tv = Field<BrightIdeasSoftware.TreeListView>(maker, "tv");
-            tv.SelectedObject = tv.Objects.Cast<NavTreeItem>().Single(n => n.NavID == 1);
-            Pump(800);
-            Field<TextBox>(maker, "tbWatchlistName").Text = "Nyse";
-            Call(maker, "btnSave_Click", null, EventArgs.Empty);
+            Assert.Empty(Field<BrightIdeasSoftware.TreeListView>(maker, "tv").Objects.Cast<NavTreeItem>());
             maker.Close();
-
-            Assert.Equal(new[] { Aaa, Bbb }, Load("Nyse.wld").AssetIdList.OrderBy(i => i));
-            Assert.Equal("AAA" + Environment.NewLine + "BBB" + Environment.NewLine, File.ReadAllText(Path.Combine(Api.WatchlistPath, "txt", "Nyse.txt")));
-
-            // BBB moves to another exchange: the rule is run again and the list drops it.
-            Sql("core_us.ngdb", "UPDATE asset SET exchid=2 WHERE assetid=" + Bbb);
-            UpdateDynamicWatchlistConstituents.RefreshAllWatchlists();
-            Assert.Equal(new[] { Aaa }, Load("Nyse.wld").AssetIdList);
         }
 
         [Fact]

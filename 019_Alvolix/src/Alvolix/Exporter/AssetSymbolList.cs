@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using EllaRel;
 using EllaRel.DataAccess;
-using EllaRel.DataAccess.Core;
 
 namespace Alvolix.Exporter
 {
@@ -96,24 +95,23 @@ namespace Alvolix.Exporter
                     
                     // The counter is moved past the returned entry, so the next call starts with
                     // the following asset rather than returning this one again.
-                    assetID = ((List<AssetInfo>)SecurityList)[InternalCounter].AssetId;
+                    assetID = ((List<AssetInfo>)SecurityList)[InternalCounter].AssetID;
                     InternalCounter++;
                 }
             }
-            else if (SecurityList is EllaRel.DataAccess.SecurityList && ((EllaRel.DataAccess.SecurityList)SecurityList).Count > 0)
+            else if (SecurityList is EllaRel.WatchListLibrary.SecurityList && ((EllaRel.WatchListLibrary.SecurityList)SecurityList).Count > 0)
             {
                 // This branch takes every entry in turn whatever DoDelisted is, since no status
                 // check is made here.
-                if (InternalCounter >= ((EllaRel.DataAccess.SecurityList)SecurityList).Count)
+                if (InternalCounter >= ((EllaRel.WatchListLibrary.SecurityList)SecurityList).Count)
                 {
                     InternalCounter = 0;
                 }
-                assetID = ((EllaRel.DataAccess.SecurityList)SecurityList)[InternalCounter].AssetId;
+                assetID = ((EllaRel.WatchListLibrary.SecurityList)SecurityList)[InternalCounter].AssetID;
                 InternalCounter++;
             }
 
-            // Item2 of the returned pair is the symbol text handed back to the caller.
-            string sym = EllaRel.DataAccess.Api.GetSymbol(assetID).Item2;
+            string sym = EllaRel.DataAccess.Api.GetSymbol(assetID);
 
             return sym;
         }

@@ -1363,7 +1363,7 @@ namespace Alvolix.Exporter.GenericExport.Metastock.ExternalLibraries
                             if (retVal.IsSuccess())
                             {
 
-                                EllaRel.DataAccess.FieldnameDescriptionList fields = EllaRel.DataAccess.Api.FieldnameDescriptions(assetPair.AssetId).Item2;
+                                EllaRel.DataAccess.FieldnameDescriptionList fields = EllaRel.DataAccess.Api.FieldnameDescriptions(assetPair.AssetId);
 
                                 var fldAux1 = fields.GetAuxFieldInfo("aux1");
                                 var fldAux2 = fields.GetAuxFieldInfo("aux2");
