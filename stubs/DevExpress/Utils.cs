@@ -147,12 +147,12 @@ namespace DevExpress.Utils.Taskbar
     /// <summary>The taskbar overlay icon becomes the owning form's icon (Linux has no overlay).</summary>
     public class TaskbarAssistant : Component
     {
-        private Icon overlay;
+        private Image overlay;
         public Control ParentControl { get; set; }
-        public Icon OverlayIcon
+        public Image OverlayIcon
         {
             get => overlay;
-            set { overlay = value; if (ParentControl?.FindForm() is Form f && value != null) f.Icon = value; }
+            set { overlay = value; if (ParentControl?.FindForm() is Form f && value is Bitmap b) f.Icon = Icon.FromHandle(b.GetHicon()); }
         }
     }
 }
