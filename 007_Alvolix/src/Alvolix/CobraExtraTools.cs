@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.IO;
 using Alvolix;
-using Alvolix.PluginSupport;
 using EllaRel.DataAccess;
 
 namespace Alvolix
@@ -42,7 +41,7 @@ namespace Alvolix
         public static bool CheckForCorruptValidDatabases()
         {
             bool isCorrupt = false;
-            foreach (Alvolix.PluginSupport.ValidDBClass vf in G.Cfg.PS.ValidHistoryDBs)
+            foreach (ValidDBClass vf in G.Cfg.PS.ValidHistoryDBs)
             {
                 if (vf.Active)
                 {
@@ -650,7 +649,7 @@ namespace Alvolix
                     }
                     // The Active flag of the matching entry in ValidNgzDBs overrides dbc.Active.
                     // The first match by exact DBName wins.
-                    foreach (Alvolix.PluginSupport.ValidDBClass vf in G.Cfg.PS.ValidNgzDBs)
+                    foreach (ValidDBClass vf in G.Cfg.PS.ValidNgzDBs)
                     {
                         if (vf.DBName == dbc.DBName)
                         {

@@ -2,30 +2,15 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using DevExpress.XtraTab;
 using Microsoft.Win32;
 using EllaRel.DataAccess;
-using EllaRel.DataAccess.Core;
-using EllaRel.DataAccess.Core.Model;
-using EllaRel.Alvolix200;
-using EllaRel.Storage;
-using EllaRel.Storage.Data.SQLite;
-using ndu.general;
-using ndu.general.Class.API;
 using CalriNex;
-using NDU_Third_Party_UI;
-using NmsFunctions;
 using Alvolix;
-using Alvolix.Classes;
 using Alvolix.Exporter;
 using Alvolix.Forms;
 using Alvolix.Utils;
 using Alvolix.Utils.MessageBoxExLib;
-using EllaRel.Export.DataServices;
-using EllaRel.Alvolix200;
 using EllaRel.WatchListLibrary;
-using Npgsql;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -36,19 +21,12 @@ using System.Runtime.InteropServices;
 using System.Web;
 using System.Windows.Forms;
 using Alvolix.distribute.Forms;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Common = Distribution.DBDownloadFunctions.Common;
-using RegCount = Distribution.MaintenanceAPIFunctions.RegCount;
-using EllaRel.DataAccess.WebAPI;
-using CategoryInfo = EllaRel.DataAccess.Core.Model.CategoryInfo;
 using EllaRel.DataAccess;
-using HealthCheckApp;
 using EllaRel.WatchListLibrary;
 using System.ServiceProcess;
 using System.Management;
 
 
-using FileDowloaderHelper;
 
 using Alvolix.Exporter;
 
@@ -57,12 +35,7 @@ using Microsoft.VisualBasic.Logging;
 
 using System.Runtime.Remoting.Contexts;
 using System.Security.Cryptography;
-using Alvolix.Classes.Integration_UI;
-using Alvolix.Classes.Integration_UI.XtraUserControlCode;
-using Alvolix.Forms.Integration;
 using static EllaRel.WatchListLibrary.WatchlistLibraryUserControl;
-using CategorySortedTreeViewNode = NDU_Third_Party_UI.CategorySortedTreeViewNode;
-using Alvolix.Classes.Third_Party_UI;
 
 namespace Alvolix
 {

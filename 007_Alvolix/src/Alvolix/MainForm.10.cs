@@ -14,15 +14,8 @@ using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraGrid.Views.Layout;
-using DevExpress.XtraGrid.Views.Layout.ViewInfo;
 using Microsoft.Win32;
-using EllaRel.DataAccess.API.Connectors;
-using EllaRel.Integration.Core;
 using Alvolix.Forms;
-using Alvolix.General.AutoUpdate;
-using Alvolix.General.Compress.Zip;
-using Alvolix.DataAccess.Data;
 using Alvolix.Utils;
 using onlyconnect;
 #endregion

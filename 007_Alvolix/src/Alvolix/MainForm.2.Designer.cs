@@ -7,7 +7,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 
 using Alvolix.Properties;
-using ndu.general;
 
 namespace Alvolix
 {

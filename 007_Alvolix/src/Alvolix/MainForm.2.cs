@@ -11,9 +11,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Reflection;
 using Alvolix;
-using Alvolix.Mailer;
 using Alvolix.Utils;
-using ICSharpCode.SharpZipLib.Zip;
 using DevExpress.XtraEditors.Controls;
 using Alvolix.Exporter;
 using System.Runtime.InteropServices;
@@ -22,11 +20,9 @@ using System.Xml;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Columns;
 using Alvolix.distribute.Forms;
-using Microsoft.WindowsAPICodePack.Shell;
 using IWshRuntimeLibrary;
 using System.Diagnostics.Eventing;
 using CalriNex;
-using DevExpress.LookAndFeel.Design;
 using System.Reflection.Emit;
 
 #endregion

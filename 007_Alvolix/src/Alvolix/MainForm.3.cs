@@ -1,10 +1,5 @@
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.ViewInfo;
-using EllaRel.DataAccess.API;
-using EllaRel.DataAccess.Core;
-using EllaRel.DataAccess.WebAPI;
-using EllaRel.Integration.Core;
 using System;
 using System.IO.Compression;
 using System.Web;

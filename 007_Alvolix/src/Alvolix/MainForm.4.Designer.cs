@@ -2,12 +2,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using System;
-using DevExpress.XtraBars.Docking;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Layout;
-using DevExpress.XtraGrid.Views.WinExplorer;
-using DevExpress.XtraGrid.Views.Card;
-using DevExpress.XtraGrid.Registrator;
 
 namespace Alvolix
 {

@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid;
-using ICSharpCode.SharpZipLib.Zip;
 using Alvolix.Exporter;
 using Alvolix.Flags;
 

@@ -7,29 +7,21 @@ using System.Drawing.Text;
 using System.Data.SqlClient;
 using System.Web;
 using Alvolix.Utils;
-using alvolix.exporter;
 using System.IO;
-using Alvolix.Utils.HelpLib;
 using System.Management;
 using System.ServiceProcess;
 using System.Diagnostics;
 using Distribution;
-using ICSharpCode.SharpZipLib.Zip;
 using onlyconnect;
 using Alvolix.Utils.MessageBoxExLib;
 using CalriNex;
-using Alvolix.MiniNumericUpDown;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Layout.Drawing;
-using DevExpress.XtraBars.Navigation;
 using Alvolix.Properties;
-using DevExpress.Utils.Drawing;
 using DevExpress.Utils;
 using System.Linq;
-using Alvolix.Login;
 
 namespace Alvolix
 {

@@ -5,23 +5,14 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.ServiceProcess;
 using System.Windows.Forms;
-using ICSharpCode.SharpZipLib.Zip;
-using Microsoft.WindowsAPICodePack.Shell;
 using EllaRel;
-using EllaRel.Storage;
-using EllaRel.Storage.Base;
-using alvolix.exporter;
 using Alvolix.General;
 using EllaRel.DataAccess;
-using EllaRel.DataAccess.Core;
-using EllaRel.Integration.Core;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
-using static Alvolix.Uninstall;
 using Rectangle = System.Drawing.Rectangle;
-using Alvolix.General.Registry;
 using System.Management;
 
 namespace Alvolix

@@ -9,8 +9,6 @@ using DevExpress.XtraGrid;
 
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraEditors.Container;
-using EllaRel.Integration.UI;
 using DevExpress.Utils;
 
 namespace Alvolix

@@ -3,28 +3,13 @@ using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraBars.Ribbon.Gallery;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.ColorWheel;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.BandedGrid;
 using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraGrid.Views.Base.ViewInfo;
 using DevExpress.XtraSplashScreen;
-using HtmlEditor;
-using Alvolix.Integration.UI;
 using Alvolix.LocalDBTracker;
-using Alvolix.NDUServiceExportTasks;
 using Alvolix.Properties;
-using Alvolix.Registry;
-using Alvolix.Scanning;
-using Alvolix.Scanning.Shared;
-using Alvolix.Storage;
 using Alvolix.Utils;
-using EllaRel.DataAccess.API;
-using EllaRel.DataAccess.WebAPI;
-using EllaRel.Integration.UI;
-using EllaRel.Storage;
-using EllaRel.Storage.Base;
 using CalriNex;
 using System;
 using System.Collections;
@@ -43,15 +28,10 @@ using System.ServiceProcess;
 using System.Threading;
 using System.Web;
 using System.Windows.Forms;
-using NDU.Lib;
-using Alvolix.Utils.H;
-using EllaRel.DataAccess.Core;
-using ICSharpCode.SharpZipLib.Zip;
-using Decompress = Alvolix.Compress.Decompress;
 
 namespace Alvolix {
     public partial class MainForm : Form {
-        private ContextMenuStrip cmPopup = new ContextMenuStrip();
+        internal ContextMenuStrip cmPopup = new ContextMenuStrip();
         private IntPtr eventMask = IntPtr.Zero;
         private IntPtr eventMask2 = IntPtr.Zero;
         private string editionStatus = "Checking edition status";
@@ -189,11 +169,16 @@ namespace Alvolix {
             dt = DateTime.Now;
             G.Cfg.AddMemoryStatusLogLine(Alvolix.Utils.Volid.RamUsageDetail);
 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            // The mode goes first: Mono scales as soon as the dimensions are set, by the old
+            // mode's (96 dpi) measure, which would blow the window up sixteenfold.
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
 
             cmPopup.Items.Add("Settings", null, this.toolStripMenuItemSettings_Clicked);
+            // The update button and the status icon ("Click to ...") start or cancel an update.
+            this.btnUpdate.Click += (s, e) => ToggleUpdate?.Invoke();
+            this.pictureBoxStatusIcon.Click += (s, e) => ToggleUpdate?.Invoke();
 
             this.ResetTabRegion();
 

@@ -5,7 +5,6 @@ using System.IO.Compression;
 using System.Windows.Forms;
 using System.ServiceProcess;
 using EllaRel.DataAccess;
-using Alvolix.RegistryAccess;
 using Alvolix;
 
 namespace Distribution
@@ -258,7 +257,7 @@ namespace Distribution
             }
         }
 
-        private string getLastUpdatedEdition(string dbname, bool active, out DateTime lastDate, out string lastEditionName)
+        internal string getLastUpdatedEdition(string dbname, bool active, out DateTime lastDate, out string lastEditionName)
         {
             var defaultResponse = "unknown";
 

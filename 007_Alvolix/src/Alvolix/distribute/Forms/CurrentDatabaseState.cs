@@ -1,0 +1,9 @@
+namespace Alvolix.distribute.Forms
+{
+    /// <summary>Why the database folder needs setting up (FormDatabaseMissingSetup).</summary>
+    public enum CurrentDatabaseState
+    {
+        FolderMissing,
+        NoDatabases
+    }
+}

@@ -1,0 +1,134 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Alvolix.Utils;
+using EllaRel.WatchListLibrary;
+using Xunit;
+
+namespace Alvolix.Tests
+{
+    /// <summary>
+    /// The window as Program.Start brings it up, closed after the class's tests. The bin folder
+    /// lacks program files, so the repair check runs; a server on this machine that answers every
+    /// request lets it pass.
+    /// </summary>
+    public class UpdaterWindow : IDisposable
+    {
+        MainForm form;
+
+        public MainForm Form
+        {
+            get
+            {
+                if (form == null)
+                {
+                    var server = new HttpListener();
+                    int port = new Random().Next(20000, 30000);
+                    server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                    server.Start();
+                    new Thread(() => { while (server.IsListening) try { server.GetContext().Response.Close(); } catch (HttpListenerException) { } }) { IsBackground = true }.Start();
+                    using (var k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\OBVEREN\" + GlobalProcs.NduFlavorName))
+                        k.SetValue("url.01", "http://127.0.0.1:" + port + "/datafeed/");
+                    form = Program.Start();
+                    server.Stop();
+                    form.Show();
+                    Application.DoEvents();
+                }
+                return form;
+            }
+        }
+
+        public void Dispose()
+        {
+            if (form != null)
+                form.Close();
+        }
+    }
+
+    // The updater (dataupdater.alvolix.exe): its start up to the main window, the flavour taken
+    // from the exe's name, and the window's navigation. The fixture database lets the watch-list
+    // page open without its "no databases" box.
+    [Collection("WatchLists")]
+    public class UpdaterTests : IClassFixture<DataAccessFixture>, IClassFixture<UpdaterWindow>
+    {
+        readonly UpdaterWindow window;
+
+        public UpdaterTests(DataAccessFixture db, UpdaterWindow window) { this.window = window; }
+
+        MainForm Form { get { return window.Form; } }
+
+        T Find<T>(string name) where T : Control { return (T)Form.Controls.Find(name, true).Single(); }
+
+        string Page { get { return Find<TabControl>("tabControlMain").SelectedTab.Name; } }
+
+        void Click(string name)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<Control>(name), new object[] { EventArgs.Empty });
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void StartBringsUpTheMainWindowJoinedToItsController()
+        {
+            Assert.True(Form.Visible);
+            Assert.Equal("pageUpdate", Page);
+            int toggles = Program.Controller.UpdateToggles;
+            Click("btnUpdate");
+            Assert.Equal(toggles + 1, Program.Controller.UpdateToggles);
+        }
+
+        [Fact]
+        public void TheFlavourComesFromTheExeName()
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory, home = Path.Combine(Path.GetTempPath(), "updater-" + Guid.NewGuid().ToString("N"));
+            string exe = Path.Combine(bin, "dataupdater.flavourtest.exe");
+            File.Copy(Path.Combine(bin, "dataupdater.alvolix.exe"), exe, true);
+            var psi = new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false, WorkingDirectory = bin };
+            psi.EnvironmentVariables["HOME"] = home;
+            psi.EnvironmentVariables.Remove("XDG_DATA_HOME");
+            string log = Path.Combine(home, ".local/share/NDU/flavourtest/NduEXE." + DateTime.UtcNow.ToString("yyyyMMdd") + ".txt");
+            string text = "";
+            using (Process p = Process.Start(psi))
+            {
+                for (int i = 0; i < 100 && !text.Contains("SimpleUpgradeCheck"); i++)
+                {
+                    Thread.Sleep(200);
+                    try { text = File.ReadAllText(log); } catch (IOException) { }
+                }
+                p.Kill();
+            }
+            File.Delete(exe);
+            Assert.Contains("Starting dataupdater.flavourtest (flavourtest)", text);
+        }
+
+        [Fact]
+        public void TheLeftTabsAndIconsReachEachPage()
+        {
+            string[,] clicks =
+            {
+                { "tabDatabase", "pageDatabase" }, { "tabInformation", "pageInformation" }, { "labelControl37", "pageSubs" },
+                { "labelControl20", "pageExchanges" }, { "labelExchDetJhb", "pageExchangeDetail" }, { "labelControl41", "pageEditions" },
+                { "labelControl43", "pageHolidays" }, { "lblWorldClock", "pageMktStkTZ" }, { "picDiagnostics", "tabDiagnostics" },
+                { "tabSettings", "pageSettingMain" }, { "labelControl34", "pageSettingUpdate" }, { "labelControl33", "pageSettingCompUsage" },
+                { "labelControl35", "pageSettingsLogin" }, { "labelControl36", "pageSettingProgRun" }, { "labelControl40", "pageSettingsBaloonTips" },
+                { "labelControl66", "pageSettingManualProxy" }, { "picDatabaseLocation", "tabDbLoc" }, { "tabTools", "pageTools" },
+                { "pictureBoxExport", "pageSubToolsExportTasks" }, { "tabIntegration", "pageOtherDatabases" }, { "tabWatchlistLib", "pageWatchlistLib" },
+                { "tabUpdate", "pageUpdate" }
+            };
+            for (int i = 0; i < clicks.GetLength(0); i++)
+            {
+                Click(clicks[i, 0]);
+                Assert.Equal(clicks[i, 1], Page);
+                if (clicks[i, 0] == "labelControl34")
+                    Assert.True(Find<Control>("subTabSettings").Visible && Find<Control>("lblSubSettings").Text == "Update Mode");
+            }
+            Assert.False(Find<Control>("subTabSettings").Visible);
+            Assert.IsType<WatchlistLibraryUserControl>(Find<Control>("panelWatchListContainer").Controls.Cast<Control>().Single());
+        }
+    }
+}
