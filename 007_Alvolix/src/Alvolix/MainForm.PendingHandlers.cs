@@ -10,23 +10,6 @@ namespace Alvolix
     /// </summary>
     public partial class MainForm
     {
-        // Settings pages (issue 10).
-        private void UpdateSettingsGUI() { }
-        private void SetProxyEditEnableStates(bool enabled) { }
-        private void SaveNewServerSelectionSettings() { }
-        private void OnPopBalloonChanged(object sender, EventArgs e) { }
-        private void btnPasswordSave_Click(object sender, EventArgs e) { }
-        private void btnShowPasswords_Click(object sender, EventArgs e) { }
-        private void txtUsername_EditValueChanged(object sender, EventArgs e) { }
-        private void txtPassword1_EditValueChanged(object sender, EventArgs e) { }
-        private void cboThreadUsage_SelectionChangeCommitted(object sender, EventArgs e) { }
-        private void chkRunOnWindowsStart_CheckedChanged(object sender, EventArgs e) { }
-        private void timeEditSingleUpdateTime_EditValueChanged(object sender, EventArgs e) { }
-        private void rdogrpProxySelect_SelectedIndexChanged(object sender, EventArgs e) { }
-        private void txtManualProxyURI_EditValueChanged(object sender, EventArgs e) { }
-        private void pageSettingManualProxy_Enter(object sender, EventArgs e) { }
-        private void pageSettingsLogin_Enter(object sender, EventArgs e) { }
-
         // Data pages (issue 11).
         private void UpdateStatusLabels() { }
         private void UpdateDatabaseGrid() { }
