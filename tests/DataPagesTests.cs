@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using Alvolix.UnixTzi;
+using EllaRel.DataAccess;
+using Xunit;
+
+namespace Alvolix.Tests
+{
+    // The main window's data pages: the databases grid over the files in the data folder, resume
+    // of a paused database, the editions grid, the exchange detail and the world clock.
+    [Collection("WatchLists")]
+    public class DataPagesTests : IClassFixture<DataAccessFixture>, IClassFixture<UpdaterWindow>
+    {
+        readonly UpdaterWindow window;
+
+        public DataPagesTests(DataAccessFixture db, UpdaterWindow window) { this.window = window; _ = window.Form; }
+
+        MainForm Form { get { return window.Form; } }
+
+        object Call(string name, params object[] args)
+        {
+            return typeof(MainForm).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(Form, args);
+        }
+
+        T Field<T>(string name) { return (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form); }
+
+        static void WriteDatabase(string name, bool complete)
+        {
+            var info = new CobraDatabaseInfo { Name = name };
+            info.TablesLastUpdated.Add(new LastUpdateClass { Item = "pricecurrent", LastDate = (int)DateTime.Today.ToOADate() });
+            using (var f = File.Create(G.Cfg.DataPth + name + ".databaseinfo.cobra"))
+                new XmlSerializer(typeof(CobraDatabaseInfo)).Serialize(f, info);
+            foreach (string file in CobraExtraTools.GetListOfCobraFilesWithoutPath(name).Skip(1).Take(complete ? 9 : 2))
+                File.WriteAllText(G.Cfg.DataPth + file, "");
+            if (complete)
+                File.WriteAllText(G.Cfg.DataPth + "core_" + name + ".ngdb", "");
+        }
+
+        Dictionary<string, string> States()
+        {
+            Form.UpdateDatabaseGrid();
+            return Field<DataTable>("dataDB").Rows.Cast<DataRow>().ToDictionary(r => (string)r["originalname"], r => (string)r["dbstate"]);
+        }
+
+        [Fact]
+        public void DatabaseGridShowsEachDiskStateAndResumesAPausedDatabase()
+        {
+            var old = G.Cfg.PS.ValidHistoryDBs;
+            try
+            {
+                WriteDatabase("dpok", true);
+                WriteDatabase("dpcor", false);
+                WriteDatabase("dpgone", true);
+                var paused = new ValidDBClass { DBName = "price_dpok", Active = false };
+                G.Cfg.PS.ValidHistoryDBs = new List<ValidDBClass> { paused, new ValidDBClass { DBName = "price_dpcor" }, new ValidDBClass { DBName = "price_dpmiss" } };
+
+                var states = States();
+                Assert.Equal("Paused", states["price_dpok"]);
+                Assert.Equal("Corrupt", states["price_dpcor"]);
+                Assert.Equal("Missing", states["price_dpmiss"]);
+                Assert.Equal("Not Subscribed", states["price_dpgone"]);
+                Assert.True(Field<Control>("btnCleanupDatabase").Enabled);
+
+                // A ticked paused database resumes (no confirmation) and the grid shows it.
+                Field<DataTable>("dataDB").Rows.Cast<DataRow>().Single(r => (string)r["originalname"] == "price_dpok")["selected"] = true;
+                Call("pauseSelectedDatabase");
+                Assert.True(paused.Active);
+                Assert.Equal("Active", States()["price_dpok"]);
+            }
+            finally
+            {
+                G.Cfg.PS.ValidHistoryDBs = old;
+                foreach (string f in Directory.GetFiles(G.Cfg.DataPth, "*dp*"))
+                    File.Delete(f);
+            }
+        }
+
+        [Fact]
+        public void EditionsPageListsTheScheduleAndTheExchangeDetailItsEditions()
+        {
+            var old = G.Cfg.PS.Editions;
+            try
+            {
+                G.Cfg.PS.Editions = new List<EditionClass> { new EditionClass { PrimaryDB = "price_au", EditionType = "Final", EditionText = "ASX close", KeyContents = "Prices#Volumes", ExchangeTZ = TZI.AUD, ExchangeUpdateDateTime = new DateTime(2000, 1, 1, 18, 0, 0) } };
+                Call("pageEditions_Enter", null, EventArgs.Empty);
+                DataRow row = Field<DataTable>("dataEditions").Rows.Cast<DataRow>().Single();
+                Assert.Equal("au", row["edidatabase"]);
+                Assert.Equal("Prices\nVolumes", row["edikeycontents"]);
+
+                typeof(MainForm).GetField("displayExchange", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, "pictureExchDetASX");
+                Call("pageMktFutTZ_Enter", null, EventArgs.Empty);
+                Assert.Contains("ASX", Field<Control>("labelExchDetTitle").Text);
+                Assert.Equal("ASX close", Field<Control>("labelExchDetNextName").Text);
+                Call("pageMktFutTZ_Leave", null, EventArgs.Empty);
+            }
+            finally
+            {
+                G.Cfg.PS.Editions = old;
+            }
+        }
+
+        [Fact]
+        public void WorldClockShowsEachCitysTime()
+        {
+            var utc = new DateTime(2024, 1, 15, 12, 0, 0);
+            Assert.Equal(new DateTime(2024, 1, 15, 21, 0, 0), MainForm.CityTime("Asia/Tokyo", "Tokyo Standard Time", utc));
+            Assert.Equal(new DateTime(2024, 1, 15, 7, 0, 0), MainForm.CityTime("America/New_York", "Eastern Standard Time", utc));
+            Call("mktStkTZ_Enter", null, EventArgs.Empty);
+            Assert.Matches(@"^\d\d/\d\d \d\d:\d\d$", Form.Controls.Find("lblTZ_Tokyo", true).Single().Text);
+            Call("mktStkTZ_Leave", null, EventArgs.Empty);
+        }
+    }
+}
