@@ -20,7 +20,7 @@ namespace Alvolix
         /// core_&lt;name&gt;.ngdb file is absent. Corrupt means the set is partly present or a
         /// corrupt marker file exists.
         /// </summary>
-        public enum CobraDBDiskState { Missing, Corrupt, OK, CoreMissing };
+        public enum CobraDBDiskState { Missing, Corrupt, OK, CoreMissing, Deleted = Missing };
 
         #region Validation Tools
         public static CobraDBDiskState IsValidCobraDatabase(string dbprefix)

@@ -43,7 +43,7 @@ namespace Alvolix
                 this.Invoke(d, new object[] { html });
                 return;
             }
-            htmlSystemInfo.Text = html;
+            htmlSystemInfo.LoadDocument(html);
         }
 
         /// <summary>The editions and bulletins box on the update page (HTML).</summary>

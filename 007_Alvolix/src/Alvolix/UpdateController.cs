@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Distribution;
 
@@ -16,6 +17,7 @@ namespace Alvolix
         private MainForm form;
         private NotifyIcon trayIcon;
         private readonly LogoffClass logoff = new LogoffClass();
+        private volatile UpdateRun run;
 
         /// <summary>When the next update is due (DateTime.MaxValue in manual mode).</summary>
         public DateTime NextUpdateTime { get; private set; } = DateTime.MaxValue;
@@ -63,6 +65,21 @@ namespace Alvolix
         {
             UpdateToggles++;
             G.Cfg.AddLogLine(form.IsUpdating ? "Update cancel requested" : "Update requested");
+            if (run != null)
+            {
+                run.Cancel();
+                return;
+            }
+            run = new UpdateRun(form.SetLabelStatusTop);
+            if (Convert.ToBoolean(NduRegFuncs.ReadNduTradApps("RunExportTasksAfterManualUpdate", false)))
+                run.ExportTasks = form.GetSelectedExportTasks();
+            form.IsUpdating = true;
+            new Thread(() =>
+            {
+                run.Run();
+                run = null;
+                form.IsUpdating = false;
+            }) { IsBackground = true, Name = "UpdateRun" }.Start();
         }
 
         private void OnExitProgram()
