@@ -35,6 +35,10 @@ namespace Alvolix
         {
             GlobalProcs.LogEXEMessage("Starting " + GlobalProcs.ProcessName + " (" + GlobalProcs.NduFlavorName + ")");
             NDU_Splash_Screen.ShowSplashScreen();
+            // The splash runs its own UI thread; it plays out before this thread does anything that
+            // pumps messages (the checks call DoEvents), as Mono's X11 driver crashes when two
+            // threads pump at once.
+            CloseSplash();
 
             ExeUtils.DeleteInstallFiles();
             if (!ExeUtils.SimpleUpgradeCheck(NgUtils.IncludeTrailingPathDelimiter(AppDomain.CurrentDomain.BaseDirectory)))
@@ -61,9 +65,6 @@ namespace Alvolix
             Controller = new UpdateController();
             new G(Controller.Callback, true);
 
-            // The splash runs its own UI thread; it goes before other windows are made, as Mono's
-            // X11 driver does not take two threads' windows at once.
-            CloseSplash();
             if (LocalGlobals.UpgradeCount > 0)
             {
                 using (var popup = new NduExePopupForm())
@@ -77,14 +78,14 @@ namespace Alvolix
 
         /// <summary>
         /// Lets the splash run through its messages until it hides itself, closes it and waits
-        /// until it is gone (up to 5 s each).
+        /// until it is gone (up to 5 s each; 15 s for its run).
         /// </summary>
         private static void CloseSplash()
         {
             NDU_Splash_Screen splash = NDU_Splash_Screen.splashForm;
             for (int i = 0; splash != null && !splash.IsHandleCreated && i < 50; i++)
                 Thread.Sleep(100);
-            for (int i = 0; splash != null && splash.Visible && i < 50; i++)
+            for (int i = 0; splash != null && splash.Visible && i < 150; i++)
                 Thread.Sleep(100);
             try
             {
