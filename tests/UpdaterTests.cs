@@ -20,6 +20,7 @@ namespace Alvolix.Tests
     public class UpdaterWindow : IDisposable
     {
         MainForm form;
+        HttpListener server;
 
         public MainForm Form
         {
@@ -27,15 +28,16 @@ namespace Alvolix.Tests
             {
                 if (form == null)
                 {
-                    var server = new HttpListener();
+                    server = new HttpListener();
                     int port = new Random().Next(20000, 30000);
                     server.Prefixes.Add("http://127.0.0.1:" + port + "/");
                     server.Start();
-                    new Thread(() => { while (server.IsListening) try { server.GetContext().Response.Close(); } catch (HttpListenerException) { } }) { IsBackground = true }.Start();
-                    using (var k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\OBVEREN\" + GlobalProcs.NduFlavorName))
-                        k.SetValue("url.01", "http://127.0.0.1:" + port + "/datafeed/");
+                    new Thread(() => { while (server.IsListening) try { server.GetContext().Response.Close(); } catch (Exception) { } }) { IsBackground = true }.Start();
+                    foreach (string hive in new[] { "OBVEREN", "NDU" })
+                        using (var k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\" + hive + @"\" + GlobalProcs.NduFlavorName))
+                            for (int i = 1; i <= 5; i++)
+                                k.SetValue("url.0" + i, "http://127.0.0.1:" + port + "/datafeed/");
                     form = Program.Start();
-                    server.Stop();
                     form.Show();
                     Application.DoEvents();
                 }
@@ -47,6 +49,7 @@ namespace Alvolix.Tests
         {
             if (form != null)
                 form.Close();
+            server?.Stop();
         }
     }
 
