@@ -525,6 +525,7 @@ public partial class MainForm : Form
 		btnExportTaskCreate.Size = new System.Drawing.Size(71, 21);
 		btnExportTaskCreate.TabIndex = 33;
 		btnExportTaskCreate.Text = "Create";
+		btnExportTaskCreate.Click += new System.EventHandler(btnExportTaskCreate_Click);
 		gridControlExportTasks.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
 		gridControlExportTasks.EmbeddedNavigator.Margin = new System.Windows.Forms.Padding(2);
 		gridControlExportTasks.Location = new System.Drawing.Point(7, 95);
@@ -682,6 +683,7 @@ public partial class MainForm : Form
 		btnExportTaskPauseUnpause.TabIndex = 27;
 		btnExportTaskPauseUnpause.Text = "Pause/Unpause";
 		btnExportTaskPauseUnpause.Click += new System.EventHandler(btnExportTaskPauseUnpause_Click);
+		btnExportTaskRun.Click += new System.EventHandler(btnExportTaskRun_Click);
 		btnExportTaskRun.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
 		btnExportTaskRun.Enabled = false;
 		btnExportTaskRun.ImageOptions.Image = (System.Drawing.Image)resources.GetObject("btnExportTaskRun.ImageOptions.Image");
