@@ -36,7 +36,7 @@ namespace Alvolix
         public override void SaveSettings()
         {
             NduRegFuncs.WriteNduTradApps("AccessType", (int)AccessType);
-            NduRegFuncs.WriteNduTradApps("TimeOut", Timeout);
+            NduRegFuncs.WriteNduTradApps("timeout", Timeout);
             NduRegFuncs.WriteNduTradApps("aSynch", Convert.ToInt32(UseAynch));
             NduRegFuncs.WriteNduTradApps("Server", G.Cfg.UserSelectedServerNr);
             NduRegFuncs.WriteNduTradApps("ProxyURI", ProxyServerURI);
