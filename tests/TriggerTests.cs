@@ -30,8 +30,7 @@ namespace Alvolix.Tests
                 // Stands for dataupdater.<flavor>.exe: marks that it was started.
                 string exe = Path.Combine(Bin, "dataupdater." + flavor + ".exe");
                 File.WriteAllText(exe, "#!/bin/sh\ntouch '" + Path.Combine(inst, "started") + "'\n");
-                new System.Diagnostics.Process { StartInfo = { FileName = "chmod", Arguments = "+x '" + exe + "'", UseShellExecute = false } }.Start().ToString();
-                Thread.Sleep(300);
+                System.Diagnostics.Process.Start("chmod", "+x '" + exe + "'").WaitForExit();
             }
             RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\OBVEREN\" + flavor);
             key.SetValue("InstallPath", inst);
