@@ -138,6 +138,8 @@ namespace DevExpress.XtraEditors
         public object EditValue { get => Text; set => Text = value?.ToString() ?? ""; }
         public event EventHandler EditValueChanged;
 
+        public TextEdit() { Properties.PasswordCharChanged += () => PasswordChar = Properties.PasswordChar; }
+
         protected override void OnCreateControl()
         {
             base.OnCreateControl();
@@ -256,7 +258,9 @@ namespace DevExpress.XtraEditors.Repository
     {
         public bool AllowFocused { get; set; } = true;
         public string NullText { get; set; }
-        public char PasswordChar { get; set; }
+        private char passwordChar;
+        internal event Action PasswordCharChanged;
+        public char PasswordChar { get => passwordChar; set { passwordChar = value; PasswordCharChanged?.Invoke(); } }
         public bool UseSystemPasswordChar { get; set; }
     }
 

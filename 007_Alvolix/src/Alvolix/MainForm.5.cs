@@ -392,9 +392,9 @@ namespace Alvolix
                 NorMsgBoxEx.Show(ParentForm, "A change to the Database Location was not saved because the specified folder does not exist!", c, MessageBoxButtons.OK, MessageBoxExIcon.Exclamation, true);
                 return false;
             }
-            else if (chosenpath.ToLower().StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).ToLower()) ||
-                chosenpath.ToLower().StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86).ToLower()) ||
-                chosenpath.ToLower().StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.Programs).ToLower()))
+            else if (IsUnderSpecialFolder(chosenpath, Environment.SpecialFolder.ProgramFiles) ||
+                IsUnderSpecialFolder(chosenpath, Environment.SpecialFolder.ProgramFilesX86) ||
+                IsUnderSpecialFolder(chosenpath, Environment.SpecialFolder.Programs))
             {
                 NorMsgBoxEx.Show(ParentForm, "A change to the Database Location was not saved because the specified location was under \"Program Files\"!", c, MessageBoxButtons.OK, MessageBoxExIcon.Exclamation, true);
                 return false;
@@ -427,6 +427,13 @@ namespace Alvolix
             }
 
             return true;
+        }
+
+        /// <summary>A folder this system doesn't have (Mono gives "" for Program Files) holds no path.</summary>
+        private static bool IsUnderSpecialFolder(string path, Environment.SpecialFolder folder)
+        {
+            string folderPath = Environment.GetFolderPath(folder);
+            return folderPath != "" && path.ToLower().StartsWith(folderPath.ToLower());
         }
 
         private static DriveType GetPathDriveType(string path)
