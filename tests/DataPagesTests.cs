@@ -82,16 +82,18 @@ namespace Alvolix.Tests
         }
 
         [Fact]
-        public void EditionsPageListsTheScheduleAndTheExchangeDetailItsEditions()
+        public void EditionsAndHolidaysPagesListTheScheduleAndTheExchangeDetailItsEditions()
         {
             var old = G.Cfg.PS.Editions;
             try
             {
-                G.Cfg.PS.Editions = new List<EditionClass> { new EditionClass { PrimaryDB = "price_au", EditionType = "Final", EditionText = "ASX close", KeyContents = "Prices#Volumes", ExchangeTZ = TZI.AUD, ExchangeUpdateDateTime = new DateTime(2000, 1, 1, 18, 0, 0) } };
+                G.Cfg.PS.Editions = new List<EditionClass> { new EditionClass { PrimaryDB = "price_au", EditionType = "Final", EditionText = "ASX close", KeyContents = "Prices#Volumes", ExchangeTZ = TZI.AUD, ExchangeUpdateDateTime = new DateTime(2000, 1, 1, 18, 0, 0), HolidayList = { new DateTime(2024, 12, 25) } } };
                 Call("pageEditions_Enter", null, EventArgs.Empty);
                 DataRow row = Field<DataTable>("dataEditions").Rows.Cast<DataRow>().Single();
                 Assert.Equal("au", row["edidatabase"]);
                 Assert.Equal("Prices\nVolumes", row["edikeycontents"]);
+                Call("pageHolidays_Enter", null, EventArgs.Empty);
+                Assert.Equal(new object[] { new DateTime(2024, 12, 25), "ASX close", "au" }, Field<DataTable>("dataHolidays").Rows.Cast<DataRow>().Single().ItemArray);
 
                 typeof(MainForm).GetField("displayExchange", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, "pictureExchDetASX");
                 Call("pageMktFutTZ_Enter", null, EventArgs.Empty);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Alvolix.UnixTzi;
 
 namespace Alvolix
@@ -19,6 +20,10 @@ namespace Alvolix
         /// The edition's contents; '#' marks a line break.
         /// </summary>
         public string KeyContents = "";
+        /// <summary>
+        /// The days the exchange is closed and the edition is not published (the holidays page).
+        /// </summary>
+        public List<DateTime> HolidayList = new List<DateTime>();
         /// <summary>
         /// The exchange's time zone, in which ExchangeUpdateDateTime is given.
         /// </summary>

@@ -195,8 +195,27 @@ namespace Alvolix
             }
         }
 
+        /// <summary>The days each edition of the schedule is not published, under its database's name.</summary>
         private void pageHolidays_Enter(object sender, EventArgs e)
         {
+            dataHolidays.BeginLoadData();
+            try
+            {
+                dataHolidays.Clear();
+                foreach (EditionClass ec in G.Cfg.PS.Editions)
+                {
+                    string exchange = ec.PrimaryDB.Replace("price_", "").Replace("core_", "");
+                    string friendlyName;
+                    if (G.Cfg.DbFriendlyNames.TryGetValue(exchange, out friendlyName))
+                        exchange = friendlyName;
+                    foreach (DateTime day in ec.HolidayList)
+                        dataHolidays.Rows.Add(day, ec.EditionText, exchange);
+                }
+            }
+            finally
+            {
+                dataHolidays.EndLoadData();
+            }
         }
 
         #endregion
