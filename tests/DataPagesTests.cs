@@ -82,6 +82,37 @@ namespace Alvolix.Tests
         }
 
         [Fact]
+        public void CleanupRemovesTheDatabasesNoLongerListedAndDeleteTheTickedOnes()
+        {
+            var old = G.Cfg.PS.ValidHistoryDBs;
+            try
+            {
+                WriteDatabase("dpok", true);
+                WriteDatabase("dpgone", true);
+                G.Cfg.PS.ValidHistoryDBs = new List<ValidDBClass> { new ValidDBClass { DBName = "price_dpok" } };
+                using (var boxes = new MessageBoxes(DialogResult.OK))
+                {
+                    Call("btnCleanupDatabase_Click", null, EventArgs.Empty);
+                    Assert.Empty(Directory.GetFiles(G.Cfg.DataPth, "*dpgone*"));
+                    Assert.Equal("Active", States()["price_dpok"]);
+
+                    boxes.Answer = DialogResult.Yes;
+                    Field<DataTable>("dataDB").Rows.Cast<DataRow>().Single(r => (string)r["originalname"] == "price_dpok")["selected"] = true;
+                    Call("btnDBDelete_Click", null, EventArgs.Empty);
+                    Assert.Empty(Directory.GetFiles(G.Cfg.DataPth, "*dpok*"));
+                    Assert.Equal("Missing", States()["price_dpok"]);
+                    Assert.Equal(2, boxes.Said.Count);
+                }
+            }
+            finally
+            {
+                G.Cfg.PS.ValidHistoryDBs = old;
+                foreach (string f in Directory.GetFiles(G.Cfg.DataPth, "*dp*"))
+                    File.Delete(f);
+            }
+        }
+
+        [Fact]
         public void EditionsAndHolidaysPagesListTheScheduleAndTheExchangeDetailItsEditions()
         {
             var old = G.Cfg.PS.Editions;

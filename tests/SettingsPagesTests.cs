@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -127,7 +126,6 @@ namespace Alvolix.Tests
                 Assert.Equal(12, Find<NumericUpDown>(f, "numDiskSpaceLowLimit").Value);
             }
         }
-        static string Said(Control c) { return c is Label ? c.Text : string.Concat(c.Controls.Cast<Control>().Select(Said)); }
 
         // The database-location tab checks a typed folder when it is left: a refused one says why
         // and keeps the old path; a good one is saved once the user confirms it.
@@ -137,35 +135,24 @@ namespace Alvolix.Tests
             string old = G.Cfg.DataPth, good = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "/";
             object oldReg = Reg("DataPath");
             Directory.CreateDirectory(good + "google drive");
-            var said = new List<string>();
-            DialogResult answer = DialogResult.Cancel;
             try
             {
                 using (var f = new MainForm())
-                using (var boxes = new Timer { Interval = 50 })
+                using (var boxes = new MessageBoxes(DialogResult.Cancel))
                 {
-                    boxes.Tick += (s, e) =>
-                    {
-                        foreach (Form box in Application.OpenForms.Cast<Form>().Where(b => b != f && b.Modal).ToList())
-                        {
-                            said.Add(Said(box));
-                            box.DialogResult = answer;
-                        }
-                    };
-                    boxes.Start();
                     Func<string, string> leave = path =>
                     {
-                        said.Clear();
+                        boxes.Said.Clear();
                         Find<TextBox>(f, "txtDatabaseLocation").Text = path;
                         typeof(MainForm).GetMethod("tabDbLoc_Leave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { f, EventArgs.Empty });
-                        return string.Join("|", said);
+                        return string.Join("|", boxes.Said);
                     };
                     Assert.Contains("invalid", leave("relative/folder/"));
                     Assert.Contains("does not exist", leave(good + "missing/"));
                     Assert.Contains("Root drive", leave("/"));
                     Assert.Contains("cloud storage", leave(good + "google drive/"));
                     Assert.Equal(old, G.Cfg.DataPth);
-                    answer = DialogResult.Yes;
+                    boxes.Answer = DialogResult.Yes;
                     Assert.Contains("Do you wish to save", leave(good));
                     Assert.Equal(good, G.Cfg.DataPth);
                     Assert.Equal(good, Reg("DataPath"));
