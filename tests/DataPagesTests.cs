@@ -13,7 +13,8 @@ using Xunit;
 namespace Alvolix.Tests
 {
     // The main window's data pages: the databases grid over the files in the data folder, resume
-    // of a paused database, the editions grid, the exchange detail and the world clock.
+    // of a paused database, cleanup and delete, the logs sent to support, the editions and
+    // holidays grids, the exchange detail and the world clock.
     [Collection("WatchLists")]
     public class DataPagesTests : IClassFixture<DataAccessFixture>, IClassFixture<UpdaterWindow>
     {
@@ -110,6 +111,18 @@ namespace Alvolix.Tests
                 foreach (string f in Directory.GetFiles(G.Cfg.DataPth, "*dp*"))
                     File.Delete(f);
             }
+        }
+
+        [Fact]
+        public void SendLogsPostsTodaysLogsToTheServer()
+        {
+            G.Cfg.AddLogLine("a line for support");
+            using (var boxes = new MessageBoxes(DialogResult.OK))
+            {
+                Call("btnSendLogsToSupport_Click", null, EventArgs.Empty);
+                Assert.Contains("sent successfully", boxes.Said.Single());
+            }
+            Assert.Contains(window.Posted, p => p.StartsWith("/datafeed/sendlog.php ") && p.Contains("a line for support"));
         }
 
         [Fact]

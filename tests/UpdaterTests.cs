@@ -21,6 +21,8 @@ namespace Alvolix.Tests
     {
         MainForm form;
         HttpListener server;
+        /// <summary>Each request the server had: its path and its decoded body.</summary>
+        public readonly System.Collections.Concurrent.ConcurrentQueue<string> Posted = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
         public MainForm Form
         {
@@ -32,7 +34,18 @@ namespace Alvolix.Tests
                     int port = new Random().Next(20000, 30000);
                     server.Prefixes.Add("http://127.0.0.1:" + port + "/");
                     server.Start();
-                    new Thread(() => { while (server.IsListening) try { server.GetContext().Response.Close(); } catch (Exception) { } }) { IsBackground = true }.Start();
+                    new Thread(() =>
+                    {
+                        while (server.IsListening)
+                            try
+                            {
+                                HttpListenerContext c = server.GetContext();
+                                using (var body = new StreamReader(c.Request.InputStream))
+                                    Posted.Enqueue(c.Request.Url.AbsolutePath + " " + WebUtility.UrlDecode(body.ReadToEnd()));
+                                c.Response.Close();
+                            }
+                            catch (Exception) { }
+                    }) { IsBackground = true }.Start();
                     foreach (string hive in new[] { "OBVEREN", "NDU" })
                         using (var k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\" + hive + @"\" + GlobalProcs.NduFlavorName))
                             for (int i = 1; i <= 5; i++)
