@@ -131,13 +131,13 @@ namespace Alvolix.Tests
             var old = G.Cfg.PS.Editions;
             try
             {
-                G.Cfg.PS.Editions = new List<EditionClass> { new EditionClass { PrimaryDB = "price_au", EditionType = "Final", EditionText = "ASX close", KeyContents = "Prices#Volumes", ExchangeTZ = TZI.AUD, ExchangeUpdateDateTime = new DateTime(2000, 1, 1, 18, 0, 0), HolidayList = { new DateTime(2024, 12, 25) } } };
+                G.Cfg.PS.Editions = new List<EditionClass> { new EditionClass { PrimaryDB = "price_au", EditionType = "Final", EditionText = "ASX close", KeyContents = "Prices#Volumes", ExchangeTZ = TZI.AUD, ExchangeUpdateDateTime = new DateTime(2000, 1, 1, 18, 0, 0), HolidayList = { DateTime.Today.AddDays(10), DateTime.Today.AddMonths(-7) } } };
                 Call("pageEditions_Enter", null, EventArgs.Empty);
                 DataRow row = Field<DataTable>("dataEditions").Rows.Cast<DataRow>().Single();
                 Assert.Equal("au", row["edidatabase"]);
                 Assert.Equal("Prices\nVolumes", row["edikeycontents"]);
                 Call("pageHolidays_Enter", null, EventArgs.Empty);
-                Assert.Equal(new object[] { new DateTime(2024, 12, 25), "ASX close", "au" }, Field<DataTable>("dataHolidays").Rows.Cast<DataRow>().Single().ItemArray);
+                Assert.Equal(new object[] { DateTime.Today.AddDays(10), "ASX close", "au" }, Field<DataTable>("dataHolidays").Rows.Cast<DataRow>().Single().ItemArray);
 
                 typeof(MainForm).GetField("displayExchange", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, "pictureExchDetASX");
                 Call("pageMktFutTZ_Enter", null, EventArgs.Empty);

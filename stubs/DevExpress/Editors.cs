@@ -115,7 +115,7 @@ namespace DevExpress.XtraEditors
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public ToolTipController ToolTipController { get; set; }
         public bool ShowCaption { get => showCaption; set { showCaption = value; base.Text = value ? caption : ""; } }
-        public override string Text { get => caption; set { caption = value; base.Text = showCaption ? value : ""; } }
+        public override string Text { get => showCaption ? caption : ""; set { caption = value; base.Text = showCaption ? value : ""; } }
         void ISupportInitialize.BeginInit() { }
         void ISupportInitialize.EndInit() { }
     }

@@ -128,6 +128,7 @@ namespace Alvolix
 
         private void pageDatabase_Enter(object sender, EventArgs e)
         {
+            lblDatabasePath.Text = G.Cfg.DataPth;
             UpdateDatabaseGrid();
         }
 
@@ -208,7 +209,8 @@ namespace Alvolix
                     string friendlyName;
                     if (G.Cfg.DbFriendlyNames.TryGetValue(exchange, out friendlyName))
                         exchange = friendlyName;
-                    foreach (DateTime day in ec.HolidayList)
+                    // As the page says: six months into the past and six into the future.
+                    foreach (DateTime day in ec.HolidayList.Where(d => d >= DateTime.Today.AddMonths(-6) && d <= DateTime.Today.AddMonths(6)))
                         dataHolidays.Rows.Add(day, ec.EditionText, exchange);
                 }
             }
