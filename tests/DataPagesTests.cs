@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using Alvolix.Flags;
 using Alvolix.UnixTzi;
 using EllaRel.DataAccess;
 using Xunit;
@@ -13,8 +14,8 @@ using Xunit;
 namespace Alvolix.Tests
 {
     // The main window's data pages: the databases grid over the files in the data folder, resume
-    // of a paused database, cleanup and delete, the logs sent to support, the editions and
-    // holidays grids, the exchange detail and the world clock.
+    // of a paused database, cleanup and delete, the logs sent to support, the update status, the
+    // editions and holidays grids, the exchange detail and the world clock.
     [Collection("WatchLists")]
     public class DataPagesTests : IClassFixture<DataAccessFixture>, IClassFixture<UpdaterWindow>
     {
@@ -123,6 +124,34 @@ namespace Alvolix.Tests
                 Assert.Contains("sent successfully", boxes.Said.Single());
             }
             Assert.Contains(window.Posted, p => p.StartsWith("/datafeed/sendlog.php ") && p.Contains("a line for support"));
+        }
+
+        [Fact]
+        public void StatusTextAndIconFollowTheStateWithTheLowDiskWarningCappedAt30GB()
+        {
+            var icon = Field<PictureBox>("pictureBoxStatusIcon");
+            var info = Field<Control>("htmlSystemInfo");
+            Form.DiskSpaceWarningFired = true;
+            NduRegFuncs.WriteNduTradApps("PopUpBalloonLowDiskSpaceValue", 45);
+            try
+            {
+                Form.SetLabelStatusTop(UpdateStateType.couldNotConnect_Server, "");
+                Assert.Contains("Unable to connect to the Server", info.Text);
+                Assert.Contains("threshold of 30 GB", info.Text);
+                var red = icon.BackgroundImage;
+
+                // The red icon is not downgraded to the warning; a run in progress says what it
+                // does, without the warning, and keeps the icon.
+                Assert.Same(Alvolix.Properties.Resources.red_button, red);
+                Form.SetLabelStatusTop(UpdateStateType.inProgress_startedDownloadingDB, "");
+                Assert.Equal("Downloading database file(s)...", info.Text);
+                Assert.Same(red, icon.BackgroundImage);
+            }
+            finally
+            {
+                Form.DiskSpaceWarningFired = false;
+                NduRegFuncs.DeleteNduTradApps("PopUpBalloonLowDiskSpaceValue");
+            }
         }
 
         [Fact]

@@ -997,13 +997,15 @@ namespace Alvolix.Properties {
             }
         }
         
+        private static System.Drawing.Bitmap redButton;
+
         /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        ///   Looks up a localized resource of type System.Drawing.Bitmap. One instance, so that the
+        ///   status icon can be compared with it (MainForm.SetLabelStatusTop).
         /// </summary>
         internal static System.Drawing.Bitmap red_button {
             get {
-                object obj = ResourceManager.GetObject("red_button", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return redButton ?? (redButton = (System.Drawing.Bitmap)ResourceManager.GetObject("red_button", resourceCulture));
             }
         }
         
