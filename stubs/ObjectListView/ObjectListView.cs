@@ -466,9 +466,11 @@ namespace BrightIdeasSoftware
             item.EnsureVisible();
         }
 
+        /// <summary>The checked models: those the check state getter calls checked when there is one (with or without check boxes shown), else the checked rows.</summary>
         public IList CheckedObjects
         {
-            get => CheckedItems.OfType<OLVListItem>().Select(i => i.RowObject).ToList();
+            get => BooleanCheckStateGetter != null ? Items.OfType<OLVListItem>().Select(i => i.RowObject).Where(m => BooleanCheckStateGetter(m)).ToList()
+                : CheckedItems.OfType<OLVListItem>().Select(i => i.RowObject).ToList();
             set { foreach (OLVListItem i in Items) i.Checked = value != null && value.Contains(i.RowObject); }
         }
 
