@@ -38,19 +38,28 @@ namespace EllaRel.WatchListLibrary
             AcceptButton = btnOK;
             CancelButton = btnCancel;
 
-            findDefaults(Api.WatchlistPath, installed);
-            findDefaults(Path.Combine(Api.WatchlistPath, "predefined"), predefined);
+            findDefaults(Api.WatchlistPath, installed, false);
+            findDefaults(Path.Combine(Api.WatchlistPath, "predefined"), predefined, true);
             names.AddRange(installed.Keys.Union(predefined.Keys, StringComparer.CurrentCultureIgnoreCase).OrderBy(n => n, StringComparer.CurrentCultureIgnoreCase));
             foreach (string name in names)
                 clbDefaults.Items.Add(name, installed.ContainsKey(name));
         }
 
-        private static void findDefaults(string folder, Dictionary<string, string> found)
+        /// <summary>
+        /// A Watchlist always reads the file of its name in the library folder, so the copies in
+        /// "predefined" (saved there only as defaults) are taken by their file names.
+        /// </summary>
+        private static void findDefaults(string folder, Dictionary<string, string> found, bool allAreDefaults)
         {
             if (!Directory.Exists(folder)) return;
             foreach (FileInfo fi in new DirectoryInfo(folder).GetFiles("*.wl?"))
             {
                 if (fi.Extension.ToLower() == ".wlh") continue;
+                if (allAreDefaults)
+                {
+                    found[Path.GetFileNameWithoutExtension(fi.Name)] = fi.FullName;
+                    continue;
+                }
                 Watchlist wl = new Watchlist(fi.FullName, Watchlist.WLLoadType.Fast);
                 if (wl.Found && "alvolix".Equals(wl.Author, StringComparison.CurrentCultureIgnoreCase))
                     found[wl.Name] = fi.FullName;
