@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.IO;
 using System.Collections.Generic;
 
@@ -72,9 +73,9 @@ namespace EllaRel.WatchListLibrary
         {
             get
             {
-                // Lowercasing first lets the folder match below ignore case, but the returned path
-                // is lowercase as well.
-                StringBuilder sb = new StringBuilder(fi.FullName.ToLower());
+                // The folder match below ignores case and keeps the path's own case (file names
+                // are case-sensitive under Mono).
+                StringBuilder sb = new StringBuilder(fi.FullName);
 
                 // Drops the last three characters, assuming a three-letter extension, e.g. "a.wlx"
                 // becomes "a.txt".
@@ -83,9 +84,7 @@ namespace EllaRel.WatchListLibrary
 
                 // Only a path that contains a "watchlists" folder is redirected into its "txt"
                 // subfolder; other paths keep their folder.
-                sb.Replace("\\watchlists\\", "\\watchlists\\txt\\");
-
-                return sb.ToString();
+                return Regex.Replace(sb.ToString(), @"([\\/])(watchlists)([\\/])", "$1$2$3txt$3", RegexOptions.IgnoreCase);
             }
         }
     }
