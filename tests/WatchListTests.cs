@@ -66,8 +66,8 @@ namespace Alvolix.Tests
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
-        /// <summary>Fills the first T dialog that opens and presses its OK.</summary>
-        static void Answer<T>(Action<T> fill) where T : Form
+        /// <summary>Fills the first T dialog that opens and presses its OK (or the named button).</summary>
+        static void Answer<T>(Action<T> fill, string button = "OK") where T : Form
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
@@ -76,7 +76,7 @@ namespace Alvolix.Tests
                 if (f == null) return;
                 timer.Stop();
                 fill(f);
-                f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                f.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
             };
             timer.Start();
         }
@@ -156,6 +156,7 @@ namespace Alvolix.Tests
                 Call(lib, "rename");
 
                 Assert.False(File.Exists(Path.Combine(Api.WatchlistPath, "Old.wls")));
+                Assert.False(File.Exists(Path.Combine(Api.WatchlistPath, "txt", "Old.txt")));
                 Assert.Equal(new[] { Bbb }, Load("New.wls").AssetIdList);
                 Assert.Equal(new[] { "New", "Other" }, Load("Both.wlc").CombinedWatchlists.Select(c => c.Name));
                 Assert.True(File.Exists(Path.Combine(Api.WatchlistPath, "txt", "New.txt")));
@@ -165,6 +166,71 @@ namespace Alvolix.Tests
                 Assert.False(File.Exists(Path.Combine(Api.WatchlistPath, "Both.wlc")));
                 Assert.False(lib.ContainsWatchlist("Both"));
             }
+        }
+
+        [Fact]
+        public void MakerSearchesRemovesFromAndSavesAStaticList()
+        {
+            SaveStatic("Two", Aaa, Bbb);
+            FormWLMaker maker = new FormWLMaker(new GlobalsForNavtreeStuff(), true, "Two");
+            maker.Show();
+            Pump(800);
+            MyVirtualObjectListview contents = Field<MyVirtualObjectListview>(maker, "lv2");
+            TextBox search = Field<TextBox>(maker, "tbNameSearch2");
+            search.Text = "ALP";  // the contents search ignores case
+            Call(maker, "tbSearch_KeyUp", search, new KeyEventArgs(Keys.P));
+            Assert.Equal(new[] { "AAA" }, contents.Objects.Cast<Security>().Select(x => x.Symbol));
+
+            contents.Items[0].Selected = true;
+            Call(maker, "btnRemove_Click", null, EventArgs.Empty);
+            search.Text = "";
+            Call(maker, "tbSearch_KeyUp", search, new KeyEventArgs(Keys.Back));
+            Call(maker, "btnSave_Click", null, EventArgs.Empty);
+            maker.Close();
+
+            Assert.Equal(new[] { Bbb }, Load("Two.wls").AssetIdList);
+            Assert.Equal("BBB", File.ReadAllText(Path.Combine(Api.WatchlistPath, "txt", "Two.txt")).Trim());
+        }
+
+        [Fact]
+        public void LibraryImportsClonesAndManagesDefaults()
+        {
+            string tickers = Path.Combine(Path.GetTempPath(), "wl-tickers.txt"), pre = Path.Combine(Api.WatchlistPath, "predefined");
+            File.WriteAllText(tickers, "bbb, ZZZ\nAAA\n");
+            Directory.CreateDirectory(pre);
+            new Watchlist("Def", WatchListType.Static, Watchlist.WLLoadType.Fast) { AssetIdList = new HashSet<int> { Aaa }, Author = "Alvolix" }.Save(Path.Combine(pre, "Def.wls"));
+            using (Form host = new Form())
+            {
+                WatchlistLibraryUserControl lib = ShowLibrary(host);
+                Answer<FormWLImport>(f => { f.tbName.Text = "Imp"; f.tbFile.Text = tickers; }, "Import");
+                Call(lib, "btnImport_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { Aaa, Bbb }, Load("Imp.wls").AssetIdList.OrderBy(i => i));  // unknown ZZZ left out
+
+                lib.SelectedWatchlistName = "Imp";
+                Answer<FormWatchListNameEdit>(f => f.tbName.Text = "Imp2");
+                Call(lib, "btnClone_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { Aaa, Bbb }, Load("Imp2.wls").AssetIdList.OrderBy(i => i));
+                Assert.True(lib.ContainsWatchlist("Imp2"));
+
+                Answer<FormWatchListManageDefaults>(f => f.clbDefaults.SetItemChecked(0, true));
+                Call(lib, "btnManageDefaults_Click", null, EventArgs.Empty);
+                Assert.Equal("Alvolix", Load("Def.wls").Author);
+                Answer<FormWatchListManageDefaults>(f => f.clbDefaults.SetItemChecked(0, false));
+                Call(lib, "btnManageDefaults_Click", null, EventArgs.Empty);
+                Assert.False(File.Exists(Path.Combine(Api.WatchlistPath, "Def.wls")) || File.Exists(Path.Combine(Api.WatchlistPath, "txt", "Def.txt")));
+            }
+            Directory.Delete(pre, true);
+        }
+
+        [Fact]
+        public void ReEvaluationWithoutThePackageMaskLeavesADynamicListEmpty()
+        {
+            // The navigation tree, the filters and the list's query all test pcode against the
+            // package mask (plastupdate), which nothing here writes: re-evaluating a dynamic list
+            // on disk replaces its stored constituents with none.
+            new Watchlist("Dyn", false) { AssetIdList = new HashSet<int> { Aaa, Bbb }, NavidSelected = 1 }.Save();
+            UpdateDynamicWatchlistConstituents.ProcessWatchlist(Path.Combine(Api.WatchlistPath, "Dyn.wld"));
+            Assert.Empty(Load("Dyn.wld").AssetIdList);
         }
     }
 }
