@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Threading;
+using Alvolix.Exporter;
 using Distribution;
 
 namespace Alvolix
 {
     /// <summary>
     /// The export-task manager's Create and Run buttons: the wizard that ShowCreateTaskWizard opens,
-    /// and a run of the selected tasks through ExportDataClassGeneric.
+    /// and a run of the selected tasks through ExportDataClassGeneric; the tasks that run after an
+    /// update.
     /// </summary>
     public partial class MainForm
     {
@@ -27,6 +31,19 @@ namespace Alvolix
                 new ExportDataClassGeneric { ExportTaskClassToRun = tasks }.StartExportingData();
                 BeginInvoke(new Action(RefreshExportTaskList));
             }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>The "Active" (not paused) tasks of the Export Tasks folder: those that run after an update.</summary>
+        internal List<AlvolixTaskClass> GetActiveExportTasks()
+        {
+            List<AlvolixTaskClass> tasks = new List<AlvolixTaskClass>();
+            AlvolixTaskExporter taskExporter = new AlvolixTaskExporter(G.Cfg.DataPth);
+            string folder = Path.Combine(G.Cfg.DataPth, "Configuration", "Export Tasks");
+            if (Directory.Exists(folder))
+                foreach (string file in Directory.GetFiles(folder, "*.ntf", SearchOption.TopDirectoryOnly))
+                    if (taskExporter.LoadTaskFromFile(file, out AlvolixTaskClass task) == ExportOperationResult.Success && task.IsEnabled)
+                        tasks.Add(task);
+            return tasks;
         }
     }
 }

@@ -72,7 +72,7 @@ namespace Alvolix
             }
             run = new UpdateRun(form.SetLabelStatusTop);
             if (Convert.ToBoolean(NduRegFuncs.ReadNduTradApps("RunExportTasksAfterManualUpdate", false)))
-                run.ExportTasks = form.GetSelectedExportTasks();
+                run.ExportTasks = form.GetActiveExportTasks();
             form.IsUpdating = true;
             new Thread(() =>
             {
