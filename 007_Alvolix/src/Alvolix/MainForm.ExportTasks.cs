@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using Alvolix.Exporter;
+using Alvolix.Flags;
 using Distribution;
 
 namespace Alvolix
@@ -10,7 +11,7 @@ namespace Alvolix
     /// <summary>
     /// The export-task manager's Create and Run buttons: the wizard that ShowCreateTaskWizard opens,
     /// and a run of the selected tasks through ExportDataClassGeneric; the tasks that run after an
-    /// update.
+    /// update, and the export run's outcome shown as the window's state.
     /// </summary>
     public partial class MainForm
     {
@@ -44,6 +45,23 @@ namespace Alvolix
                     if (taskExporter.LoadTaskFromFile(file, out AlvolixTaskClass task) == ExportOperationResult.Success && task.IsEnabled)
                         tasks.Add(task);
             return tasks;
+        }
+
+        /// <summary>ExportDataClassGeneric's final callback as the window's state, with the failed tasks' text.</summary>
+        internal void ShowExportResult(CallbackFlag flag, string failedTasks)
+        {
+            if (flag == CallbackFlag.UpdateExportComplete)
+                SetLabelStatusTop(UpdateStateType.success_Export, null);
+            else if (flag == CallbackFlag.PartialExportFail)
+                SetLabelStatusTop(UpdateStateType.exportFailed_Partial_WithMessage, failedTasks);
+            else if (flag == CallbackFlag.FullExportFail)
+                SetLabelStatusTop(UpdateStateType.exportFailed_Full_WithMessage, failedTasks);
+            else if (flag == CallbackFlag.NoExportTasks)
+                SetLabelStatusTop(UpdateStateType.exportFailed_NothingToExport, null);
+            else if (flag == CallbackFlag.UserCancelledExport)
+                SetLabelStatusTop(UpdateStateType.userAbortedExport, null);
+            else if (flag == CallbackFlag.OtherERROR)
+                SetLabelStatusTop(UpdateStateType.exportFailed, null);
         }
     }
 }

@@ -30,6 +30,7 @@ namespace Alvolix
         {
             if (log && G.Cfg != null)
                 G.Cfg.AddLogLine(flag + ": " + msg);
+            form?.ShowExportResult(flag, msg);
         }
 
         /// <summary>Takes the window's events, puts the tray icon up and works out the next update.</summary>
