@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using Alvolix.Exporter;
 using Alvolix.Exporter.GenericExport;
@@ -12,13 +14,16 @@ using Xunit;
 namespace Alvolix.Tests
 {
     // The export runs (Text and MetaStock) on the data-access fixture's "us" database; the
-    // MetaStock output is read back by the small reader at the bottom.
-    public class ExportTests : IClassFixture<DataAccessFixture>
+    // MetaStock output is read back by the small reader at the bottom. The task manager runs on
+    // the updater's window.
+    [Collection("WatchLists")]
+    public class ExportTests : IClassFixture<DataAccessFixture>, IClassFixture<UpdaterWindow>
     {
         readonly DataAccessFixture db;
+        readonly UpdaterWindow window;
         readonly string dest = Path.Combine(Path.GetTempPath(), "export-" + Guid.NewGuid().ToString("N"));
 
-        public ExportTests(DataAccessFixture fixture) { db = fixture; }
+        public ExportTests(DataAccessFixture fixture, UpdaterWindow window) { db = fixture; this.window = window; }
 
         AlvolixTaskClass Task(OutputFileFormatTypes format, Action<AlvolixTaskClass> set = null)
         {
@@ -106,14 +111,49 @@ namespace Alvolix.Tests
         public void RunOfTasksReportsPartialFailureWithTheTasksText()
         {
             List<(CallbackFlag, string)> calls = new List<(CallbackFlag, string)>();
+            ConfigNDU old = G.Cfg;
             G.Cfg = new ConfigNDU((flag, a, b, msg, log) => calls.Add((flag, msg))) { DataPth = db.Dir };
             Directory.CreateDirectory(dest);
             File.WriteAllText(Path.Combine(dest, "file"), "");
             new Distribution.ExportDataClassGeneric { ExportTaskClassToRun = new List<AlvolixTaskClass> { Task(OutputFileFormatTypes.Text),
                 Task(OutputFileFormatTypes.Metastock971, t => t.DestinationFolder = Path.Combine(dest, "file", "x")) } }.StartExportingData();
-            G.Cfg = null;
+            G.Cfg = old;
             Assert.Equal(CallbackFlag.PartialExportFail, calls.Last().Item1);
             Assert.Matches("succeeded.*</br>.*failed", calls.Last().Item2);
+        }
+
+        // Pause/Unpause saves the ticked task's state to its .ntf; only Active tasks run after an
+        // update; the run's failed-tasks text reaches the window's status.
+        [Fact]
+        public void ManagerPausesTheTickedTaskAndOnlyActiveTasksRunAfterAnUpdate()
+        {
+            MainForm form = window.Form;
+            AlvolixTaskExporter store = new AlvolixTaskExporter(G.Cfg.DataPth);
+            string[] names = { "export-a", "export-b" };
+            try
+            {
+                foreach (string n in names)
+                {
+                    store.Task = Task(OutputFileFormatTypes.Text, t => t.Name = n);
+                    store.SaveCurrentTaskToFile();
+                }
+                form.RefreshExportTaskList();
+                DataTable rows = (DataTable)typeof(MainForm).GetField("dataExportTasks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                rows.Rows.Cast<DataRow>().Single(r => (string)r["taskname"] == names[0])["selected"] = true;
+                typeof(MainForm).GetMethod("btnExportTaskPauseUnpause_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.Equal("Paused", rows.Rows.Cast<DataRow>().Single(r => (string)r["taskname"] == names[0])["taskstate"]);
+                Assert.Same(ExportOperationResult.Success, store.LoadTaskFromName(names[0], out AlvolixTaskClass paused));
+                Assert.False(paused.IsEnabled);
+                Assert.Equal(new[] { names[1] }, form.GetActiveExportTasks().Select(t => t.Name).Where(names.Contains));
+
+                Program.Controller.Callback(CallbackFlag.PartialExportFail, 0, 0, "</br></br>Task \"export-a\" failed", false);
+                Assert.Contains("Task \"export-a\" failed", form.Controls.Find("htmlSystemInfo", true).Single().Text);
+            }
+            finally
+            {
+                foreach (string n in names)
+                    File.Delete(Path.Combine(G.Cfg.DataPth, "Configuration", "Export Tasks", n + ".ntf"));
+            }
         }
 
         // MetaStock reader: MASTER = 53-byte header + 53-byte records (file number at 0, symbol
