@@ -30,6 +30,7 @@ namespace Alvolix
         {
             if (log && G.Cfg != null)
                 G.Cfg.AddLogLine(flag + ": " + msg);
+            form?.ShowExportResult(flag, msg);
         }
 
         /// <summary>Takes the window's events, puts the tray icon up and works out the next update.</summary>
@@ -72,7 +73,7 @@ namespace Alvolix
             }
             run = new UpdateRun(form.SetLabelStatusTop);
             if (Convert.ToBoolean(NduRegFuncs.ReadNduTradApps("RunExportTasksAfterManualUpdate", false)))
-                run.ExportTasks = form.GetSelectedExportTasks();
+                run.ExportTasks = form.GetActiveExportTasks();
             form.IsUpdating = true;
             new Thread(() =>
             {
