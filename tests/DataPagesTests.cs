@@ -50,6 +50,18 @@ namespace Alvolix.Tests
             return Field<DataTable>("dataDB").Rows.Cast<DataRow>().ToDictionary(r => (string)r["originalname"], r => (string)r["dbstate"]);
         }
 
+        void Tick(string originalName)
+        {
+            Field<DataTable>("dataDB").Rows.Cast<DataRow>().Single(r => (string)r["originalname"] == originalName)["selected"] = true;
+        }
+
+        static void RemoveTestDatabases(List<ValidDBClass> oldList)
+        {
+            G.Cfg.PS.ValidHistoryDBs = oldList;
+            foreach (string f in Directory.GetFiles(G.Cfg.DataPth, "*dp*"))
+                File.Delete(f);
+        }
+
         [Fact]
         public void DatabaseGridShowsEachDiskStateAndResumesAPausedDatabase()
         {
@@ -70,16 +82,14 @@ namespace Alvolix.Tests
                 Assert.True(Field<Control>("btnCleanupDatabase").Enabled);
 
                 // A ticked paused database resumes (no confirmation) and the grid shows it.
-                Field<DataTable>("dataDB").Rows.Cast<DataRow>().Single(r => (string)r["originalname"] == "price_dpok")["selected"] = true;
+                Tick("price_dpok");
                 Call("pauseSelectedDatabase");
                 Assert.True(paused.Active);
                 Assert.Equal("Active", States()["price_dpok"]);
             }
             finally
             {
-                G.Cfg.PS.ValidHistoryDBs = old;
-                foreach (string f in Directory.GetFiles(G.Cfg.DataPth, "*dp*"))
-                    File.Delete(f);
+                RemoveTestDatabases(old);
             }
         }
 
@@ -99,7 +109,7 @@ namespace Alvolix.Tests
                     Assert.Equal("Active", States()["price_dpok"]);
 
                     boxes.Answer = DialogResult.Yes;
-                    Field<DataTable>("dataDB").Rows.Cast<DataRow>().Single(r => (string)r["originalname"] == "price_dpok")["selected"] = true;
+                    Tick("price_dpok");
                     Call("btnDBDelete_Click", null, EventArgs.Empty);
                     Assert.Empty(Directory.GetFiles(G.Cfg.DataPth, "*dpok*"));
                     Assert.Equal("Missing", States()["price_dpok"]);
@@ -108,9 +118,7 @@ namespace Alvolix.Tests
             }
             finally
             {
-                G.Cfg.PS.ValidHistoryDBs = old;
-                foreach (string f in Directory.GetFiles(G.Cfg.DataPth, "*dp*"))
-                    File.Delete(f);
+                RemoveTestDatabases(old);
             }
         }
 
