@@ -99,6 +99,43 @@ namespace Alvolix.Tests
         }
 
         [Fact]
+        public void StartRunsTheIntegrationsStartupCode()
+        {
+            _ = Form;
+            Assert.Contains("Integrations found.", File.ReadAllText(G.Cfg.LogPth + "NduSysStatus." + DateTime.Now.ToString("yyyyMMdd") + ".txt"));
+        }
+
+        [Fact]
+        public void TheScheduledTimeStartsARunAndRecordsTheAttempt()
+        {
+            var deadline = DateTime.Now.AddSeconds(60);
+            while (Form.IsUpdating && DateTime.Now < deadline)
+                Application.DoEvents();
+            int signIns = window.Posted.Count(p => p.Contains("pdu.userlogin.php"));
+            DateTime at = G.Cfg.Tzi.AdjustedLocalTimeNow.AddSeconds(3);
+            try
+            {
+                NduRegFuncs.WriteNduTradApps("SyncSetting", 1);
+                NduRegFuncs.WriteNduTradApps("UserDefinedSyncTime", at);
+                Program.Controller.DetermineNextUpdateTime();
+                while (window.Posted.Count(p => p.Contains("pdu.userlogin.php")) == signIns && DateTime.Now < deadline)
+                    Application.DoEvents();
+                while (Form.IsUpdating && DateTime.Now < deadline)
+                    Application.DoEvents();
+                Application.DoEvents();
+                DateTime attempt = NduRegFuncs.ReadNduTradApps("LastUpdate", DateTime.MinValue);
+                Assert.InRange(attempt, at.AddSeconds(-1), at.AddSeconds(5));
+                Assert.Equal(attempt.ToString("yyyy/MM/dd HH:mm:ss"), Find<Control>("lblUpdateLastUpdateList").Text);
+                Assert.True(Program.Controller.NextUpdateTime > at.AddHours(23));
+            }
+            finally
+            {
+                NduRegFuncs.WriteNduTradApps("SyncSetting", 2);
+                Program.Controller.DetermineNextUpdateTime();
+            }
+        }
+
+        [Fact]
         public void TheFlavourComesFromTheExeName()
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory, home = Path.Combine(Path.GetTempPath(), "updater-" + Guid.NewGuid().ToString("N"));

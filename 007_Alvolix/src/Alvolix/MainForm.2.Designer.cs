@@ -356,6 +356,7 @@ namespace Alvolix
             this.labelControl14.Size = new System.Drawing.Size(94, 13);
             this.labelControl14.TabIndex = 27;
             this.labelControl14.Text = "Update Information";
+            this.labelControl14.Click += new System.EventHandler(this.labelControl14_Click);
             // 
             // btnUpdate
             // 

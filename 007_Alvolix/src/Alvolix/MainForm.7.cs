@@ -103,6 +103,7 @@ namespace Alvolix
             this.gridControlDatabases.LookAndFeel.UseDefaultLookAndFeel = false;
             this.gridControlDatabases.MainView = this.gridViewDBInfo;
             this.gridControlDatabases.Name = "gridControlDatabases";
+            this.gridControlDatabases.ContextMenuStrip = this.mnuDatabase;
             this.gridControlDatabases.RepositoryItems.AddRange(new DevExpress.XtraEditors.Repository.RepositoryItem[] {
             this.repCheckBoxActive,
             this.repositoryItemHyperLinkEdit1,

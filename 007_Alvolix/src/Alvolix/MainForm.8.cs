@@ -116,6 +116,8 @@ public partial class MainForm : Form
 		pageSubRelatedDB1.Tag = "0";
 		pageSubRelatedDB1.Text = "thirdpartydb1";
 		pageSubRelatedDB1.UseVisualStyleBackColor = true;
+		pageSubRelatedDB1.Enter += new System.EventHandler(pageSubRelatedDB1_Enter);
+		pageSubRelatedDB1.Resize += new System.EventHandler(pageSubRelatedDB1_Resize);
 		defaultToolTipController1.SetAllowHtmlText(panelThirdPartyDB1, DevExpress.Utils.DefaultBoolean.Default);
 		panelThirdPartyDB1.Dock = System.Windows.Forms.DockStyle.Fill;
 		panelThirdPartyDB1.Location = new System.Drawing.Point(3, 3);

@@ -350,7 +350,7 @@ namespace Alvolix
         #endregion
 
         /// <summary>The next and last update lines of the update page.</summary>
-        private void UpdateStatusLabels()
+        internal void UpdateStatusLabels()
         {
             if (this.InvokeRequired)
             {
@@ -366,7 +366,7 @@ namespace Alvolix
                 lblUpdateNextUpdateList.Text = "Automatic on Server Schedule";
 
             DateTime lu = lastUpdate;
-            lblUpdateLastUpdateList.Text = (lu == DateTime.MinValue) ? "Never" : lu.ToString("yyyy/MM/dd HH:mm:ss");
+            lblUpdateLastUpdateList.Text = (lu.ToOADate() == 0) ? "Never" : lu.ToString("yyyy/MM/dd HH:mm:ss");
         }
     }
 }

@@ -10,7 +10,8 @@ namespace Alvolix
     /// <summary>
     /// The updater's start: the splash, the pending deletes and the check of the program's files
     /// (with the repair from the servers when files are missing), the hardware key, the globals,
-    /// the notice after an upgrade, then the main window with its controller.
+    /// the integrations' start-up code, the notice after an upgrade, then the main window with its
+    /// controller; after an upgrade that needs it, the program starts again when the window closes.
     /// </summary>
     public static class Program
     {
@@ -23,8 +24,12 @@ namespace Alvolix
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             MainForm form = Start();
-            if (form != null)
-                Application.Run(form);
+            if (form == null)
+                return;
+            Application.Run(form);
+            // After an upgrade (or a database move) the program starts again, once this one has let go.
+            if (NduGlobals.RequireRestart > 0)
+                System.Diagnostics.Process.Start(Application.ExecutablePath);
         }
 
         /// <summary>
@@ -64,6 +69,7 @@ namespace Alvolix
             HWKeys.StoreHwKeyAndCpuInfo();
             Controller = new UpdateController();
             new G(Controller.Callback, true);
+            CalriNex.NDUThirdPartyControl.RunThirdPartyProgramStartupCode();
 
             if (LocalGlobals.UpgradeCount > 0)
             {

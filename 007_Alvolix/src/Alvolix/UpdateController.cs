@@ -18,6 +18,7 @@ namespace Alvolix
         private NotifyIcon trayIcon;
         private readonly LogoffClass logoff = new LogoffClass();
         private volatile UpdateRun run;
+        private readonly System.Windows.Forms.Timer scheduleTimer = new System.Windows.Forms.Timer { Interval = 1000 };
 
         /// <summary>When the next update is due (DateTime.MaxValue in manual mode).</summary>
         public DateTime NextUpdateTime { get; private set; } = DateTime.MaxValue;
@@ -60,6 +61,20 @@ namespace Alvolix
             form.FormClosed += (s, e) => trayIcon.Visible = false;
 
             DetermineNextUpdateTime();
+            form.UpdateStatusLabels();
+            scheduleTimer.Tick += (s, e) => OnScheduleTick();
+            form.FormClosed += (s, e) => scheduleTimer.Stop();
+            scheduleTimer.Start();
+        }
+
+        /// <summary>When the next update is due and no run is going, starts it and works out the one after.</summary>
+        private void OnScheduleTick()
+        {
+            if (run != null || G.Cfg.Tzi.AdjustedLocalTimeNow < NextUpdateTime)
+                return;
+            G.Cfg.AddLogLine("Scheduled update");
+            StartRun("RunExportTasksAfterScheduledUpdate");
+            DetermineNextUpdateTime();
         }
 
         private void OnToggleUpdate()
@@ -71,15 +86,27 @@ namespace Alvolix
                 run.Cancel();
                 return;
             }
+            StartRun("RunExportTasksAfterManualUpdate");
+        }
+
+        /// <summary>
+        /// Starts a run, recorded as the last update attempt (LastUpdate); the Active export tasks
+        /// go with it when the registry switch exportSetting is set.
+        /// </summary>
+        private void StartRun(string exportSetting)
+        {
             run = new UpdateRun(form.SetLabelStatusTop);
-            if (Convert.ToBoolean(NduRegFuncs.ReadNduTradApps("RunExportTasksAfterManualUpdate", false)))
+            if (Convert.ToBoolean(NduRegFuncs.ReadNduTradApps(exportSetting, false)))
                 run.ExportTasks = form.GetActiveExportTasks();
+            NduRegFuncs.WriteNduTradApps("LastUpdate", G.Cfg.Tzi.AdjustedLocalTimeNow);
             form.IsUpdating = true;
             new Thread(() =>
             {
                 run.Run();
                 run = null;
                 form.IsUpdating = false;
+                if (!form.IsDisposed)
+                    form.UpdateStatusLabels();
             }) { IsBackground = true, Name = "UpdateRun" }.Start();
         }
 
@@ -103,7 +130,7 @@ namespace Alvolix
         /// </summary>
         public void DetermineNextUpdateTime()
         {
-            DateTime now = G.Cfg.Tzi.AdjustedUtcTimeNow;
+            DateTime now = G.Cfg.Tzi.AdjustedLocalTimeNow;
             int syncSetting = Convert.ToInt32(NduRegFuncs.ReadNduTradApps("SyncSetting", 2));
             if (syncSetting == 0)
             {
