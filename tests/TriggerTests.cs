@@ -18,12 +18,13 @@ namespace Alvolix.Tests
 
         public void Dispose()
         {
-            Registry.CurrentUser.DeleteSubKeyTree(@"Software\OBVEREN\" + flavor, false);
+            Registry.CurrentUser.DeleteSubKeyTree(@"Software\NDU\" + flavor, false);
             if (Directory.Exists(inst)) Directory.Delete(inst, true);
         }
 
-        RegistryKey Install(bool withUpdater)
+        RegistryKey Install(bool withUpdater, string flavor = null)
         {
+            flavor = flavor ?? this.flavor;
             Directory.CreateDirectory(Bin);
             if (withUpdater)
             {
@@ -32,7 +33,7 @@ namespace Alvolix.Tests
                 File.WriteAllText(exe, "#!/bin/sh\ntouch '" + Path.Combine(inst, "started") + "'\n");
                 System.Diagnostics.Process.Start("chmod", "+x '" + exe + "'").WaitForExit();
             }
-            RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\OBVEREN\" + flavor);
+            RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\NDU\" + flavor);
             key.SetValue("InstallPath", inst);
             return key;
         }
@@ -100,6 +101,24 @@ namespace Alvolix.Tests
             Assert.Equal(2, Run(out error, "update", "flavor=" + flavor));
             Assert.Equal("FormError", error);
             Assert.Equal("update=True", Flags()[0]);
+        }
+
+        [Fact]
+        public void ModeSwitchReachesTheUpdatersSettings()
+        {
+            // This process's flavour, whose key the updater's NduRegFuncs read.
+            string own = Alvolix.Utils.GlobalProcs.NduFlavorName;
+            RegistryKey key = Install(true, own);
+            try
+            {
+                Assert.Equal(0, Run(out _, "manualmode", "flavor=" + own));
+                Assert.Equal(0, Convert.ToInt32(NduRegFuncs.ReadNduTradApps("SyncSetting", 2)));
+            }
+            finally
+            {
+                key.DeleteValue("SyncSetting", false);
+                key.DeleteValue("InstallPath", false);
+            }
         }
 
         [Fact]

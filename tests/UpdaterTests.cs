@@ -60,7 +60,7 @@ namespace Alvolix.Tests
 
         public void Dispose()
         {
-            if (form != null)
+            if (form != null && !form.IsDisposed)
                 form.Close();
             server?.Stop();
         }
@@ -182,6 +182,29 @@ namespace Alvolix.Tests
             }
             Assert.False(Find<Control>("subTabSettings").Visible);
             Assert.IsType<WatchlistLibraryUserControl>(Find<Control>("panelWatchListContainer").Controls.Cast<Control>().Single());
+        }
+    }
+
+    // The trigger's flag file as the running updater reads it from its bin folder.
+    public class TriggerFileTests : IClassFixture<UpdaterWindow>
+    {
+        readonly UpdaterWindow window;
+
+        public TriggerFileTests(UpdaterWindow window) { this.window = window; }
+
+        [Fact]
+        public void UpdateStartsARunAndCloseEndsTheProgramAfterIt()
+        {
+            MainForm form = window.Form;
+            File.WriteAllLines(G.Cfg.BinPth + "obveren.flg", new[] { "update=True", "sync=False", "close=True", "donotshow=False", "export=False",
+                "pausefivemin=False", "pauseupdates=False", "resumeupdates=False" });
+            var deadline = DateTime.Now.AddSeconds(60);
+            while (!form.IsDisposed && DateTime.Now < deadline)
+                Application.DoEvents();
+            Assert.Contains(window.Posted, p => p.Contains("pdu.userlogin.php"));
+            Assert.True(form.IsDisposed);
+            Assert.False(File.Exists(G.Cfg.BinPth + "obveren.flg"));
+            Assert.Equal("False", NduRegFuncs.ReadNduTradApps("IsUpdating", ""));
         }
     }
 }

@@ -159,7 +159,7 @@ namespace OBVEREN.Trigger
                 LogProcs.LogEXEMessage("Parms: " + parseArglist(args));
 
                 // If the OBVEREN is not already in process we need to find it in the registry and try to start it up
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\OBVEREN\\" + flavor);
+                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\NDU\\" + flavor);
                 string instPath = "";
               
 
@@ -226,7 +226,7 @@ namespace OBVEREN.Trigger
                     {
                         try // Try to set the registry key; it doesn't matter if it fails.
                         {
-                            RegistryKey keyTld = Registry.CurrentUser.CreateSubKey("Software\\OBVEREN\\" + flavor);
+                            RegistryKey keyTld = Registry.CurrentUser.CreateSubKey("Software\\NDU\\" + flavor);
                             if (keyTld != null)
                                 keyTld.SetValue("SyncSetting", sync_setting);
                         }
@@ -277,7 +277,8 @@ namespace OBVEREN.Trigger
                         {
                             LogProcs.LogEXEMessage("Starting Alvolix Data Updater...");
                             Console.WriteLine("  Starting Alvolix Data Updater...");
-                            System.Diagnostics.Process.Start(updtrName);
+                            // The separators are the system's own (under Mono a path with backslashes does not load).
+                            System.Diagnostics.Process.Start(updtrName.Replace('\\', Path.DirectorySeparatorChar));
                             // Wait a bit for the EXE to start up, create the Mutex then signal it has done
                             Thread.Sleep(8000);
                         }
@@ -597,7 +598,7 @@ namespace OBVEREN.Trigger
         {
             bool retVal = false;
 
-            RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\OBVEREN\\" + flavor);
+            RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\NDU\\" + flavor);
 
             if (key == null)
             {
@@ -642,7 +643,7 @@ namespace OBVEREN.Trigger
         {
             bool retVal = false;
 
-            RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\OBVEREN\\" + flavor);
+            RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\NDU\\" + flavor);
 
             if (key == null)
             {

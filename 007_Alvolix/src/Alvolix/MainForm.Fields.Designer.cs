@@ -474,7 +474,7 @@ namespace Alvolix
         private global::DevExpress.XtraEditors.LabelControl labelControl42;
         private global::DevExpress.XtraEditors.LabelControl labelSupportClick;
         private global::DevExpress.XtraEditors.LabelControl lblProgramVersion;
-        private global::System.Windows.Forms.Timer timerRemoteStartUpdate;
+        internal global::System.Windows.Forms.Timer timerRemoteStartUpdate;
         private global::System.Windows.Forms.Timer timerInternetConFailed;
         private global::System.Windows.Forms.Timer timerDoAction;
         private global::System.Windows.Forms.Timer timerStockTZTick;

@@ -23,12 +23,17 @@ namespace Alvolix
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // Held from start to exit: the trigger takes the updater for running while it is held.
+            var running = new Mutex(true, "Global\\obveren." + GlobalProcs.NduFlavorName);
             MainForm form = Start();
-            if (form == null)
-                return;
-            Application.Run(form);
+            if (form != null)
+                Application.Run(form);
             // After an upgrade (or a database move) the program starts again, once this one has let go.
-            if (NduGlobals.RequireRestart > 0)
+            bool restart = form != null && NduGlobals.RequireRestart > 0;
+            if (restart)
+                NduRegFuncs.WriteNduTradApps("AfterUpgrade", "True");
+            running.ReleaseMutex();
+            if (restart)
                 System.Diagnostics.Process.Start(Application.ExecutablePath);
         }
 
@@ -39,6 +44,7 @@ namespace Alvolix
         public static MainForm Start()
         {
             GlobalProcs.LogEXEMessage("Starting " + GlobalProcs.ProcessName + " (" + GlobalProcs.NduFlavorName + ")");
+            NduRegFuncs.WriteNduTradApps("AfterUpgrade", "False");
             NDU_Splash_Screen.ShowSplashScreen();
             // The splash runs its own UI thread; it plays out before this thread does anything that
             // pumps messages (the checks call DoEvents), as Mono's X11 driver crashes when two

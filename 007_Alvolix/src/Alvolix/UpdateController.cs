@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -19,6 +20,8 @@ namespace Alvolix
         private readonly LogoffClass logoff = new LogoffClass();
         private volatile UpdateRun run;
         private readonly System.Windows.Forms.Timer scheduleTimer = new System.Windows.Forms.Timer { Interval = 1000 };
+        /// <summary>No scheduled run starts before this time (the trigger's pausefivemin / pauseupdates).</summary>
+        private DateTime pausedUntil = DateTime.MinValue;
 
         /// <summary>When the next update is due (DateTime.MaxValue in manual mode).</summary>
         public DateTime NextUpdateTime { get; private set; } = DateTime.MaxValue;
@@ -65,12 +68,63 @@ namespace Alvolix
             scheduleTimer.Tick += (s, e) => OnScheduleTick();
             form.FormClosed += (s, e) => scheduleTimer.Stop();
             scheduleTimer.Start();
+            form.Shown += (s, e) =>
+            {
+                ReadTriggerFile(true);
+                form.timerRemoteStartUpdate.Interval = 1000;
+                form.timerRemoteStartUpdate.Tick += (s2, e2) => ReadTriggerFile(false);
+                form.timerRemoteStartUpdate.Start();
+            };
+        }
+
+        /// <summary>
+        /// The trigger's commands: OBVERENTrigger writes obveren.flg (name=True/False a line) into
+        /// the bin folder. It is read once at start and on the window's timer, deleted, and acted on:
+        /// update/sync start a run, export runs the Active export tasks and close ends the program
+        /// (after that run when one was asked for), donotshow keeps the window in the tray at start,
+        /// pausefivemin / pauseupdates / resumeupdates hold back or free the schedule.
+        /// </summary>
+        private void ReadTriggerFile(bool atStart)
+        {
+            string file = G.Cfg.BinPth + "obveren.flg";
+            List<string> flags;
+            try
+            {
+                if (!File.Exists(file))
+                    return;
+                flags = File.ReadAllLines(file).Where(l => l.EndsWith("=True")).Select(l => l.Split('=')[0]).ToList();
+                File.Delete(file);
+            }
+            catch (IOException)
+            {
+                return;
+            }
+            G.Cfg.AddLogLine("Trigger: " + string.Join(" ", flags));
+            if (flags.Contains("pauseupdates"))
+                pausedUntil = DateTime.MaxValue;
+            if (flags.Contains("resumeupdates"))
+                pausedUntil = DateTime.MinValue;
+            if (flags.Contains("pausefivemin"))
+                pausedUntil = G.Cfg.Tzi.AdjustedLocalTimeNow.AddMinutes(5);
+            if (atStart && flags.Contains("donotshow"))
+                form.Hide();
+            Action after = () =>
+            {
+                if (flags.Contains("export"))
+                    new ExportDataClassGeneric { ExportTaskClassToRun = form.GetActiveExportTasks() }.StartExportingData();
+                if (flags.Contains("close"))
+                    form.BeginInvoke(new Action(OnExitProgram));
+            };
+            if ((flags.Contains("update") || flags.Contains("sync")) && run == null)
+                StartRun(flags.Contains("export") ? null : "RunExportTasksAfterManualUpdate", after);
+            else
+                new Thread(() => after()) { IsBackground = true }.Start();
         }
 
         /// <summary>When the next update is due and no run is going, starts it and works out the one after.</summary>
         private void OnScheduleTick()
         {
-            if (run != null || G.Cfg.Tzi.AdjustedLocalTimeNow < NextUpdateTime)
+            if (run != null || G.Cfg.Tzi.AdjustedLocalTimeNow < NextUpdateTime || G.Cfg.Tzi.AdjustedLocalTimeNow < pausedUntil)
                 return;
             G.Cfg.AddLogLine("Scheduled update");
             StartRun("RunExportTasksAfterScheduledUpdate");
@@ -90,23 +144,27 @@ namespace Alvolix
         }
 
         /// <summary>
-        /// Starts a run, recorded as the last update attempt (LastUpdate); the Active export tasks
-        /// go with it when the registry switch exportSetting is set.
+        /// Starts a run, recorded as the last update attempt (LastUpdate) and, for the trigger, in
+        /// IsUpdating; the Active export tasks go with it when the registry switch exportSetting is
+        /// set; after, when given, runs once the run has ended.
         /// </summary>
-        private void StartRun(string exportSetting)
+        private void StartRun(string exportSetting, Action after = null)
         {
             run = new UpdateRun(form.SetLabelStatusTop);
-            if (Convert.ToBoolean(NduRegFuncs.ReadNduTradApps(exportSetting, false)))
+            if (exportSetting != null && Convert.ToBoolean(NduRegFuncs.ReadNduTradApps(exportSetting, false)))
                 run.ExportTasks = form.GetActiveExportTasks();
             NduRegFuncs.WriteNduTradApps("LastUpdate", G.Cfg.Tzi.AdjustedLocalTimeNow);
+            NduRegFuncs.WriteNduTradApps("IsUpdating", "True");
             form.IsUpdating = true;
             new Thread(() =>
             {
                 run.Run();
                 run = null;
                 form.IsUpdating = false;
+                NduRegFuncs.WriteNduTradApps("IsUpdating", "False");
                 if (!form.IsDisposed)
                     form.UpdateStatusLabels();
+                after?.Invoke();
             }) { IsBackground = true, Name = "UpdateRun" }.Start();
         }
 
