@@ -120,11 +120,11 @@ namespace Alvolix.Tests
                 Program.Controller.DetermineNextUpdateTime();
                 while (window.Posted.Count(p => p.Contains("pdu.userlogin.php")) == signIns && DateTime.Now < deadline)
                     Application.DoEvents();
-                while (Form.IsUpdating && DateTime.Now < deadline)
-                    Application.DoEvents();
-                Application.DoEvents();
                 DateTime attempt = NduRegFuncs.ReadNduTradApps("LastUpdate", DateTime.MinValue);
                 Assert.InRange(attempt, at.AddSeconds(-1), at.AddSeconds(5));
+                // The page shows it once the run has ended.
+                while (Find<Control>("lblUpdateLastUpdateList").Text != attempt.ToString("yyyy/MM/dd HH:mm:ss") && DateTime.Now < deadline)
+                    Application.DoEvents();
                 Assert.Equal(attempt.ToString("yyyy/MM/dd HH:mm:ss"), Find<Control>("lblUpdateLastUpdateList").Text);
                 Assert.True(Program.Controller.NextUpdateTime > at.AddHours(23));
             }
