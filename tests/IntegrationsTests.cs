@@ -79,7 +79,8 @@ namespace Alvolix.Tests
             // The plug-in files in BinPth (any versioned assemblies); PluginSetup.exe from the current folder.
             Assert.True(RightEdgeTools.InstallPlugin(re) < 0);   // nothing in BinPth yet
             string older = typeof(IntegrationsTests).Assembly.Location, newer = typeof(FactAttribute).Assembly.Location;
-            File.Copy(newer, G.Cfg.BinPth + "alvolix.data.dotnet.dll");
+            string api = typeof(EllaRel.DataAccess.Api).Assembly.Location;   // the data library the build makes
+            File.Copy(api, G.Cfg.BinPth + "EllaRel.DataAccess.API.dll");
             File.Copy(newer, G.Cfg.BinPth + "EllaRel-RightEdge.dll");
             Environment.CurrentDirectory = testBin;
             Directory.CreateDirectory(re + "/Plugins");
@@ -87,7 +88,7 @@ namespace Alvolix.Tests
 
             Assert.Equal(1, RightEdgeTools.InstallPlugin(re));
             Assert.Equal(File.ReadAllBytes(newer), File.ReadAllBytes(re + "/Plugins/EllaRel-RightEdge.dll"));
-            Assert.True(File.Exists(re + "/Plugins/alvolix.data.dotnet.dll"));
+            Assert.Equal(File.ReadAllBytes(api), File.ReadAllBytes(re + "/Plugins/EllaRel.DataAccess.API.dll"));
             Assert.True(Assert.Single(Integration.GetPluginStatus("rightedge")).Installed);
         }
 

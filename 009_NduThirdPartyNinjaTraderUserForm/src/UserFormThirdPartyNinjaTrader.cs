@@ -132,9 +132,9 @@ namespace NduThirdPartyNinjaTrader.UserForms
             var ndiPluginVersion = "Does not exist";
             try
             {
-                if (File.Exists(Alvolix.G.Cfg.BinPth + "alvolix.data.dotnet.dll"))
+                if (File.Exists(Alvolix.G.Cfg.BinPth + "EllaRel.DataAccess.API.dll"))
                 {
-                    vi = FileVersionInfo.GetVersionInfo(Alvolix.G.Cfg.BinPth + "alvolix.data.dotnet.dll");
+                    vi = FileVersionInfo.GetVersionInfo(Alvolix.G.Cfg.BinPth + "EllaRel.DataAccess.API.dll");
                     ndiVersion = vi.ProductMajorPart + "." + vi.ProductMinorPart + "." + vi.ProductBuildPart + "." + vi.ProductPrivatePart;
                 }
 
@@ -190,9 +190,9 @@ namespace NduThirdPartyNinjaTrader.UserForms
                         // Each installation's copies are looked up in its Plugins subfolder and
                         // compared with the copies in the program's bin folder.
                         var dataInterfaceVersion = "Not Found";
-                        if (File.Exists(plugin_status.Folder + "\\Plugins\\alvolix.data.dotnet.dll"))
+                        if (File.Exists(plugin_status.Folder + "\\Plugins\\EllaRel.DataAccess.API.dll"))
                         {
-                            vi = FileVersionInfo.GetVersionInfo(plugin_status.Folder + "\\Plugins\\alvolix.data.dotnet.dll");
+                            vi = FileVersionInfo.GetVersionInfo(plugin_status.Folder + "\\Plugins\\EllaRel.DataAccess.API.dll");
                             dataInterfaceVersion = vi.ProductMajorPart + "." + vi.ProductMinorPart + "." + vi.ProductBuildPart +
                                                    "." + vi.ProductPrivatePart;
                         }
@@ -237,7 +237,7 @@ namespace NduThirdPartyNinjaTrader.UserForms
                 res += sNewLine;
 
                 res += "<center><b>Alvolix Data Interface</b><br>";
-                if (File.Exists(Alvolix.G.Cfg.BinPth + "alvolix.data.dotnet.dll"))
+                if (File.Exists(Alvolix.G.Cfg.BinPth + "EllaRel.DataAccess.API.dll"))
                 {
                     res += sNewLine + "Version " + ndiVersion + "<br>";
                 }

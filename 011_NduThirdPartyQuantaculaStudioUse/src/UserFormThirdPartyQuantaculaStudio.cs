@@ -198,9 +198,9 @@ namespace NduThirdPartyQuantaculaStudio.UserForms
                 status += htmlBlankLine;
 
                 status += "<center><b>Brightvale Application Interface</b><br>";
-                if (File.Exists(Alvolix.G.Cfg.BinPth + "alvolix.data.dotnet.dll"))
+                if (File.Exists(Alvolix.G.Cfg.BinPth + "EllaRel.DataAccess.API.dll"))
                 {
-                    System.Diagnostics.FileVersionInfo myFileVersionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(Alvolix.G.Cfg.BinPth + "alvolix.data.dotnet.dll");
+                    System.Diagnostics.FileVersionInfo myFileVersionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(Alvolix.G.Cfg.BinPth + "EllaRel.DataAccess.API.dll");
 
                     string myFileVersion = (myFileVersionInfo.ProductMajorPart + "." + myFileVersionInfo.ProductMinorPart + "."
                         + myFileVersionInfo.ProductBuildPart + "." + myFileVersionInfo.ProductPrivatePart);

@@ -120,9 +120,9 @@ namespace CyviRix.UserForms
 			// copies. A file missing on both sides therefore never compares as equal and never
 			// shows OK.
 			string dataInterfaceVersion = "Does not exist";
-			if (File.Exists(Alvolix.G.Cfg.BinPth + "alvolix.data.dotnet.dll"))
+			if (File.Exists(Alvolix.G.Cfg.BinPth + "EllaRel.DataAccess.API.dll"))
 			{
-				version = FileVersionInfo.GetVersionInfo(Alvolix.G.Cfg.BinPth + "alvolix.data.dotnet.dll");
+				version = FileVersionInfo.GetVersionInfo(Alvolix.G.Cfg.BinPth + "EllaRel.DataAccess.API.dll");
 				dataInterfaceVersion = version.ProductMajorPart + "."
 					+ version.ProductMinorPart + "."
 					+ version.ProductBuildPart + "."
@@ -211,9 +211,9 @@ namespace CyviRix.UserForms
 							htmlStatusInfo += "<td>" + s.Folder + "\\Plugins </td>";
 							
 							string installedNUDDataInterfaceVersion = "Not Found";
-							if (File.Exists(s.Folder + "\\Plugins\\alvolix.data.dotnet.dll"))
+							if (File.Exists(s.Folder + "\\Plugins\\EllaRel.DataAccess.API.dll"))
 							{
-								version = FileVersionInfo.GetVersionInfo(s.Folder + "\\Plugins\\alvolix.data.dotnet.dll");
+								version = FileVersionInfo.GetVersionInfo(s.Folder + "\\Plugins\\EllaRel.DataAccess.API.dll");
 								installedNUDDataInterfaceVersion = version.ProductMajorPart + "."
 									 + version.ProductMinorPart + "."
 									 + version.ProductBuildPart + "."

@@ -227,10 +227,10 @@ namespace NduThirdPartyUpData.UserForms
 
                 tableLocal2 += newLine;
                 tableLocal2 += @"<center><b>Alvolix Application Interface</b><br>";
-                if (File.Exists(Alvolix.G.Cfg.BinPth + "alvolix.data.dotnet.dll"))
+                if (File.Exists(Alvolix.G.Cfg.BinPth + "EllaRel.DataAccess.API.dll"))
                 {
                     var myFileVersion = System.Diagnostics.FileVersionInfo.GetVersionInfo(
-                        Alvolix.G.Cfg.BinPth + "alvolix.data.dotnet.dll");
+                        Alvolix.G.Cfg.BinPth + "EllaRel.DataAccess.API.dll");
 
                     // Joins the product version parts, e.g. 1.2.0.15.
                     string myVersion = myFileVersion.ProductMajorPart.ToString() + "."

@@ -7,13 +7,13 @@ namespace Distribution
     /// <summary>
     /// NinjaTrader integration tools. Installations are "NinjaTrader" rows in
     /// ndu_integrations.ngdb, added with the panel's Add location; the Alvolix Data plugin is
-    /// alvolix.data.dotnet.dll and EllaRel-NinjaTrader.dll from BinPth, copied into
+    /// EllaRel.DataAccess.API.dll and EllaRel-NinjaTrader.dll from BinPth, copied into
     /// &lt;NinjaTrader&gt;\Plugins by PluginSetup.exe.
     /// </summary>
     public static class NinjaTraderTools
     {
         private const string thirdpartyname = "NinjaTrader";
-        private static readonly string[] pluginFiles = { "alvolix.data.dotnet.dll", "EllaRel-NinjaTrader.dll" };
+        private static readonly string[] pluginFiles = { "EllaRel.DataAccess.API.dll", "EllaRel-NinjaTrader.dll" };
 
         /// <summary>
         /// There is no automatic search (as for XLQ and Stator); folders come from Add location.

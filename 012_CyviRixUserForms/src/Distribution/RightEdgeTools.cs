@@ -9,14 +9,14 @@ namespace Distribution
 {
     /// <summary>
     /// RightEdge integration tools. RightEdge installations are kept as "rightedge" rows in
-    /// ndu_integrations.ngdb; the Alvolix Data plugin is alvolix.data.dotnet.dll and
+    /// ndu_integrations.ngdb; the Alvolix Data plugin is EllaRel.DataAccess.API.dll and
     /// EllaRel-RightEdge.dll from BinPth, copied into &lt;RightEdge&gt;\Plugins by PluginSetup.exe.
     /// </summary>
     public static class RightEdgeTools
     {
         private const string thirdpartyname = "rightedge";
         // The plugin goes last, so the stored plugin version is EllaRel-RightEdge.dll's.
-        private static readonly string[] pluginFiles = { "alvolix.data.dotnet.dll", "EllaRel-RightEdge.dll" };
+        private static readonly string[] pluginFiles = { "EllaRel.DataAccess.API.dll", "EllaRel-RightEdge.dll" };
 
         /// <summary>
         /// Looks for rightedge.exe in each folder of "Yye Software" under Program Files (both

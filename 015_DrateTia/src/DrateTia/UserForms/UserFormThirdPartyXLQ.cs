@@ -238,9 +238,9 @@ namespace DrateTia.UserForms
                 infoText = infoText + LineBreak;
                 infoText = infoText + "<center><b>Alvolix Application Interface</b><br>";
 
-                if (System.IO.File.Exists(G.Cfg.BinPth + "alvolix.data.dotnet.dll"))
+                if (System.IO.File.Exists(G.Cfg.BinPth + "EllaRel.DataAccess.API.dll"))
                 {
-                    FileVersionInfo myFileVersionInfo = FileVersionInfo.GetVersionInfo(G.Cfg.BinPth + "alvolix.data.dotnet.dll");
+                    FileVersionInfo myFileVersionInfo = FileVersionInfo.GetVersionInfo(G.Cfg.BinPth + "EllaRel.DataAccess.API.dll");
                     string ver = myFileVersionInfo.ProductMajorPart + "." + myFileVersionInfo.ProductMinorPart + "." + myFileVersionInfo.ProductBuildPart + "." + myFileVersionInfo.ProductPrivatePart;
                     infoText = infoText + LineBreak;
                     infoText = infoText + "Version: " + ver + "<br>";
