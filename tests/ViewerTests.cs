@@ -104,6 +104,17 @@ namespace Alvolix.Tests
         }
 
         [Fact]
+        public void ShowsTheTurnoverColumnInTheLibrarysFormat()
+        {
+            using (FormMainNISdView f = OpenOnAaa())
+            {
+                OLVColumn turnover = F<OLVColumn>(f, "olvColumnAux1");
+                Assert.Equal("Turnover", turnover.Text);
+                Assert.Equal("10,500", turnover.GetStringValue(F<FastDataListView>(f, "fastDataListViewPriceData").GetItem(0).RowObject));  // 2 Jan: 10.5 * 1000
+            }
+        }
+
+        [Fact]
         public void KeepsHiddenColumnsInTheOverridesFile()
         {
             using (FormMainNISdView f = OpenOnAaa())

@@ -1144,11 +1144,7 @@ namespace Alvolix.dView
                 {
                     var val = (float)x;
 
-                    // The column's AspectToStringFormat is read each time a cell is drawn and
-                    // passed straight to decimal.ToString. It therefore serves as a numeric format
-                    // string, not a composite "{0:...}" string. The cast again requires a boxed
-                    // float.
-                    return ((decimal)val).ToString(olvColumnAux1.AspectToStringFormat, CultureInfo.CurrentUICulture.NumberFormat);
+                    return string.Format(CultureInfo.CurrentUICulture.NumberFormat, olvColumnAux1.AspectToStringFormat, (decimal)val);
                 };
                 olvColumnAux1.Text = fncc.DescriptiveName;
                 olvColumnAux1.IsVisible = fncc.IsUsed;
@@ -1160,7 +1156,7 @@ namespace Alvolix.dView
                 {
                     var val = (float)x;
 
-                    return ((decimal)val).ToString(olvColumnAux2.AspectToStringFormat, CultureInfo.CurrentUICulture.NumberFormat);
+                    return string.Format(CultureInfo.CurrentUICulture.NumberFormat, olvColumnAux2.AspectToStringFormat, (decimal)val);
                 };
                 olvColumnAux2.Text = fncc.DescriptiveName;
                 olvColumnAux2.IsVisible = fncc.IsUsed;
@@ -1172,7 +1168,7 @@ namespace Alvolix.dView
                 {
                     var val = (float)x;
 
-                    return ((decimal)val).ToString(olvColumnAux3.AspectToStringFormat, CultureInfo.CurrentUICulture.NumberFormat);
+                    return string.Format(CultureInfo.CurrentUICulture.NumberFormat, olvColumnAux3.AspectToStringFormat, (decimal)val);
                 };
 
                 olvColumnAux3.Text = fncc.DescriptiveName;
