@@ -11,7 +11,8 @@ namespace Alvolix
     /// <summary>
     /// Runs the updater behind its main window: it takes the core library's callbacks (G), owns
     /// the tray icon and the schedule, and answers the window's events (ToggleUpdate,
-    /// ExitProgram, PostNotifyMessage, DoDetermineNextUpdateTime, GetLastUpdatedEdition(Ex)).
+    /// ExitProgram, PostNotifyMessage, DoDetermineNextUpdateTime, GetLastUpdatedEdition(Ex)) and
+    /// the trigger's flag file.
     /// </summary>
     public class UpdateController
     {
