@@ -62,12 +62,15 @@ namespace Alvolix
                 form.WindowState = FormWindowState.Normal;
                 form.Activate();
             };
-            form.FormClosed += (s, e) => trayIcon.Visible = false;
+            form.FormClosed += (s, e) =>
+            {
+                trayIcon.Visible = false;
+                scheduleTimer.Stop();
+            };
 
             DetermineNextUpdateTime();
             form.UpdateStatusLabels();
             scheduleTimer.Tick += (s, e) => OnScheduleTick();
-            form.FormClosed += (s, e) => scheduleTimer.Stop();
             scheduleTimer.Start();
             form.Shown += (s, e) =>
             {
@@ -119,13 +122,14 @@ namespace Alvolix
             if ((flags.Contains("update") || flags.Contains("sync")) && run == null)
                 StartRun(flags.Contains("export") ? null : "RunExportTasksAfterManualUpdate", after);
             else
-                new Thread(() => after()) { IsBackground = true }.Start();
+                new Thread(new ThreadStart(after)) { IsBackground = true }.Start();
         }
 
         /// <summary>When the next update is due and no run is going, starts it and works out the one after.</summary>
         private void OnScheduleTick()
         {
-            if (run != null || G.Cfg.Tzi.AdjustedLocalTimeNow < NextUpdateTime || G.Cfg.Tzi.AdjustedLocalTimeNow < pausedUntil)
+            DateTime now = G.Cfg.Tzi.AdjustedLocalTimeNow;
+            if (run != null || now < NextUpdateTime || now < pausedUntil)
                 return;
             G.Cfg.AddLogLine("Scheduled update");
             StartRun("RunExportTasksAfterScheduledUpdate");
