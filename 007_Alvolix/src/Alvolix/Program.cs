@@ -101,6 +101,9 @@ namespace Alvolix
                 Thread.Sleep(100);
             try
             {
+                // Under Mono the splash thread's message loop outlives its closed form (and then
+                // pumps beside the main window's); closing it ends that loop.
+                splash?.Invoke(new Action(() => splash.FormClosed += (s, e) => Application.ExitThread()));
                 NDU_Splash_Screen.CloseForm();
             }
             catch (InvalidOperationException)
