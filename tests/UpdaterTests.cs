@@ -196,9 +196,23 @@ namespace Alvolix.Tests
         public void UpdateStartsARunAndCloseEndsTheProgramAfterIt()
         {
             MainForm form = window.Form;
+            string[] none = { "update=False", "sync=False", "close=False", "donotshow=False", "export=False", "pausefivemin=False", "pauseupdates=False", "resumeupdates=False" };
+            // A mode switch: the trigger writes SyncSetting, then a flag file with no command.
+            NduRegFuncs.WriteNduTradApps("SyncSetting", 0);
+            Program.Controller.DetermineNextUpdateTime();
+            DateTime at = DateTime.Today.AddHours(DateTime.Now.Hour).AddMinutes(DateTime.Now.Minute + 30);
+            NduRegFuncs.WriteNduTradApps("UserDefinedSyncTime", at);
+            NduRegFuncs.WriteNduTradApps("SyncSetting", 1);
+            File.WriteAllLines(G.Cfg.BinPth + "obveren.flg", none);
+            var deadline = DateTime.Now.AddSeconds(60);
+            while (File.Exists(G.Cfg.BinPth + "obveren.flg") && DateTime.Now < deadline)
+                Application.DoEvents();
+            NduRegFuncs.WriteNduTradApps("SyncSetting", 2);
+            Assert.Equal(at.TimeOfDay, Program.Controller.NextUpdateTime.TimeOfDay);
+            Assert.StartsWith("Daily at", form.Controls.Find("lblUpdateNextUpdateList", true).Single().Text);
+
             File.WriteAllLines(G.Cfg.BinPth + "obveren.flg", new[] { "update=True", "sync=False", "close=True", "donotshow=False", "export=False",
                 "pausefivemin=False", "pauseupdates=False", "resumeupdates=False" });
-            var deadline = DateTime.Now.AddSeconds(60);
             while (!form.IsDisposed && DateTime.Now < deadline)
                 Application.DoEvents();
             Assert.Contains(window.Posted, p => p.Contains("pdu.userlogin.php"));

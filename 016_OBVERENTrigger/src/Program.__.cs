@@ -228,7 +228,12 @@ namespace OBVEREN.Trigger
                         {
                             RegistryKey keyTld = Registry.CurrentUser.CreateSubKey("Software\\NDU\\" + flavor);
                             if (keyTld != null)
+                            {
                                 keyTld.SetValue("SyncSetting", sync_setting);
+                                // Closed at once: under Mono a written key reaches the disk, where a
+                                // running updater reads it, only when closed (or seconds later).
+                                keyTld.Close();
+                            }
                         }
                         catch
                         {

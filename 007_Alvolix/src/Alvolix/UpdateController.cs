@@ -86,7 +86,8 @@ namespace Alvolix
         /// the bin folder. It is read once at start and on the window's timer, deleted, and acted on:
         /// update/sync start a run, export runs the Active export tasks and close ends the program
         /// (after that run when one was asked for), donotshow keeps the window in the tray at start,
-        /// pausefivemin / pauseupdates / resumeupdates hold back or free the schedule.
+        /// pausefivemin / pauseupdates / resumeupdates hold back or free the schedule. A mode the
+        /// trigger wrote (SyncSetting) takes effect: the next update is worked out again.
         /// </summary>
         private void ReadTriggerFile(bool atStart)
         {
@@ -104,6 +105,8 @@ namespace Alvolix
                 return;
             }
             G.Cfg.AddLogLine("Trigger: " + string.Join(" ", flags));
+            DetermineNextUpdateTime();
+            form.UpdateStatusLabels();
             if (flags.Contains("pauseupdates"))
                 pausedUntil = DateTime.MaxValue;
             if (flags.Contains("resumeupdates"))
