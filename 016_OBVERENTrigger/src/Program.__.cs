@@ -230,9 +230,9 @@ namespace OBVEREN.Trigger
                             if (keyTld != null)
                             {
                                 keyTld.SetValue("SyncSetting", sync_setting);
-                                // Closed at once: under Mono a written key reaches the disk, where a
-                                // running updater reads it, only when closed (or seconds later).
-                                keyTld.Close();
+                                // Flushed at once: under Mono a written key reaches the disk, where a
+                                // running updater reads it, only seconds later.
+                                keyTld.Flush();
                             }
                         }
                         catch
