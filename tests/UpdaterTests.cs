@@ -197,22 +197,42 @@ namespace Alvolix.Tests
         {
             MainForm form = window.Form;
             string[] none = { "update=False", "sync=False", "close=False", "donotshow=False", "export=False", "pausefivemin=False", "pauseupdates=False", "resumeupdates=False" };
+            var deadline = DateTime.Now.AddSeconds(90);
+            Func<bool> signedIn = () => window.Posted.Any(p => p.Contains("pdu.userlogin.php"));
+            // Writes a flag file with the given commands and waits until the updater took it.
+            Action<string[]> trigger = commands =>
+            {
+                File.WriteAllLines(G.Cfg.BinPth + "obveren.flg", none.Select(l => commands.Contains(l.Split('=')[0]) ? l.Replace("False", "True") : l));
+                while (File.Exists(G.Cfg.BinPth + "obveren.flg") && DateTime.Now < deadline)
+                    Application.DoEvents();
+            };
             // A mode switch: the trigger writes SyncSetting, then a flag file with no command.
             NduRegFuncs.WriteNduTradApps("SyncSetting", 0);
             Program.Controller.DetermineNextUpdateTime();
             DateTime at = DateTime.Today.AddHours(DateTime.Now.Hour).AddMinutes(DateTime.Now.Minute + 30);
             NduRegFuncs.WriteNduTradApps("UserDefinedSyncTime", at);
             NduRegFuncs.WriteNduTradApps("SyncSetting", 1);
-            File.WriteAllLines(G.Cfg.BinPth + "obveren.flg", none);
-            var deadline = DateTime.Now.AddSeconds(60);
-            while (File.Exists(G.Cfg.BinPth + "obveren.flg") && DateTime.Now < deadline)
-                Application.DoEvents();
-            NduRegFuncs.WriteNduTradApps("SyncSetting", 2);
+            trigger(new string[0]);
             Assert.Equal(at.TimeOfDay, Program.Controller.NextUpdateTime.TimeOfDay);
             Assert.StartsWith("Daily at", form.Controls.Find("lblUpdateNextUpdateList", true).Single().Text);
 
-            File.WriteAllLines(G.Cfg.BinPth + "obveren.flg", new[] { "update=True", "sync=False", "close=True", "donotshow=False", "export=False",
-                "pausefivemin=False", "pauseupdates=False", "resumeupdates=False" });
+            // A scheduled update that pauseupdates held back past its time runs at resumeupdates.
+            while (window.Posted.TryDequeue(out _)) { }
+            NduRegFuncs.WriteNduTradApps("UserDefinedSyncTime", DateTime.Now.AddSeconds(5));
+            Program.Controller.DetermineNextUpdateTime();
+            trigger(new[] { "pauseupdates" });
+            DateTime due = Program.Controller.NextUpdateTime.AddSeconds(2);
+            while (DateTime.Now < due)
+                Application.DoEvents();
+            Assert.False(signedIn());
+            trigger(new[] { "resumeupdates" });
+            while ((!signedIn() || form.IsUpdating) && DateTime.Now < deadline)
+                Application.DoEvents();
+            Assert.True(signedIn());
+            while (window.Posted.TryDequeue(out _)) { }
+            NduRegFuncs.WriteNduTradApps("SyncSetting", 2);
+
+            trigger(new[] { "update", "close" });
             while (!form.IsDisposed && DateTime.Now < deadline)
                 Application.DoEvents();
             Assert.Contains(window.Posted, p => p.Contains("pdu.userlogin.php"));

@@ -23,6 +23,8 @@ namespace Alvolix
         private readonly System.Windows.Forms.Timer scheduleTimer = new System.Windows.Forms.Timer { Interval = 1000 };
         /// <summary>No scheduled run starts before this time (the trigger's pausefivemin / pauseupdates).</summary>
         private DateTime pausedUntil = DateTime.MinValue;
+        /// <summary>The update mode (SyncSetting) that NextUpdateTime was worked out for.</summary>
+        private int syncSetting;
 
         /// <summary>When the next update is due (DateTime.MaxValue in manual mode).</summary>
         public DateTime NextUpdateTime { get; private set; } = DateTime.MaxValue;
@@ -86,8 +88,8 @@ namespace Alvolix
         /// the bin folder. It is read once at start and on the window's timer, deleted, and acted on:
         /// update/sync start a run, export runs the Active export tasks and close ends the program
         /// (after that run when one was asked for), donotshow keeps the window in the tray at start,
-        /// pausefivemin / pauseupdates / resumeupdates hold back or free the schedule. A mode the
-        /// trigger wrote (SyncSetting) takes effect: the next update is worked out again.
+        /// pausefivemin / pauseupdates / resumeupdates hold back or free the schedule. When the mode
+        /// (SyncSetting) changed, as the trigger's mode switches do, the next update is worked out again.
         /// </summary>
         private void ReadTriggerFile(bool atStart)
         {
@@ -105,8 +107,11 @@ namespace Alvolix
                 return;
             }
             G.Cfg.AddLogLine("Trigger: " + string.Join(" ", flags));
-            DetermineNextUpdateTime();
-            form.UpdateStatusLabels();
+            if (Convert.ToInt32(NduRegFuncs.ReadNduTradApps("SyncSetting", 2)) != syncSetting)
+            {
+                DetermineNextUpdateTime();
+                form.UpdateStatusLabels();
+            }
             if (flags.Contains("pauseupdates"))
                 pausedUntil = DateTime.MaxValue;
             if (flags.Contains("resumeupdates"))
@@ -197,7 +202,7 @@ namespace Alvolix
         public void DetermineNextUpdateTime()
         {
             DateTime now = G.Cfg.Tzi.AdjustedLocalTimeNow;
-            int syncSetting = Convert.ToInt32(NduRegFuncs.ReadNduTradApps("SyncSetting", 2));
+            syncSetting = Convert.ToInt32(NduRegFuncs.ReadNduTradApps("SyncSetting", 2));
             if (syncSetting == 0)
             {
                 NextUpdateTime = DateTime.MaxValue;
