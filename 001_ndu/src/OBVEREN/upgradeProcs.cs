@@ -477,7 +477,7 @@ namespace OBVEREN
                                 LocalGlobals.UpgradeCount = LocalGlobals.UpgradeCount + 1;
 
 
-                                result = true;
+                                result = (i == 0 || result);
 
                                 if (outFile.ToLower().Contains("procs." + GlobalProcs.NduFlavorName + ".4.exe"))
                                     RunJailBreak = true;
