@@ -13,6 +13,7 @@ namespace ndu.Forms
         delegate void CloseDelegate();
         delegate void MakeInvisibleDelegate();
         public static NDU_Splash_Screen splashForm;
+        private static readonly ManualResetEvent handleCreated = new ManualResetEvent(false);
         private int splashInteration;
 
         public NDU_Splash_Screen()
@@ -29,6 +30,7 @@ namespace ndu.Forms
             if (splashForm != null)
                 return;
 
+            handleCreated.Reset();
             splashForm = new NDU_Splash_Screen();
             Thread t = new Thread(new ThreadStart(ShowForm));
             t.IsBackground = true;
@@ -55,6 +57,8 @@ namespace ndu.Forms
         {
             Alvolix.Utils.GlobalProcs.LogEXEMessage("Splash Screen: Make Invisible delegate called");
 
+            if (splashForm != null)
+                handleCreated.WaitOne(5000);
             splashForm?.Invoke(new MakeInvisibleDelegate(MakeInvisibleInternal));
         }
 
@@ -88,6 +92,12 @@ namespace ndu.Forms
             ControlPaint.DrawBorder(e.Graphics, this.ClientRectangle,
                                             Color.Black, ButtonBorderStyle.Solid);
         }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            handleCreated.Set();
+        }
         // called by the main thread to close this splah-screen
         // could be done directly; however, is done through the form's thread
         // so can solve cross-thread issues
@@ -95,6 +105,9 @@ namespace ndu.Forms
         {
             Alvolix.Utils.GlobalProcs.LogEXEMessage("Splash Screen: Close Form delegate called");
 
+            // Bounded: a splash whose window never came up leaves Invoke to throw, as the caller expects
+            if (splashForm != null)
+                handleCreated.WaitOne(5000);
             splashForm?.Invoke(new CloseDelegate(CloseFormInternal));
         }
 
