@@ -207,7 +207,15 @@ namespace Distribution
         // raises the elevation prompt.
         proc.StartInfo.UseShellExecute = true;
         proc.StartInfo.Verb = "runas";
-        proc.Start();
+        try
+        {
+          proc.Start();
+        }
+        catch (System.ComponentModel.Win32Exception ex)
+        {
+          PythonTools.StoreREMessage(destpath, "Failed to install plugin (" + ex.NativeErrorCode.ToString() + ")");
+          return;
+        }
         proc.WaitForExit();
         int rc2 = proc.ExitCode;
         if (rc2 < 0)
@@ -264,8 +272,7 @@ namespace Distribution
 
     /// <summary>
     /// Upserts by inserting first and then updating. The insert creates the row if it is missing,
-    /// and the update refreshes lastfound and the flags on the row that matches both path and
-    /// version.
+    /// and the update refreshes lastfound, the version and the flags on the row for that path.
     /// </summary>
     public static void StoreREExePath(string path, string reversion, bool userinstalled)
     {
@@ -281,7 +288,7 @@ namespace Distribution
           string cmd = "INSERT OR IGNORE INTO applicationpaths (applicationname, applicationpath, applicationversion, installed, statusmsg, userdefinedinstall) VALUES('Python', '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "', '" + SqlText(reversion) + "', 0, '', " + Convert.ToInt32(userinstalled).ToString() + ") ";
           ngdb.ExecSQL(cmd);
           // ..then update it
-          cmd = " UPDATE applicationpaths SET lastfound=" + DateTime.Now.ToOADate().ToString(System.Globalization.CultureInfo.InvariantCulture) + ", applicationversion = '" + SqlText(reversion) + "', userdefinedinstall=" + Convert.ToInt32(userinstalled).ToString() + " WHERE applicationname='Python' AND applicationversion = '" + SqlText(reversion) + "' AND applicationpath = '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "';";
+          cmd = " UPDATE applicationpaths SET lastfound=" + DateTime.Now.ToOADate().ToString(System.Globalization.CultureInfo.InvariantCulture) + ", applicationversion = '" + SqlText(reversion) + "', userdefinedinstall=" + Convert.ToInt32(userinstalled).ToString() + " WHERE applicationname='Python' AND applicationpath = '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "';";
           ngdb.ExecSQL(cmd);
           ngdb.Close();
         }
@@ -447,8 +454,8 @@ namespace Distribution
     }
 
     /// <summary>
-    /// For each installed row, copies the bundled plugin over the existing one when the stored
-    /// version is newer than the Python.exe file version. Errors are swallowed, so remaining rows
+    /// For each installed row, copies the bundled plugin over the existing one when the bundled
+    /// plugin version is newer than the stored one. Errors are swallowed, so remaining rows
     /// are skipped after the first exception.
     /// </summary>
     public static void EnsureAllInstallsAreUpgraded()
@@ -475,12 +482,12 @@ namespace Distribution
           Version currentVersion;
           Version.TryParse(pluginVersion, out currentVersion);
 
-          //  check the version of the file on the drive
-          FileVersionInfo fi = FileVersionInfo.GetVersionInfo(pth + "\\Python.exe");
+          //  check the version of the bundled plugin
+          FileVersionInfo fi = FileVersionInfo.GetVersionInfo(Alvolix.G.Cfg.BinPth + "EllaRel-Python.dll");
           Version onDiskVersion;
-          Version.TryParse(fi.FileVersion, out onDiskVersion);
+          Version.TryParse(fi.ProductMajorPart + "." + fi.ProductMinorPart + "." + fi.ProductBuildPart + "." + fi.ProductPrivatePart, out onDiskVersion);
 
-          if (currentVersion > onDiskVersion)
+          if (currentVersion != null && onDiskVersion != null && onDiskVersion > currentVersion)
           {
             // perform an autoinstall
 
