@@ -168,7 +168,7 @@ namespace Distribution
             // its target under the R folder's Plugins subfolder.
             string strArgs = string.Format("path1=\"{0}\" path2=\"{1}\"", Alvolix.G.Cfg.BinPth + "EllaRel-R.dll", destpath + "\\Plugins\\EllaRel-R.dll");
 
-			string plugsetup = System.IO.Path.Combine(Environment.CurrentDirectory, "PluginSetup.exe");
+			string plugsetup = System.IO.Path.Combine(Alvolix.G.Cfg.BinPth, "PluginSetup.exe");
 
 			if (!System.IO.File.Exists(plugsetup))
 			{
@@ -192,8 +192,16 @@ namespace Distribution
                 // Try elevating permissions (asks for UAC).
                 proc.StartInfo.UseShellExecute = true;
                 proc.StartInfo.Verb = "runas";
-                proc.Start();
-                proc.WaitForExit();
+                try
+                {
+                    proc.Start();
+                    proc.WaitForExit();
+                }
+                catch (System.ComponentModel.Win32Exception x)
+                {
+                    StoreREMessage(destpath, "Failed to install plugin (" + x.NativeErrorCode + ")");
+                    return;
+                }
 
                 // Check the exitcode.
                 int intExitCode = proc.ExitCode;
@@ -270,8 +278,8 @@ namespace Distribution
 					sql = " UPDATE applicationpaths SET lastfound=" + System.DateTime.Now.ToOADate().ToString(CultureInfo.InvariantCulture)
                           + ", applicationversion = '" + SqlText(reversion)
                           + "', userdefinedinstall=" + Convert.ToInt32(userinstalled) 
-                          + " WHERE applicationname='R' AND applicationversion = '"
-						  + SqlText(reversion) + "' AND applicationpath = '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "';";
+                          + " WHERE applicationname='R' AND applicationpath = '"
+						  + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "';";
 					
 					db.ExecSQL(sql);
 
@@ -510,8 +518,8 @@ namespace Distribution
 		}
 
 		/// <summary>
-		/// Copies the current plugin dll into each installed R folder whose stored plugin version is newer
-		/// than the R executable's version, and records the new install state.
+		/// Copies the current plugin dll into each installed R folder whose stored plugin version is older
+		/// than the shipped plugin dll's version, and records the new install state.
 		/// </summary>
 		public static void EnsureAllInstallsAreUpgraded()
 		{
@@ -541,16 +549,16 @@ namespace Distribution
 					if (ftversion == null)
 						ftversion = "Unknown";
 
-					// An unparsable or "Unknown" version leaves null here, and a comparison that
-					// involves null is false, so that row is skipped.
+					// An unparsable or "Unknown" version leaves null here, and that row is skipped.
 					Version hasversion;
 					Version.TryParse(ftversion, out hasversion);
 					Version newversion;
-					Version.TryParse(FileVersionInfo.GetVersionInfo(folder + "\\R.exe").FileVersion, out newversion);
+					FileVersionInfo shipped = FileVersionInfo.GetVersionInfo(Alvolix.G.Cfg.BinPth + "EllaRel-R.dll");
+					Version.TryParse(shipped.ProductMajorPart + "." + shipped.ProductMinorPart + "." + shipped.ProductBuildPart + "." + shipped.ProductPrivatePart, out newversion);
 
-					// The copy happens only when the stored plugin version compares greater than
-					// R.exe's file version.
-					if (hasversion > newversion)
+					// The copy happens only when the shipped plugin dll's version compares greater
+					// than the stored plugin version.
+					if (hasversion != null && newversion != null && newversion > hasversion)
 					{						
 						bool res = true;
 						try
