@@ -13,7 +13,7 @@ namespace Distribution
     /// </summary>
     public static class PythonTools
     {
-        static string thirdpartyname = "python";
+        static string thirdpartyname = "Python";
         public static List<REPluginStatus> Status
         {
             //External pulls this property, if not already retrieved from the DB, do so now
@@ -100,8 +100,8 @@ namespace Distribution
             // Both paths are wrapped in double quotes so that folders containing spaces reach the
             // installer as single arguments.
             string args = string.Format("path1=\"{0}\" path2=\"{1}\"", Alvolix.G.Cfg.BinPth + "EllaRel-Python.dll", destpath + @"\Plugins\EllaRel-Python.dll");
-            // The installer is looked up in the current working directory, not in BinPth.
-            string targetpath = System.IO.Path.Combine(Environment.CurrentDirectory, "PluginSetup.exe");
+            // The installer is looked up in BinPth, beside the bundled plugin.
+            string targetpath = System.IO.Path.Combine(Alvolix.G.Cfg.BinPth, "PluginSetup.exe");
             if (!System.IO.File.Exists(targetpath))
             {
                 StoreREMessage(destpath, "Failed to find plugin installer");
@@ -122,7 +122,15 @@ namespace Distribution
                 //try as admin
                 p.StartInfo.UseShellExecute = true;
                 p.StartInfo.Verb = "runas";
-                p.Start();
+                try
+                {
+                    p.Start();
+                }
+                catch (System.ComponentModel.Win32Exception ex)
+                {
+                    StoreREMessage(destpath, "Failed to install plugin (" + ex.NativeErrorCode + ")");
+                    return;
+                }
                 p.WaitForExit();
                 int ec2 = p.ExitCode;
                 if (ec2 < 0)
@@ -176,17 +184,16 @@ namespace Distribution
                 if (loc_db != null)
                 {
                     // Runs INSERT OR IGNORE and then UPDATE, so a row that already exists for this
-                    // path keeps its installed flag and plugin version, and only its timestamp and
+                    // path keeps its installed flag and plugin version, and only its timestamp, version and
                     // user flag are refreshed. The path is stored with trailing slashes trimmed,
                     // and every other writer trims the same way to match the row.
                     string loc_sql = "INSERT OR IGNORE INTO applicationpaths (applicationname, applicationpath, applicationversion, installed, statusmsg, userdefinedinstall) VALUES('Python', '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "', '" + SqlText(reversion) + "', 0, '', " + System.Convert.ToInt32(userinstalled) + ") ";
                     loc_db.ExecSQL(loc_sql);
 
-                    // The UPDATE also filters on version. If the stored version differs from
-                    // reversion, the row is left unchanged, its lastfound is not refreshed, and
-                    // applicationversion is never rewritten here.
+                    // The UPDATE matches on name and path only, so lastfound is refreshed and
+                    // applicationversion is rewritten when the version has changed.
                     loc_sql = " UPDATE applicationpaths SET lastfound=" + DateTime.Now.ToOADate().ToString(System.Globalization.CultureInfo.InvariantCulture) +
-                              ", applicationversion = '" + SqlText(reversion) + "', userdefinedinstall=" + System.Convert.ToInt32(userinstalled) + " WHERE applicationname='Python' AND applicationversion = '" + SqlText(reversion) + "' AND applicationpath = '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "';";
+                              ", applicationversion = '" + SqlText(reversion) + "', userdefinedinstall=" + System.Convert.ToInt32(userinstalled) + " WHERE applicationname='Python' AND applicationpath = '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "';";
                     loc_db.ExecSQL(loc_sql);
                     loc_db.Close();
                 }
@@ -375,9 +382,8 @@ namespace Distribution
                 {
                     loc_db = new NGDB(loc_dbpath);
                     if (loc_db == null) return ret;
-                    // A case-insensitive comparison is needed for this to match the 'Python' rows
-                    // written elsewhere. SQLite's default '=' on text compares case-sensitively,
-                    // so with no NOCASE collation on the column, 'python' matches none of them.
+                    // thirdpartyname must match the case of the 'Python' rows written elsewhere,
+                    // since SQLite's default '=' on text compares case-sensitively.
                     Pelsalia.Tools.NGTable loc_tbl = new NGTable(loc_db.dbCon, "SELECT * FROM applicationpaths WHERE applicationname='" + thirdpartyname + "'");
                     if (!loc_tbl.EOF)
                     {
@@ -457,12 +463,12 @@ namespace Distribution
 
                     Version prevve, ve;
                     Version.TryParse(curversion, out prevve);
-                    // The plugin is copied only when the stored plugin version is greater than the
-                    // file version of Python.exe in that folder. If either string fails to parse
-                    // its Version is null; a null on either side makes the comparison false, and
-                    // no copy happens.
-                    Version.TryParse(System.Diagnostics.FileVersionInfo.GetVersionInfo(folder + "\\Python.exe").FileVersion, out ve);
-                    if (prevve > ve)
+                    // The plugin is copied only when the bundled plugin version is greater than the
+                    // stored plugin version. If either string fails to parse its Version is null,
+                    // and no copy happens.
+                    System.Diagnostics.FileVersionInfo bv = System.Diagnostics.FileVersionInfo.GetVersionInfo(Alvolix.G.Cfg.BinPth + "EllaRel-Python.dll");
+                    Version.TryParse(bv.ProductMajorPart + "." + bv.ProductMinorPart + "." + bv.ProductBuildPart + "." + bv.ProductPrivatePart, out ve);
+                    if (prevve != null && ve != null && ve > prevve)
                     {
                         //Upgrade the dll
 
