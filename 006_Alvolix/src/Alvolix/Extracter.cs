@@ -71,7 +71,10 @@ namespace Alvolix {
 		public void SetOperationResult(OperationResult resultEOperationResult)
 		{
 			// Closing here flushes and releases the extracted file before the archive moves on.
-			this.fileStream.Dispose();
+			if (this.fileStream != null) {
+				this.fileStream.Dispose();
+				this.fileStream = null;
+			}
 		}
 
 		#region ICryptoGetTextPassword2 Members
