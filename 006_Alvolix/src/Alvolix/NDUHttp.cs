@@ -462,6 +462,7 @@ namespace Alvolix
                         }
 
                         result = "Bad MD5";
+                        File.Delete(pn);
                         cfg.AddMbLine($"MD5 Error: {server}::{fileName}", true, false, true);
                     }
                     else
@@ -525,6 +526,7 @@ namespace Alvolix
                         }
 
                         result = "Bad MD5";
+                        File.Delete(pn);
                         cfg.AddMbLine($"MD5 Error: {server}::{fileName}", true, false, true);
                     }
                     else
