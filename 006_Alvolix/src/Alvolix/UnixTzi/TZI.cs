@@ -26,7 +26,7 @@ namespace Alvolix.UnixTzi
         [Description("W. Europe Standard Time")]
         EUR,
 
-        [Description("Universal Coordinated Time")]
+        [Description("UTC")]
         UTC
     }
 }
