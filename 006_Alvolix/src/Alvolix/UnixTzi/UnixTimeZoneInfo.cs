@@ -34,7 +34,10 @@ namespace Alvolix.UnixTzi
                 if (Count > 0)
                 {
                     TzRec rec = Find(delegate(TzRec x) { return x.Tzi.Equals(tzi); });
-                    r = rec.Bias;
+                    if (rec != null)
+                    {
+                        r = rec.Bias;
+                    }
                 }
                 return r;
             }
@@ -208,7 +211,7 @@ namespace Alvolix.UnixTzi
         public string GetDesription(TZI tzi)
         {
             TzRec r = tzList.Find(delegate(TzRec x) { return x.Tzi.Equals(tzi); });
-            return r.Description;
+            return r != null ? r.Description : getEnumDesc(tzi);
         }
 
         private string getEnumDesc(Enum e)
