@@ -24,14 +24,14 @@ namespace OBVEREN
                 // Each architecture's runtime is looked up under its own installer dependency key.
                 // An empty string means the key or value was not found.
                 string version64 = (string)Alvolix.Utils.NgRegUtils.readRegValue(Microsoft.Win32.Registry.LocalMachine, @"SOFTWARE\Classes\Installer\Dependencies\Microsoft.VS.VC_RuntimeMinimumVSU_amd64,v14", "Version", "");
-                if ((version64 == "") || (version64.CompareTo(minversion) < 0))
+                if ((version64 == "") || (new Version(version64).CompareTo(new Version(minversion)) < 0))
                 {
                     Alvolix.G.Cfg.AddLogLine("Microsoft C++ Runtime 2015 x64 out-of-date or not found (found " + version64 + ")... flagging for install");
                 }
             }
 
             string version32 = (string)Alvolix.Utils.NgRegUtils.readRegValue(Microsoft.Win32.Registry.LocalMachine, @"SOFTWARE\Classes\Installer\Dependencies\Microsoft.VS.VC_RuntimeMinimumVSU_x86,v14", "Version", "");
-            if ((version32 == "") || (version32.CompareTo(minversion) < 0))
+            if ((version32 == "") || (new Version(version32).CompareTo(new Version(minversion)) < 0))
             {
                 Alvolix.G.Cfg.AddLogLine("Microsoft C++ Runtime 2015 x86 out-of-date or not found (found " + version32 + ")... flagging for popup warning");
                 // Only the x86 result is saved as the MSCVNeedsUpgrade flag. The x64 check above
@@ -246,8 +246,8 @@ namespace OBVEREN
                     nc.ExecuteNonQuery();
                     nc.Dispose();
 
-                    db.Close();
                     db.Commit();
+                    db.Close();
                 }
             }
             catch (Exception e)
@@ -759,10 +759,10 @@ namespace OBVEREN
                 string nomajor = fvi1.ProductMajorPart.ToString() + "." + fvi1.ProductMinorPart.ToString() + "." + fvi1.ProductBuildPart.ToString() + "." + fvi1.ProductPrivatePart.ToString();
                 FileVersionInfo fvi2 = FileVersionInfo.GetVersionInfo(wherefrom);
                 string oldmajor = fvi2.ProductMajorPart.ToString() + "." + fvi2.ProductMinorPart.ToString() + "." + fvi2.ProductBuildPart.ToString() + "." + fvi2.ProductPrivatePart.ToString();
-                // The version strings are compared as ordinal text, not numerically. When the
+                // The versions are compared numerically, part by part. When the
                 // bundled DLL is not newer, nothing runs but the plugin still counts as installed,
                 // so its state is stored below.
-                if (nomajor.CompareTo(oldmajor) <= 0)
+                if (new Version(nomajor).CompareTo(new Version(oldmajor)) <= 0)
                 {
                     install = false;
                     wasinstalled = true;
