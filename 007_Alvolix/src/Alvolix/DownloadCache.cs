@@ -24,7 +24,7 @@ namespace Alvolix
             {
                 var myserializer = new XmlSerializer(typeof(CachObject));
                 // The cache file name comes only from the URI path, so two URIs that differ only
-                // in host or query share one cache entry.
+                // in host or query share one cache file; Get checks the stored URI.
                 string filename = Base64.Base64Encode(uri.AbsolutePath).Replace("\\", "");
                 using (var myWriter = new FileStream(Path.Combine(G.Cfg.TempPth, filename), FileMode.Create))
                 {
@@ -60,6 +60,11 @@ namespace Alvolix
                 {
                 }
                 myFileStream.Close();
+
+                if (deserializedObject.URI != null && deserializedObject.URI != uri.AbsoluteUri)
+                {
+                    return null;
+                }
 
                 return deserializedObject.PATH;
             }
