@@ -139,8 +139,10 @@ using System.Collections.Generic;
                 }
                 textBoxUserNotes.Text = ccItem.UserNotes;
                 // Sets the month check boxes and binds the hidden grid row. If the item has no
-                // months, nothing is bound and the boxes stay unchecked.
+                // months, an all-false row is bound and the boxes stay unchecked.
                 setContractMonths(WhatMonths.Contract, ccItem.ContractMonthsList);
+                if (ccItem.ContractMonthsList == null || ccItem.ContractMonthsList.Count == 0)
+                    setContractMonths(WhatMonths.None, null);
 
                 // The two radios sit in different group boxes, so WinForms does not make them
                 // exclusive. Their CheckedChanged handlers clear the other radio and update enable
