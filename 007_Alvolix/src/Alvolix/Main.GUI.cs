@@ -313,11 +313,11 @@ namespace Alvolix
 
         private void mnuDatabase_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            // Assumes a focused row exists and that these columns hold non-null booleans. An empty
-            // grid would make dataRow null here.
+            // Assumes these columns hold non-null booleans. An empty grid or no focused row makes
+            // dataRow null here, which disables the row-specific items.
             DataRow dataRow = this.gridViewDBInfo.GetDataRow(this.gridViewDBInfo.FocusedRowHandle);
-            bool isvaliddb = (bool)dataRow["isvaliddb"];
-            bool isactive = (bool)dataRow["isactive"];
+            bool isvaliddb = dataRow != null && (bool)dataRow["isvaliddb"];
+            bool isactive = dataRow != null && (bool)dataRow["isactive"];
 
             if (isvaliddb)
             {
