@@ -571,7 +571,7 @@ namespace Alvolix
             int rowHeightSplitter = (availHeight - 128) / 3;
             // The width is divided into numCols + 1 gaps, and each icon's Left is its gap count
             // times this value plus 64 for every icon to its left.
-            int colWidthSplitter = (availWidth - m_ExitProgram) / (numCols + 1);
+            int colWidthSplitter = (availWidth - (numCols * 64)) / (numCols + 1);
 
             for (int i = 0; i < onControl.Controls.Count; i++)
             {
