@@ -9,8 +9,8 @@ namespace Alvolix.Utils
     {
 
         /// <summary>
-        /// Restores only the saved height, and only when the saved point PT lies inside a monitor's
-        /// working area; otherwise the current height stays.
+        /// Restores only the saved height, and only when it is above zero and the saved point PT lies
+        /// inside a monitor's working area; otherwise the current height stays.
         /// </summary>
         public static void OnFormLoadPersistSizeHeight(Alvolix.FormDetails loadFrom, Form formToLoad)
         {
@@ -25,7 +25,7 @@ namespace Alvolix.Utils
                     break;
                 }
             }
-            if (screen != null)
+            if (screen != null && loadFrom.Height > 0)
             {
                 formToLoad.Height = loadFrom.Height;
             }
@@ -55,8 +55,11 @@ namespace Alvolix.Utils
             {
                 formToLoad.Left = loadFrom.Left;
                 formToLoad.Top = loadFrom.Top;
-                formToLoad.Height = loadFrom.Height;
-                formToLoad.Width = loadFrom.Width;
+                if (loadFrom.Width > 0 && loadFrom.Height > 0)
+                {
+                    formToLoad.Height = loadFrom.Height;
+                    formToLoad.Width = loadFrom.Width;
+                }
 
                 // A zero or negative saved size counts as nothing saved: centre at the current
                 // size, or at 950x750 when that is empty too.
