@@ -189,6 +189,7 @@ namespace Distribution
             int xmlParseErrorCount = 0;
             int cascadeindex = -1;
             bool haveResult = false;
+            string postBody = post;
             while (!complete)
             {
                 cascadeindex++;
@@ -203,6 +204,7 @@ namespace Distribution
                 sb.Append("pdu.historydownloads.cobra.01.php");
 
                 SimpleAsyncWebRequest streamer = new SimpleAsyncWebRequest();
+                post = postBody;
                 haveResult = streamer.Post(sb.ToString(), ref post);
 
                 if (cancelled)
@@ -212,7 +214,6 @@ namespace Distribution
 
                 if (haveResult && post.Trim() != "")
                 {
-                    complete = true; // exit loop
                     XmlDocument xml = new XmlDocument();
                     char[] removeChars = { '\t', '\n', '\r', ' ' };
                     post = post.TrimStart(removeChars);
@@ -235,6 +236,7 @@ namespace Distribution
                         G.Cfg.AddLogLine("***.*");
 
                         xmlParseErrorCount++;
+                        haveResult = false;
 
                         if (xmlParseErrorCount > 2)
                         {
@@ -280,7 +282,6 @@ namespace Distribution
                         complete = true;
                     }
                 }
-                complete = true;
             }
 
 
@@ -368,6 +369,7 @@ namespace Distribution
                     if (!doPing("8.8.8.8", out ps))
                     {
                         goToFinished(CallbackFlag.DownloadLastFileFailedPostDownloadAppUpdate);
+                        return;
                     }
                 }
 
@@ -823,8 +825,9 @@ namespace Distribution
             {
                 G.Cfg.AddDBProblemEvent(msg, msg, "MD5 error - no match between : " + BitConverter.ToString(currentmd51).Replace("-", "") + " and  " + BitConverter.ToString(computedmd5).Replace("-", ""));
                 cleanUpFiles();
+                decompressResult = false;
             }
-            // On an MD5 mismatch decompressResult is still false from an earlier reset or run, and
+            // On an MD5 mismatch decompressResult is set to false, and
             // the temp file has been deleted.
             return decompressResult;
         }
@@ -1282,6 +1285,7 @@ namespace Distribution
                 {
                     FileStream dn = null;
                     FileStream nn = null;
+                    bool keptOldDb = false;
                     try
                     {
 
@@ -1300,6 +1304,7 @@ namespace Distribution
                                 File.Delete(decompressNGDBName + ".tmp");
                             }
                             File.Move(decompressNGDBName, decompressNGDBName + ".tmp");
+                            keptOldDb = true;
                         }
 
                         dn = new FileStream(decompressNGDBLName, FileMode.Open, FileAccess.Read);
@@ -1324,6 +1329,15 @@ namespace Distribution
                             nn.Close();
                         }
 
+                        // The partial output is removed and the kept database put back.
+                        if (nn != null)
+                        {
+                            File.Delete(decompressNGDBName);
+                        }
+                        if (keptOldDb)
+                        {
+                            File.Move(decompressNGDBName + ".tmp", decompressNGDBName);
+                        }
 
                         G.Cfg.AddMbLine("Exception extracting ngdbName", true);
                         G.Cfg.AddMbLine(ex.ToString(), true);
