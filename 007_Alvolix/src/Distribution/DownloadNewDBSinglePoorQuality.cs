@@ -239,6 +239,7 @@ namespace Distribution
             int ii = -1;
 
             bool dlResponse = false;
+            string postBody = strPost;
 
             while (!getUrlsDone)
             {
@@ -254,6 +255,7 @@ namespace Distribution
                 //make the http request
                 AsyncHttpTools.SimpleAsyncWebRequest aw = new AsyncHttpTools.SimpleAsyncWebRequest();
 
+                strPost = postBody;
                 dlResponse = aw.Post( webaddress.ToString(), ref strPost);
 
                 if (this.cancelled)		// add cancelled check
@@ -262,8 +264,6 @@ namespace Distribution
                 }
                 if (dlResponse && strPost.Trim() != "")
                 {
-                    //if we got a response then we are done here.
-                    getUrlsDone = true;
                     //add the urls to the list
                     //process the xml file into the list
                     XmlDocument Xml = new XmlDocument();
@@ -288,6 +288,7 @@ namespace Distribution
                         G.Cfg.AddLogLine("***.*");
 
                         getUrlsFailureCounter++;
+                        dlResponse = false;
 
                         if (getUrlsFailureCounter > 2)
                         {
@@ -329,7 +330,7 @@ namespace Distribution
                 }
                 else
                 {
-                    getUrlsDone = true;
+                    getUrlsDone = false;
                 }
             }
 
@@ -380,6 +381,7 @@ namespace Distribution
                     if (!DownloadNewDBProcs.doPing("8.8.8.8", out status))
                     {
                         goToFinished(CallbackFlag.papse_DNSfail);
+                        return;
                     }
                 }
                 lastDownloadHadPossibleInternetConnectionFail = false;
@@ -656,6 +658,7 @@ namespace Distribution
             }
             else
             {
+                this.decompressResult = false;
                 G.Cfg.AddDBProblemEvent(current_target, current_target, "MD5 error: " + this.currentmd51);
 
                 cleanUpFiles();
@@ -777,6 +780,7 @@ namespace Distribution
                                 }
                             }
                         }
+                        decompressResult = true;
                     }
                     catch (Exception er)
                     {
@@ -812,10 +816,6 @@ namespace Distribution
             {
                 decompressResult = false;
             }
-            else
-            {
-                decompressResult = true;
-            }
             decompressDone.Set();
         }
 
@@ -841,6 +841,7 @@ namespace Distribution
                 {
                     FileStream inStream = null;
                     FileStream outStream = null;
+                    bool keptOldDb = false;
                     try
                     {
                         System.IO.FileInfo fi = new System.IO.FileInfo(decompressNGDBName);
@@ -854,6 +855,7 @@ namespace Distribution
                                 File.Delete(decompressNGDBName + ".tmp");
                             }
                             File.Move(decompressNGDBName, decompressNGDBName + ".tmp");
+                            keptOldDb = true;
                         }
 
 
@@ -863,12 +865,16 @@ namespace Distribution
                         outStream = new FileStream(decompressNGDBName, System.IO.FileMode.Create, FileAccess.Write);
 
                         Alvolix.General.Compress.LzmaDecode(inStream, outStream, new Alvolix.General.SevenZipPbCallbackHandler(InternalPBCallback));
+                        decompressResult = true;
 
                     }
                     catch (Exception er)
                     {
                         if (inStream != null) inStream.Close();
                         if (outStream != null) outStream.Close();
+                        // The partial output is removed and the kept database put back.
+                        if (outStream != null) File.Delete(decompressNGDBName);
+                        if (keptOldDb) File.Move(decompressNGDBName + ".tmp", decompressNGDBName);
                         G.Cfg.AddMbLine("Exception extracting ngdbName", true);
                         G.Cfg.AddMbLine(er.ToString(), true);
 
@@ -904,10 +910,6 @@ namespace Distribution
             if (this.cancelled)		// add cancelled check
             {
                 decompressResult = false;
-            }
-            else
-            {
-                decompressResult = true;
             }
             decompressDone.Set();
         }
