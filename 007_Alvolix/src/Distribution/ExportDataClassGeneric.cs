@@ -36,7 +36,8 @@ namespace Distribution
         /// <summary>
         /// Every path ends in exactly one final callback. The early return and each catch still
         /// reach the finally block, which picks NoExportTasks, FullExportFail, PartialExportFail,
-        /// UpdateExportComplete or OtherERROR.
+        /// UpdateExportComplete or OtherERROR; a cancel with no failures ends with the
+        /// UserCancelledExport sent where it was caught.
         /// </summary>
         internal void StartExportingData()
         {
@@ -122,11 +123,12 @@ namespace Distribution
                         if (outerBarEnd > 100)
                             outerBarEnd = 100;
 
-                        // Leaves the loop at once. The overall result keeps its earlier value, so
-                        // a cancel with no prior failures still reports completion through the
-                        // finally block.
+                        // Leaves the loop at once. The overall result becomes Cancelled unless
+                        // earlier failures override it after the loop, and the finally block sends
+                        // no completion for a cancel.
                         if (exportResult == ExportOperationResult.Cancelled)
                         {
+                            exportResults = ExportOperationResult.Cancelled;
                             G.Cfg.AddLogLine("Export process cancelled by user.");
                             G.Cfg.AddUserLogLine(DateTime.Now, "Export", "Export process cancelled by user.");
                             G.Cfg.NgCallbackProc(CallbackFlag.UserCancelledExport, 0, 0, "", false);
@@ -297,12 +299,14 @@ namespace Distribution
             }
             catch (OperationCanceledException)
             {
+                exportResults = ExportOperationResult.Cancelled;
                 G.Cfg.AddLogLine("Export process cancelled by user.");
                 G.Cfg.AddUserLogLine(DateTime.Now, "Export", "Export process cancelled by user.");
                 G.Cfg.NgCallbackProc(CallbackFlag.UserCancelledExport, 0, 0, "", false);
             }
             catch (ThreadAbortException)
             {
+                exportResults = ExportOperationResult.Cancelled;
                 G.Cfg.AddLogLine("Export process cancelled by user.");
                 G.Cfg.AddUserLogLine(DateTime.Now, "Export", "Export process cancelled by user.");
                 G.Cfg.NgCallbackProc(CallbackFlag.UserCancelledExport, 0, 0, "", false);
@@ -344,11 +348,11 @@ namespace Distribution
                     {
                         G.Cfg.NgCallbackProc(CallbackFlag.PartialExportFail, 0, 0, failedTasksString, false);
                     }
-                    else if (exportResults.IsSuccess())
+                    else if (exportResults.IsSuccess() && exportResults != ExportOperationResult.Cancelled)
                     {
                         G.Cfg.NgCallbackProc(CallbackFlag.UpdateExportComplete, 0, 0, "", false);
                     }
-                    else
+                    else if (exportResults != ExportOperationResult.Cancelled)
                     {
                         G.Cfg.NgCallbackProc(CallbackFlag.OtherERROR, 0, 0, "", false);
                     }
