@@ -129,7 +129,8 @@ namespace MultiThreadSegmentedDownloader {
             started = System.DateTime.Now;
             _parts = new List<MultiSegDownloadPart>();
             threadPercent = new List<int>();
-            threadStartStarted = 0;
+            // One extra count is held while parts are being added and released once all are added.
+            threadStartStarted = 1;
 
             // getFileSize returns -1 on a connection error.
             if (filesize == -1)
@@ -202,6 +203,8 @@ namespace MultiThreadSegmentedDownloader {
                                     threadID++;
                                 }
                             }
+                            // All parts are added; release the extra count.
+                            partDone(-1);
                         }
                     }
                 }
@@ -214,6 +217,7 @@ namespace MultiThreadSegmentedDownloader {
                     ErrorState = DownloadState.Failed;
                     allThreadsDoneFlag = false;
                     fireFinishedEvent();
+                    return;
                 }
                 
                 //Not enough data to start download OR download fully complete, kick off full download.
@@ -288,6 +292,8 @@ namespace MultiThreadSegmentedDownloader {
                             addPart(partstart, partend, _segments - 1);
                         }
                     }
+                    // All parts are added; release the extra count.
+                    partDone(-1);
                 }
                 catch (Exception ex)
                 {
@@ -451,8 +457,8 @@ namespace MultiThreadSegmentedDownloader {
             n.Name = string.Format("MultiDLThread{0}", threadid);
 
             _parts.Add(part);
+            Interlocked.Increment(ref threadStartStarted);
             n.Start();
-            threadStartStarted++;
         }
 
         private long getFileSize()
@@ -468,8 +474,7 @@ namespace MultiThreadSegmentedDownloader {
         {
             G.Cfg.AddLogLine("Part " + threadid.ToString() + " done");
             // The last part to report done closes the handles and raises Finished.
-            threadStartStarted--;
-            if (threadStartStarted == 0)
+            if (Interlocked.Decrement(ref threadStartStarted) == 0)
             {
                 closeAllFilehandles();                
 
