@@ -315,17 +315,15 @@ namespace NduThirdPartyNinjaTrader.UserForms
             Alvolix.G.Cfg.AddLogLine("NinjaTrader plugin install button clicked");
             Alvolix.G.Cfg.AddLogLine("Prior to install:\r\n" + OBVEREN.Integration.ReportIntegrations("NinjaTrader"));
 
-            // Looks for a top-level window of NinjaTrader's class. Only Cancel stops here; OK
-            // falls through to the install below.
+            // Looks for a top-level window of NinjaTrader's class. Either button stops here; the
+            // install below does not run while NinjaTrader is open.
             if (FindWindow(Alvolix.Utils.NgEnumWindows.GetClassName("NinjaTrader"), null) != IntPtr.Zero)
             {
                 var strMsg = "Alvolix Data NinjaTrader plugin - installation cannot proceed";
-                if (NorMsgBoxEx.Show(ParentForm, "The installation cannot proceed because an instance of NinjaTrader was found to be running. Click \"OK\" and then shut down NinjaTrader before trying again." +
-                    "\n" + "\n" + "If no instance of NinjaTrader appears to be open, then reboot your machine before trying again.", strMsg, MessageBoxButtons.OKCancel, MessageBoxExIcon.Exclamation, true) == DialogResult.Cancel)
-                {
-                    Alvolix.G.Cfg.AddLogLine("NinjaTrader plugin install cancelled");
-                    return;
-                }
+                NorMsgBoxEx.Show(ParentForm, "The installation cannot proceed because an instance of NinjaTrader was found to be running. Click \"OK\" and then shut down NinjaTrader before trying again." +
+                    "\n" + "\n" + "If no instance of NinjaTrader appears to be open, then reboot your machine before trying again.", strMsg, MessageBoxButtons.OKCancel, MessageBoxExIcon.Exclamation, true);
+                Alvolix.G.Cfg.AddLogLine("NinjaTrader plugin install cancelled");
+                return;
             }
 
             var ninjaTraderPaths = OBVEREN.Integration.GetApplicationPaths("NinjaTrader", false);
