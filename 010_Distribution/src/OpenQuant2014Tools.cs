@@ -180,11 +180,9 @@ namespace Distribution
                 if (ndb != null)
                 {
 
-                    // INSERT OR REPLACE drops a row that clashes on the table's unique key and
-                    // writes a fresh one, so columns not listed here, such as lastfound and
-                    // pluginversion, are not carried over. The UPDATE that follows restores
-                    // lastfound.
-                    string sqlins = "INSERT OR REPLACE INTO applicationpaths (applicationname, applicationpath, applicationversion, installed, statusmsg, userdefinedinstall) " +
+                    // INSERT OR IGNORE keeps an existing row, with its plugin version; the UPDATE
+                    // that follows sets the version, state and lastfound.
+                    string sqlins = "INSERT OR IGNORE INTO applicationpaths (applicationname, applicationpath, applicationversion, installed, statusmsg, userdefinedinstall) " +
                                       "VALUES('OpenQuant2014', '" +
                                       SqlQuote(path.TrimEnd(new char[] { '\\', '/' })) + "', '" +
                                       SqlQuote(reversion) + "', " + "1" + ", " + "'', "+Convert.ToInt32(userinstalled)+") ";
@@ -194,8 +192,8 @@ namespace Distribution
                     // Invariant culture keeps the decimal point a '.', so the OLE date stays a
                     // single SQL number even under cultures that format it with ','.
                     string sqlupd = " UPDATE applicationpaths SET lastfound=" + DateTime.Now.ToOADate().ToString(System.Globalization.CultureInfo.InvariantCulture) +
-                                        ", applicationversion = '" + SqlQuote(reversion) + "', "+"userdefinedinstall="+Convert.ToInt32(userinstalled)+" "+
-                                      "WHERE applicationname='OpenQuant2014' AND applicationversion = '" + SqlQuote(reversion) + "' AND applicationpath = '" + SqlQuote(path.TrimEnd(new char[] { '\\', '/' })) + "';";
+                                        ", applicationversion = '" + SqlQuote(reversion) + "', installed=1, statusmsg='', "+"userdefinedinstall="+Convert.ToInt32(userinstalled)+" "+
+                                      "WHERE applicationname='OpenQuant2014' AND applicationpath = '" + SqlQuote(path.TrimEnd(new char[] { '\\', '/' })) + "';";
                     ndb.ExecSQL(sqlupd);
                     ndb.Close();
                 }
@@ -273,14 +271,14 @@ namespace Distribution
 
                     // After this insert, the UPDATE below writes installed, pluginversion and
                     // lastfound onto the row that has this path.
-                    string sqlins = "INSERT OR REPLACE INTO applicationpaths (applicationname, applicationpath, installed, pluginversion, statusmsg) " +
+                    string sqlins = "INSERT OR IGNORE INTO applicationpaths (applicationname, applicationpath, installed, pluginversion, statusmsg) " +
                                     "VALUES('OpenQuant2014', '" +
                                       SqlQuote(path.TrimEnd(new char[] { '\\', '/' })) + "', '" + SqlQuote(pluginversion) + "', " + Convert.ToInt32(installed) + ", " + "'') ";
 
                     ndb.ExecSQL(sqlins);
 
                     string sqlupd = " UPDATE applicationpaths SET lastfound=" + DateTime.Now.ToOADate().ToString(System.Globalization.CultureInfo.InvariantCulture) + ", installed=" +
-                                        Convert.ToInt32(installed) + ", pluginversion='" + SqlQuote(pluginversion) + "' " +
+                                        Convert.ToInt32(installed) + ", pluginversion='" + SqlQuote(pluginversion) + "', statusmsg='' " +
                                       " WHERE applicationname='OpenQuant2014' AND applicationpath = '" + SqlQuote(path.TrimEnd(new char[] { '\\', '/' })) + "';";
                     ndb.ExecSQL(sqlupd);
                     ndb.Close();
