@@ -272,7 +272,7 @@ namespace NduThirdPartyQuantaculaStudio.UserForms
         {
             Alvolix.G.Cfg.AddLogLine("QuantaculaStudio plugin install requested");
             string ClassName = Alvolix.Utils.NgEnumWindows.GetClassName("QuantaculaStudio");
-            FindWindow(ClassName, null);
+            IntPtr hWnd = FindWindow(ClassName, null);
 
             string sCaption = "Brightvale Feeds QuantaculaStudio plugin - installation cannot proceed";
             try
@@ -282,9 +282,10 @@ namespace NduThirdPartyQuantaculaStudio.UserForms
             }
             catch { /* If it fails, ignore */ }
 
-            // Only Cancel stops the install; OK continues to the plugin setup.
-            if (Alvolix.Utils.MessageBoxExLib.NorMsgBoxEx.Show("The installation cannot proceed because an instance of QuantaculaStudio was found to be running. Click \"OK\" and then shut down QuantaculaStudio before trying again.\n\nIf no instance of QuantaculaStudio appears to be open, then reboot your machine before trying again.", sCaption, MessageBoxButtons.OKCancel, Alvolix.Utils.MessageBoxExLib.MessageBoxExIcon.Exclamation, true) == DialogResult.Cancel)
+            // A running instance stops the install whichever button is clicked.
+            if (hWnd != IntPtr.Zero)
             {
+                Alvolix.Utils.MessageBoxExLib.NorMsgBoxEx.Show("The installation cannot proceed because an instance of QuantaculaStudio was found to be running. Click \"OK\" and then shut down QuantaculaStudio before trying again.\n\nIf no instance of QuantaculaStudio appears to be open, then reboot your machine before trying again.", sCaption, MessageBoxButtons.OKCancel, Alvolix.Utils.MessageBoxExLib.MessageBoxExIcon.Exclamation, true);
                 Alvolix.G.Cfg.AddLogLine("QuantaculaStudio plugin install cancelled");
                 return;
             }
