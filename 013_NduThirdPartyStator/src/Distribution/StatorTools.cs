@@ -208,12 +208,12 @@ namespace Distribution
                 db = new NGDB(dbpath);
                 if (db != null)
                 {
-                    string SQL = "INSERT OR REPLACE INTO applicationpaths (applicationname, applicationpath, applicationversion, installed, statusmsg, userdefinedinstall) VALUES('" + thirdpartyname + "', '" + SqlEscape(path.TrimEnd('\\', '/')) + "', '" + SqlEscape(reversion) + "', 1, '', " + Convert.ToInt32(userinstalled).ToString() + ") ";
+                    string SQL = "INSERT OR IGNORE INTO applicationpaths (applicationname, applicationpath, applicationversion, installed, statusmsg, userdefinedinstall) VALUES('" + thirdpartyname + "', '" + SqlEscape(path.TrimEnd('\\', '/')) + "', '" + SqlEscape(reversion) + "', 1, '', " + Convert.ToInt32(userinstalled).ToString() + ") ";
                     db.ExecSQL(SQL);
                     // The UPDATE sets lastfound, which the INSERT leaves out. InvariantCulture
                     // keeps a point decimal separator, e.g. 45000.5. A comma would split the value
                     // into two SQL values.
-                    SQL = " UPDATE applicationpaths SET lastfound=" + (DateTime.Now.ToOADate()).ToString(System.Globalization.CultureInfo.InvariantCulture) + ", applicationversion = '" + SqlEscape(reversion) + "', userdefinedinstall=" + Convert.ToInt32(userinstalled).ToString() + " WHERE applicationname='" + thirdpartyname + "' AND applicationversion = '" + SqlEscape(reversion) + "' AND applicationpath = '" + SqlEscape(path.TrimEnd('\\', '/')) + "';";
+                    SQL = " UPDATE applicationpaths SET lastfound=" + (DateTime.Now.ToOADate()).ToString(System.Globalization.CultureInfo.InvariantCulture) + ", applicationversion = '" + SqlEscape(reversion) + "', userdefinedinstall=" + Convert.ToInt32(userinstalled).ToString() + " WHERE applicationname='" + thirdpartyname + "' AND applicationpath = '" + SqlEscape(path.TrimEnd('\\', '/')) + "';";
                     db.ExecSQL(SQL);
 
                     db.Close();
@@ -282,9 +282,9 @@ namespace Distribution
                 db = new NGDB(dbpath);
                 if (db != null)
                 {
-                    string SQL = "INSERT OR REPLACE INTO applicationpaths (applicationname, applicationpath, installed, pluginversion, statusmsg) VALUES('" + thirdpartyname + "', '" + SqlEscape(path.TrimEnd('\\', '/')) + "', '" + SqlEscape(pluginversion) + "', " + Convert.ToInt32(installed).ToString() + ", '') ";
+                    string SQL = "INSERT OR IGNORE INTO applicationpaths (applicationname, applicationpath, installed, pluginversion, statusmsg) VALUES('" + thirdpartyname + "', '" + SqlEscape(path.TrimEnd('\\', '/')) + "', " + Convert.ToInt32(installed).ToString() + ", '" + SqlEscape(pluginversion) + "', '') ";
                     db.ExecSQL(SQL);
-                    SQL = " UPDATE applicationpaths SET lastfound=" + (DateTime.Now.ToOADate()).ToString(System.Globalization.CultureInfo.InvariantCulture) + ", installed=" + Convert.ToInt32(installed).ToString() + ", pluginversion='" + SqlEscape(pluginversion) + "'  WHERE applicationname='" + thirdpartyname + "' AND applicationpath = '" + SqlEscape(path.TrimEnd('\\', '/')) + "';";
+                    SQL = " UPDATE applicationpaths SET lastfound=" + (DateTime.Now.ToOADate()).ToString(System.Globalization.CultureInfo.InvariantCulture) + ", installed=" + Convert.ToInt32(installed).ToString() + ", pluginversion='" + SqlEscape(pluginversion) + "', statusmsg=''  WHERE applicationname='" + thirdpartyname + "' AND applicationpath = '" + SqlEscape(path.TrimEnd('\\', '/')) + "';";
                     db.ExecSQL(SQL);
 
                     db.Close();
