@@ -301,8 +301,9 @@ namespace NduThirdPartyStator.UserForms
             Alvolix.G.Cfg.AddLogLine("Stator plugin install requested");
 
             // check if any stator windows is open
+            System.IntPtr statorWindow = System.IntPtr.Zero;
             {
-                FindWindow(Alvolix.Utils.NgEnumWindows.GetClassName("Stator"), null);
+                statorWindow = FindWindow(Alvolix.Utils.NgEnumWindows.GetClassName("Stator"), null);
             }
 
 
@@ -315,10 +316,12 @@ namespace NduThirdPartyStator.UserForms
             {
             }
 
-            // Cancel ends the install here and logs it. OK carries on to the plugin setup below.
-            if (Alvolix.Utils.MessageBoxExLib.NorMsgBoxEx.Show("The installation cannot proceed because an instance of Stator was found to be running. Click \"OK\" and then shut down Stator before trying again.\n\nIf no instance of Stator appears to be open, then reboot your machine before trying again.",
-                        title, MessageBoxButtons.OKCancel, Alvolix.Utils.MessageBoxExLib.MessageBoxExIcon.Stop) == DialogResult.Cancel)
+            // When Stator is running, the install ends here and is logged whichever button is
+            // pressed. Otherwise it carries on to the plugin setup below.
+            if (statorWindow != System.IntPtr.Zero)
             {
+                Alvolix.Utils.MessageBoxExLib.NorMsgBoxEx.Show("The installation cannot proceed because an instance of Stator was found to be running. Click \"OK\" and then shut down Stator before trying again.\n\nIf no instance of Stator appears to be open, then reboot your machine before trying again.",
+                        title, MessageBoxButtons.OKCancel, Alvolix.Utils.MessageBoxExLib.MessageBoxExIcon.Stop);
                 Alvolix.G.Cfg.AddLogLine("Stator plugin install cancelled");
                 return;
             }
