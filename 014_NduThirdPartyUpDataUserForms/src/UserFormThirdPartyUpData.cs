@@ -327,12 +327,12 @@ namespace NduThirdPartyUpData.UserForms
             {
             }
 
-            // Only Cancel stops the install. OK goes on to the plugin setup even though an UpData
-            // window was found. The box only appears when a window exists, because && skips the
-            // call otherwise.
-            if ((wfoundhandle != IntPtr.Zero) && (NorMsgBoxEx.Show("The installation cannot proceed because an instance of UpData was found to be running. Click \"OK\" and then shut down UpData before trying again.\n\nIf no instance of UpData appears to be open, then reboot your machine before trying again.",
-                                     gsProductVer, MessageBoxButtons.OKCancel, MessageBoxExIcon.Warning) == DialogResult.Cancel))
+            // Either button stops the install when an UpData window was found. The box only
+            // appears when a window exists.
+            if (wfoundhandle != IntPtr.Zero)
             {
+                NorMsgBoxEx.Show("The installation cannot proceed because an instance of UpData was found to be running. Click \"OK\" and then shut down UpData before trying again.\n\nIf no instance of UpData appears to be open, then reboot your machine before trying again.",
+                                     gsProductVer, MessageBoxButtons.OKCancel, MessageBoxExIcon.Warning);
                 Alvolix.G.Cfg.AddLogLine("UpData plugin install cancelled");
                 return;
             }
