@@ -163,9 +163,9 @@ namespace Distribution
                     string sql;
                     if (version != "")
                     {
-                        // When REPLACE swaps out an existing row, columns not listed here are not
-                        // carried over. The UPDATE below restores lastfound.
-                        sql = "INSERT OR REPLACE INTO applicationpaths " +
+                        // INSERT OR IGNORE keeps an existing row intact. The UPDATE below sets
+                        // version, state and lastfound.
+                        sql = "INSERT OR IGNORE INTO applicationpaths " +
                                                             "(applicationname, applicationpath, " +
                                                             "applicationversion, installed, statusmsg, userdefinedinstall)" +
                                                             " VALUES('" + thirdpartyname + "', '" +
@@ -177,8 +177,8 @@ namespace Distribution
                         // SQL always gets a '.' decimal separator (45000.5, not 45000,5) whatever
                         // the user's locale.
                         sql = " UPDATE applicationpaths SET lastfound=" + System.DateTime.Now.ToOADate().ToString(System.Globalization.CultureInfo.InvariantCulture) +
-                                                                ", applicationversion = '" + SqlText(version) + "', userdefinedinstall=" + System.Convert.ToInt32(userinstalled) +
-                                                                " WHERE applicationname='" + thirdpartyname + "' AND applicationversion = '" + SqlText(version) + "' AND applicationpath = '" +
+                                                                ", applicationversion = '" + SqlText(version) + "', installed=1, statusmsg='', userdefinedinstall=" + System.Convert.ToInt32(userinstalled) +
+                                                                " WHERE applicationname='" + thirdpartyname + "' AND applicationpath = '" +
                                                                 SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "';";
                         oGraphDB.ExecSQL(sql);
                     }
@@ -266,18 +266,18 @@ namespace Distribution
 
                 if (oGraphDB is not null)
                 {
-                    string sql = "INSERT OR REPLACE INTO applicationpaths " +
+                    string sql = "INSERT OR IGNORE INTO applicationpaths " +
                                                        "(applicationname, applicationpath," +
                                                        " installed, pluginversion, statusmsg) VALUES('" + thirdpartyname + "', '" +
-                                                       SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "', '" +
-                                                       SqlText(pluginversion) + "', " + System.Convert.ToInt32(installed) + ", '') ";
+                                                       SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "', " +
+                                                       System.Convert.ToInt32(installed) + ", '" + SqlText(pluginversion) + "', '') ";
                     oGraphDB.ExecSQL(sql);
 
                     // Sets installed, pluginversion and lastfound on the row for this path,
                     // whatever the insert above did.
                     sql = " UPDATE applicationpaths SET lastfound=" + System.DateTime.Now.ToOADate().ToString(System.Globalization.CultureInfo.InvariantCulture) +
                                                             ", installed=" + System.Convert.ToInt32(installed) + ", pluginversion='" + SqlText(pluginversion) +
-                                                            "'  WHERE applicationname='" + thirdpartyname + "' AND applicationpath = '" +
+                                                            "', statusmsg=''  WHERE applicationname='" + thirdpartyname + "' AND applicationpath = '" +
                                                             SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "';";
                     oGraphDB.ExecSQL(sql);
 
