@@ -330,10 +330,13 @@ namespace DrateTia.UserForms
             }
             catch { }
 
-            // Cancel aborts and logs the cancellation. OK continues with the install.
-            if (NorMsgBoxEx.Show("The installation cannot proceed because an instance of XLQ was found to be running. Click \"OK\" and then shut down XLQ before trying again.\n\nIf no instance of XLQ appears to be open, then reboot your machine before trying again.", amiMessage, MessageBoxButtons.OKCancel, MessageBoxExIcon.Exclamation, true) == DialogResult.Cancel)
+            // A running instance stops the install. Cancel also logs the cancellation.
+            if (hWnd != IntPtr.Zero)
             {
-                G.Cfg.AddLogLine("XLQ plugin install cancelled");
+                if (NorMsgBoxEx.Show("The installation cannot proceed because an instance of XLQ was found to be running. Click \"OK\" and then shut down XLQ before trying again.\n\nIf no instance of XLQ appears to be open, then reboot your machine before trying again.", amiMessage, MessageBoxButtons.OKCancel, MessageBoxExIcon.Exclamation, true) == DialogResult.Cancel)
+                {
+                    G.Cfg.AddLogLine("XLQ plugin install cancelled");
+                }
                 return;
             }
 
