@@ -307,7 +307,11 @@ namespace OBVEREN.Trigger
                     // Only the first matching branch runs. UPDATE+WAIT+CLOSE waits for the updater
                     // to exit, WAIT+PAUSEUPDATES waits out a running update, and UPDATE+WAIT alone
                     // waits for one update cycle. WAIT with none of these waits for nothing.
-                    if (upd && wait && close)
+                    if (errbool)
+                    {
+                        // Nothing to wait for; the error is reported below
+                    }
+                    else if (upd && wait && close)
                     {
                         // Lets wait for the lock to clear then close
                         bool createdNewWait;
