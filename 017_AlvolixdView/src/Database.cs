@@ -71,11 +71,11 @@ namespace Alvolix.dView
             set { volume = value; }
         }
 
-        [Obsolete("Turnover is deprecated, please use Aux2 instead.")]
+        [Obsolete("Turnover is deprecated, please use Aux1 instead.")]
         public float? TurnOver
         {
-            // This property only forwards to Aux2, so it is null whenever Aux2 is null.
-            get { return Aux2; }
+            // This property only forwards to Aux1, so it is null whenever Aux1 is null.
+            get { return Aux1; }
         }
 
         public float? Aux1;
@@ -104,8 +104,7 @@ namespace Alvolix.dView
         }
 
         /// <summary>
-        /// The turnover argument goes into Aux1, not Aux2, so TurnOver on a record built here reads
-        /// Aux2, which this constructor never sets and leaves null.
+        /// The turnover argument goes into Aux1, which TurnOver reads.
         /// </summary>
         public ChartRecOHLC(DateTime datein, float? openin, float? highin, float? lowin, float? closein, float? volumein, float? turnover, Int32? status)
         {
@@ -173,11 +172,11 @@ namespace Alvolix.dView
         public Int32? Status;
 
         /// <summary>
-        /// This property returns Aux2 and is null whenever Aux2 is null.
+        /// This property returns Aux1 and is null whenever Aux1 is null.
         /// </summary>
         public float? TurnOver
         {
-            get { return Aux2; }
+            get { return Aux1; }
         }
 
         public RecStringOHLC(DateTime date, string open, string high, string low, string close, float? volume, float? aux1, float? aux2, float? aux3, Int32? status)
