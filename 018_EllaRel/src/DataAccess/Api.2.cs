@@ -174,6 +174,7 @@ namespace EllaRel.DataAccess
             // This object is used for the edition check below. The data itself is read from the
             // instance fetched again before the query.
             var db = GetDBBaseFor(s_d.Db);
+            if (db == null) return OperationResult.AccessDenied;
 
             // The edition check shifts UTC forward ten hours, so the calendar day used here rolls
             // over at 14:00 UTC rather than at midnight. For example, 13:59 UTC on day 100 gives
@@ -247,6 +248,7 @@ namespace EllaRel.DataAccess
             }
 
             var db = GetDBBaseFor(s_d.Db);
+            if (db == null) return OperationResult.AccessDenied;
 
             var lastEditionCheckDate = System.DateTime.UtcNow.AddHours(10);
             if (lastEditionCheckDate.DayOfYear != db.NextTimeEditionInfoWasLoaded.DayOfYear)
@@ -316,6 +318,7 @@ namespace EllaRel.DataAccess
             }
 
             var db = GetDBBaseFor(s_d.Db);
+            if (db == null) return OperationResult.AccessDenied;
 
             var lastEditionCheckDate = System.DateTime.UtcNow.AddHours(10);
             // The edition is reloaded once per shifted day, with the day rolling over at 14:00
@@ -384,6 +387,7 @@ namespace EllaRel.DataAccess
             }
 
             var db = GetDBBaseFor(s_d.Db);
+            if (db == null) return OperationResult.AccessDenied;
 
             var lastEditionCheckDate = System.DateTime.UtcNow.AddHours(10);
             if (lastEditionCheckDate.DayOfYear != db.NextTimeEditionInfoWasLoaded.DayOfYear)
@@ -445,6 +449,7 @@ namespace EllaRel.DataAccess
             }
 
             var db = GetDBBaseFor(s_d.Db);
+            if (db == null) return OperationResult.AccessDenied;
 
             var lastEditionCheckDate = System.DateTime.UtcNow.AddHours(10);
             // The edition is reloaded once per shifted day, with the day rolling over at 14:00
@@ -491,6 +496,7 @@ namespace EllaRel.DataAccess
             }
 
             var db = GetDBBaseFor(s_d.Db);
+            if (db == null) return OperationResult.AccessDenied;
 
             var lastEditionCheckDate = System.DateTime.UtcNow.AddHours(10);
             if (lastEditionCheckDate.DayOfYear != db.NextTimeEditionInfoWasLoaded.DayOfYear)
@@ -555,6 +561,7 @@ namespace EllaRel.DataAccess
             }
 
             var db = GetDBBaseFor(s_d.Db);
+            if (db == null) return OperationResult.AccessDenied;
 
             var lastEditionCheckDate = System.DateTime.UtcNow.AddHours(10);
             if (lastEditionCheckDate.DayOfYear != db.NextTimeEditionInfoWasLoaded.DayOfYear)
@@ -618,6 +625,7 @@ namespace EllaRel.DataAccess
             }
 
             var db = GetDBBaseFor(s_d.Db);
+            if (db == null) return OperationResult.AccessDenied;
 
             var lastEditionCheckDate = System.DateTime.UtcNow.AddHours(10);
             if (lastEditionCheckDate.DayOfYear != db.NextTimeEditionInfoWasLoaded.DayOfYear)
