@@ -311,6 +311,8 @@ namespace EllaRel.DataAccess
                 return OperationResult.AccessDenied;
 
             var dbBase = GetDBBaseFor(symbolInfo.Db);
+            if (dbBase == null)
+                return OperationResult.AccessDenied;
             // The day boundary is taken ten hours ahead of UTC. For example, 15:00 UTC on day 100
             // gives 01:00 on day 101, so the day changes at 14:00 UTC rather than at midnight UTC.
             var dbNow = DateTime.UtcNow.AddHours(10);
@@ -352,6 +354,8 @@ namespace EllaRel.DataAccess
                 return OperationResult.AccessDenied;
 
             var dbBase = GetDBBaseFor(symbolInfo.Db);
+            if (dbBase == null)
+                return OperationResult.AccessDenied;
             var dbNow = DateTime.UtcNow.AddHours(10);
             if (dbNow.DayOfYear != dbBase.NextTimeEditionInfoWasLoaded.DayOfYear)
             {
@@ -388,6 +392,8 @@ namespace EllaRel.DataAccess
                 return OperationResult.AccessDenied;
 
             var dbBase = GetDBBaseFor(symbolInfo.Db);
+            if (dbBase == null)
+                return OperationResult.AccessDenied;
             var dbNow = DateTime.UtcNow.AddHours(10);
             if (dbNow.DayOfYear != dbBase.NextTimeEditionInfoWasLoaded.DayOfYear)
             {
@@ -423,6 +429,8 @@ namespace EllaRel.DataAccess
                 return OperationResult.AccessDenied;
 
             var dbBase = GetDBBaseFor(symbolInfo.Db);
+            if (dbBase == null)
+                return OperationResult.AccessDenied;
             var dbNow = DateTime.UtcNow.AddHours(10);
             if (dbNow.DayOfYear != dbBase.NextTimeEditionInfoWasLoaded.DayOfYear)
             {
@@ -448,13 +456,19 @@ namespace EllaRel.DataAccess
             Stopwatch sw = new Stopwatch();
             sw.Start();
 
-            // Result is not assigned before this lookup. It is set either in the branch below or
+            // Result is not assigned before this lookup. It is set either in the branches below or
             // through the out argument of the GetDataW call.
             var retInfo = GetAssetIdAndDatabase(symbol);
             if (retInfo == null)
             {
                 result = new List<RecOHLC>();
                 return OperationResult.Warning;
+            }
+
+            if (GetDBBaseFor(retInfo.Db) == null)
+            {
+                result = new List<RecOHLC>();
+                return OperationResult.AccessDenied;
             }
 
             var retVal = GetDBBaseFor(retInfo.Db).GetDataW(retInfo.AssetID, out result, globalPaddingType, globalAdjustmentType, -1);
@@ -482,6 +496,11 @@ namespace EllaRel.DataAccess
             {
                 result = new List<RecOHLC>();
                 return OperationResult.Warning;
+            }
+            if (GetDBBaseFor(retInfo.Db) == null)
+            {
+                result = new List<RecOHLC>();
+                return OperationResult.AccessDenied;
             }
             // Limits below -1 are sent as -1.
             if (limit > -1)
@@ -511,6 +530,11 @@ namespace EllaRel.DataAccess
                 result = new List<RecOHLC>();
                 return OperationResult.Warning;
             }
+            if (GetDBBaseFor(retInfo.Db) == null)
+            {
+                result = new List<RecOHLC>();
+                return OperationResult.AccessDenied;
+            }
             var retVal = GetDBBaseFor(retInfo.Db).GetDataW(retInfo.AssetID, out result, fromDate, toDate, globalPaddingType, globalAdjustmentType, -1);
 
             sw.Stop();
@@ -536,6 +560,11 @@ namespace EllaRel.DataAccess
             {
                 result = new List<RecOHLC>();
                 return OperationResult.Warning;
+            }
+            if (GetDBBaseFor(retInfo.Db) == null)
+            {
+                result = new List<RecOHLC>();
+                return OperationResult.AccessDenied;
             }
             if (limit > -1)
                 retVal = GetDBBaseFor(retInfo.Db).GetDataW(retInfo.AssetID, out result, fromDate, toDate, globalPaddingType, globalAdjustmentType, limit);
@@ -566,6 +595,8 @@ namespace EllaRel.DataAccess
                 return OperationResult.AccessDenied;
 
             var dbBase = GetDBBaseFor(symbolInfo.Db);
+            if (dbBase == null)
+                return OperationResult.AccessDenied;
             // This uses the same ten-hour shift, so every refreshing overload agrees on when a new
             // day starts.
             var dbNow = DateTime.UtcNow.AddHours(10);
@@ -599,6 +630,8 @@ namespace EllaRel.DataAccess
                 return OperationResult.AccessDenied;
 
             var dbBase = GetDBBaseFor(symbolInfo.Db);
+            if (dbBase == null)
+                return OperationResult.AccessDenied;
             var dbNow = DateTime.UtcNow.AddHours(10);
             if (dbNow.DayOfYear != dbBase.NextTimeEditionInfoWasLoaded.DayOfYear)
             {
@@ -633,6 +666,8 @@ namespace EllaRel.DataAccess
                 return OperationResult.AccessDenied;
 
             var dbBase = GetDBBaseFor(symbolInfo.Db);
+            if (dbBase == null)
+                return OperationResult.AccessDenied;
             var dbNow = DateTime.UtcNow.AddHours(10);
             if (dbNow.DayOfYear != dbBase.NextTimeEditionInfoWasLoaded.DayOfYear)
             {
@@ -665,6 +700,8 @@ namespace EllaRel.DataAccess
                 return OperationResult.AccessDenied;
 
             var dbBase = GetDBBaseFor(symbolInfo.Db);
+            if (dbBase == null)
+                return OperationResult.AccessDenied;
             var dbNow = DateTime.UtcNow.AddHours(10);
             if (dbNow.DayOfYear != dbBase.NextTimeEditionInfoWasLoaded.DayOfYear)
             {
@@ -705,6 +742,8 @@ namespace EllaRel.DataAccess
                 return OperationResult.AccessDenied;
 
             var dbBase = GetDBBaseFor(symbolInfo.Db);
+            if (dbBase == null)
+                return OperationResult.AccessDenied;
             // The ten-hour shift matches the W variants, so a refresh done through either path is
             // seen by the other on the same day.
             var dbNow = DateTime.UtcNow.AddHours(10);
