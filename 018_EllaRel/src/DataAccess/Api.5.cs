@@ -1435,6 +1435,10 @@ namespace EllaRel.DataAccess
                 return new List<string>();
             }
             DBBase w = GetDBBaseFor(ad.Db);
+            if (w == null)
+            {
+                return new List<string>();
+            }
             List<string> x = w.GetRightEdgeSymbolInfo(ad.AssetID, symbol);
 
             return x;
