@@ -581,8 +581,8 @@ namespace EllaRel.DataAccess
 
         internal void SaveAssetMappings()
         {
-            // REPLACE keys on assetid. Rows removed from the list remain in the table, because
-            // this only inserts or overwrites.
+            // REPLACE keys on assetid. The table is cleared first in the same transaction, so
+            // rows removed from the list do not remain.
             NisDBCommand saveAssets = new NisDBCommand("REPLACE INTO assetmap ('assetid','code','clientdb') VALUES (?,?,?);", db);
             saveAssets.Parameters.Add(new NisDBParameter(System.Data.DbType.Int32));
             saveAssets.Parameters.Add(new NisDBParameter(System.Data.DbType.String));
@@ -590,6 +590,9 @@ namespace EllaRel.DataAccess
             // All rows are written in one transaction. If an execute throws, the transaction is
             // never committed or rolled back.
             saveAssets.Transaction = db.BeginTransaction();
+            NisDBCommand clearAssets = new NisDBCommand("DELETE FROM assetmap;", db);
+            clearAssets.Transaction = saveAssets.Transaction;
+            clearAssets.ExecuteNonQuery();
 
             foreach (recAssetMap m in assetMapList)
             {
