@@ -33,7 +33,7 @@ namespace EllaRel.DataAccess
                                 _dailyRecord.Low,
                                 _dailyRecord.Close,
                                 0,
-                                _dailyRecord.Aux1,
+                                DB == Database.contfuture ? _dailyRecord.Aux1 : 0,
                                 0,
                                 0,
                                 _dailyRecord.Status);
@@ -53,7 +53,7 @@ namespace EllaRel.DataAccess
                                 _dailyRecord.Low,
                                 _dailyRecord.Close,
                                 0,
-                                _dailyRecord.Aux1,
+                                DB == Database.contfuture ? _dailyRecord.Aux1 : 0,
                                 0,
                                 0,
                                 _dailyRecord.Status);
@@ -546,7 +546,7 @@ namespace EllaRel.DataAccess
                 }
 
                 // Locate the Indicator Trade Day
-                while (result[resultsPosition].Date < priceVolume[ctr].Date)
+                while (resultsPosition < result.Count - 1 && result[resultsPosition].Date < priceVolume[ctr].Date)
                     resultsPosition++;
 
                 // Record the Indicator Results for this trade day
