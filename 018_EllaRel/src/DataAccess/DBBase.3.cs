@@ -699,6 +699,8 @@ namespace EllaRel.DataAccess
                 {
                     assetCode = reader.GetString(0);
                 }
+
+                reader.Close();
             }
             catch
             {
