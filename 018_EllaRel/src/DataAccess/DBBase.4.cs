@@ -182,10 +182,10 @@ namespace EllaRel.DataAccess
                     while (!T.EOF)
                     {
 
-                        // The asset id comes from column 6 here but from column 5 in the price
+                        // The asset id comes from column 5 here, as in the price
                         // branch below. The query returns only six columns, numbered 0 to 5.
                         DividendInfo di = new DividendInfo(
-                                T.FieldAsInteger(6),
+                                T.FieldAsInteger(5),
                                 T.FieldAsDateTime(0), //exdate
                                 T.FieldNAsDateTime(1), //paiddate
                                 T.FieldAsDouble(2), //amt
@@ -705,7 +705,7 @@ namespace EllaRel.DataAccess
                 lockFile = File.Open(this.NgdbPath + para + ".lock", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
                 // Decrements the shared-reader count at byte 0 and never lets it drop below 0.
                 // Failures are swallowed, so this can safely be called when no lock is held.
-                Int32 c = lockFile.ReadByte();
+                Int32 c = Math.Max(lockFile.ReadByte(), 0);
                 if (c > 0) c--;
                 lockFile.Position = 0;
                 lockFile.WriteByte((byte)c);
@@ -1042,8 +1042,8 @@ namespace EllaRel.DataAccess
             if (databaseIsDirty == true)
             {
                 AppendToDBLog("Database " + DbName + " is dirty... reloading indexes");
-                this.loadCobraAllIndexes();
-                databaseIsDirty = false;
+                if (this.loadCobraAllIndexes())
+                    databaseIsDirty = false;
             }
 
 
