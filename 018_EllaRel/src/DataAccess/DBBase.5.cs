@@ -443,6 +443,8 @@ namespace EllaRel.DataAccess
                 return OperationResult.DatabaseNotAvailable;
             }
 
+            try
+            {
             double cumDilFactor = 0;
             bool startDatePreEntitleDate = false;
 
@@ -563,11 +565,11 @@ namespace EllaRel.DataAccess
                             xLID--;
                         }
 
-                        // This test reads paddingsetting for calendar days but the SetPaddingType
-                        // property for weekdays. An open-ended ljd (MaxValue) is pulled in to the
+                        // This test reads paddingsetting for both calendar days and weekdays.
+                        // An open-ended ljd (MaxValue) is pulled in to the
                         // last stored date, so that tail padding stops there and does not run
                         // forever.
-                        if (paddingsetting == PaddingType.AllCalendarDays || SetPaddingType == PaddingType.AllWeekDays)
+                        if (paddingsetting == PaddingType.AllCalendarDays || paddingsetting == PaddingType.AllWeekDays)
                         {
                             if (ljd.DateTime == DateTime.MaxValue)
                             {
@@ -846,7 +848,7 @@ namespace EllaRel.DataAccess
                             // Tail padding copies the last row, including its Aux3 dividend, out
                             // to ljd. Only days inside fjd to ljd are added, and weekends are
                             // skipped for weekday padding only.
-                            if (SetPaddingType == PaddingType.AllCalendarDays || SetPaddingType == PaddingType.AllWeekDays)
+                            if (paddingsetting == PaddingType.AllCalendarDays || paddingsetting == PaddingType.AllWeekDays)
                             {
                                 if (result.Count > 0)
                                 {
@@ -902,6 +904,12 @@ namespace EllaRel.DataAccess
                     }
 
                 }
+            }
+            }
+            catch
+            {
+                releaseLock();
+                throw;
             }
             releaseLock();
             return OperationResult.Success;
