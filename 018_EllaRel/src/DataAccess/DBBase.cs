@@ -197,14 +197,14 @@ namespace EllaRel.DataAccess
 
         internal Int64 TotalICHRecords()
         {
-            if (this.journalPriceList != null)
+            if (this.journalICHList != null)
                 return this.journalICHList.Count;
             else return 0;
         }
 
         internal Int64 TotalDilutionRecords()
         {
-            if (this.journalPriceList != null)
+            if (this.journalDilutionList != null)
                 return this.journalDilutionList.Count;
             else return 0;
         }
