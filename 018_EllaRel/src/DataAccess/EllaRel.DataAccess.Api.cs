@@ -378,7 +378,6 @@ namespace EllaRel.DataAccess
                     if (start < e.ExchangeUpdateTime)
                     {
                         start = e.ExchangeUpdateTime;
-                        break;
                     }
             }
 
@@ -505,9 +504,9 @@ namespace EllaRel.DataAccess
                 fs = File.Open(globalNgdbPath + @dbName + @".lock", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
 
                 //decrements the shared byte count at the beginning
-                int sharedbytecount = fs.ReadByte();
-                // A count already at 0 stays at 0 rather than going negative. ReadByte returns -1
-                // on an empty file, and that value is left as-is.
+                int sharedbytecount = Math.Max(fs.ReadByte(), 0);
+                // A count already at 0 stays at 0 rather than going negative; an empty file
+                // (ReadByte returns -1) counts as 0.
                 if (sharedbytecount > 0)
                     sharedbytecount--;
 
@@ -704,6 +703,8 @@ namespace EllaRel.DataAccess
 
                 // If codemap.cobra is missing, the maps stay empty and codemaplastmodified keeps
                 // its old value. The shared lock is still released at the end.
+                try
+                {
                 if (File.Exists(cobraCodemapFile))
                 {
                     filesystemDate = File.GetLastWriteTime(cobraCodemapFile);
@@ -824,15 +825,19 @@ namespace EllaRel.DataAccess
                     // is needed.
                     codemaplastmodified = filesystemDate;
                 }
+                }
+                finally
+                {
+                    // Every path that got the shared lock ends here, so the reader count in the
+                    // lock file is decremented once per successful acquire.
+                    releaseCodemapSharedLock();
+                }
 
                 codemaplastcheck = DateTime.Now;
                 swMethod.Stop();
                 AppendToAPILog("Finished codemap in " + swMethod.ElapsedMilliseconds.ToString() + " ms", true);
                 AppendToAPILog("IO time: " + swIOMethod.ElapsedMilliseconds.ToString() + " ms", true);
                 AppendToAPILog("Dictionary populated time: " + swDictPopulateMethod.ElapsedMilliseconds.ToString() + " ms", true);
-                // Every path that got the shared lock ends here, so the reader count in the lock
-                // file is decremented once per successful acquire.
-                releaseCodemapSharedLock();
             } //lock
         }
 
@@ -1268,7 +1273,7 @@ namespace EllaRel.DataAccess
             AssetidDatabase adb = GetAssetIdAndDatabase(symbol);
             if (adb == null)
                 return null;
-            return GetDBBaseFor(adb.Db).GetAssetInfo(adb.AssetID);
+            return GetDBBaseFor(adb.Db)?.GetAssetInfo(adb.AssetID);
         }
 
         /// <summary>
@@ -1283,7 +1288,7 @@ namespace EllaRel.DataAccess
             SymbolDatabase sdb = GetSymbolAndDatabase(assetid);
             if (sdb == null)
                 return null;
-            return GetDBBaseFor(sdb.Db).GetAssetInfo(assetid);
+            return GetDBBaseFor(sdb.Db)?.GetAssetInfo(assetid);
         }
 
         /// <summary>
@@ -1322,7 +1327,7 @@ namespace EllaRel.DataAccess
             SymbolDatabase sdb = GetSymbolAndDatabase(assetID);
             if (sdb == null)
                 return null;
-            return GetDBBaseFor(sdb.Db).GetAssetTypeCollection(assetID);
+            return GetDBBaseFor(sdb.Db)?.GetAssetTypeCollection(assetID);
         }
 
         /// <summary>
