@@ -170,8 +170,7 @@ namespace EllaRel.WatchListLibrary
                 DrawingControl.SuspendDrawing(this);
 
                 List<FilterGroupBox> filterGroups = new List<FilterGroupBox>();
-                // Throws if no tab is selected; the catch below only logs it, and drawing stays
-                // suspended in that case.
+                // Throws if no tab is selected; the catch below logs it and resumes drawing.
                 string selectedTabName = tc.SelectedTab.Text;
 
                 foreach (NavTreeFilterGroup fg in g.WatchList.FilterGrpList.Values)
@@ -212,6 +211,9 @@ namespace EllaRel.WatchListLibrary
             {
                 Console.WriteLine("adjustControls() exception");
                 Console.WriteLine(ouch.ToString());
+
+                DrawingControl.ResumeDrawing(gbFilters);
+                DrawingControl.ResumeDrawing(this);
             }
         }
 
@@ -282,8 +284,8 @@ namespace EllaRel.WatchListLibrary
                         ok2Proceed = false;
                     }
 
-                    // Only groups not shown on this tab page reach the query building below.
-                    if (!fg.ShowGroupOnThisTabPage)
+                    // Only groups shown on this tab page reach the query building below.
+                    if (fg.ShowGroupOnThisTabPage)
                     {
                         if (ok2Proceed)
                         {
