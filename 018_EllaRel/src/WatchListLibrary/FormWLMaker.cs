@@ -691,6 +691,7 @@ namespace EllaRel.WatchListLibrary
         {
             tc.TabPages.Clear();
             ClearListViews();
+            tc.ResumeLayout();
         }
 
 
@@ -1199,9 +1200,10 @@ namespace EllaRel.WatchListLibrary
         g.WatchList.AssetIdList = aidl;
 
         g.WatchList.FilterCheckedStateSave();
-        saved = true;
-        if (g.WatchList.Save())
+        saved = g.WatchList.Save();
+        if (saved)
         {
+        modified = false;
         // Constituent text files are regenerated only when Save reports success.
         UpdateDynamicWatchlistConstituents.RefreshTextfiles("*");
     }
@@ -1314,7 +1316,7 @@ namespace EllaRel.WatchListLibrary
     {
         if (e.CloseReason == CloseReason.UserClosing )
         {
-            if (modified && !saved && vds2 != null && vds2.GetObjectCount() > 0)
+            if (modified && vds2 != null && vds2.GetObjectCount() > 0)
             {
                 if (MessageBox.Show("Confirm close without saving", "Watchlist Modified", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                 {
