@@ -484,6 +484,7 @@ namespace EllaRel.WatchListLibrary {
                 // With no active tabs, everything is cleared.
                 tc.TabPages.Clear();
                 ClearListViews();
+                tc.ResumeLayout();
             }
 
 
@@ -717,8 +718,10 @@ namespace EllaRel.WatchListLibrary {
             }
             if (tag == null)
             {
+                processingNavtreeChange = false;
                 return;
             }
+            var previousNavId = g.NavIdSelected;
             g.NavIdSelected = tag.NavID;
             // NavID -2 is a saved watchlist. All filters are shown and cleared, and the list is
             // replaced by that watchlist's assets. An empty watchlist leaves the previous contents
@@ -752,10 +755,11 @@ namespace EllaRel.WatchListLibrary {
                         refreshLv2();
                     }
                 }
+                processingNavtreeChange = false;
                 return;
             }
-            // Reselecting the current node needs no rebuild.
-            if (tag.NavID == g.WatchList.NavidSelected)
+            // Reselecting the current node needs no rebuild, unless a saved watchlist was shown.
+            if (tag.NavID == g.WatchList.NavidSelected && previousNavId != -2)
             {
                 processingNavtreeChange = false;
                 return;
