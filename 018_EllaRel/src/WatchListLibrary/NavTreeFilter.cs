@@ -226,7 +226,7 @@ namespace EllaRel.WatchListLibrary
 
       NavTreeFilter flt = this[filterID];
       bool result = flt.Checked;
-      if (result && flt.FiltDependency.Count > 0) 
+      if (result && flt.FiltDependency != null && flt.FiltDependency.Count > 0) 
       {
         foreach (int depID in flt.FiltDependency.Keys)
         {
