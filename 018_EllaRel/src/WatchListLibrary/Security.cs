@@ -49,11 +49,12 @@ namespace EllaRel.WatchListLibrary
 			}
 			set
 			{
-				// Unlike Code and Name, this setter raises no PropertyChanged; symbol changes
-				// reach listeners only through Code, reported as "Code".
+				// Like Code and Name, this setter raises PropertyChanged; symbol changes
+				// made here are reported as "Symbol".
 				if (symbol != value)
 				{
 					symbol = value;
+					OnPropertyChanged("Symbol");
 				}
 			}
 		}
