@@ -150,7 +150,7 @@ namespace EllaRel.WatchListLibrary
                             fWrite.Write(item);
                         }
 
-                        fWrite.Write(Author);
+                        fWrite.Write(Author ?? "Me");
 
                         if (SearchState == null)
                         {
@@ -380,6 +380,7 @@ namespace EllaRel.WatchListLibrary
                     // unless the screen being loaded is not a dynamic/static screen anyway
 
                     schemaID = 3;
+                    filterCheckedStateLoad(true);
                     // Moving from schema typefile version from 1.1 to 1.2
                     // Added another default navtree filter that needs to be autocross checked again
                     // "Trading > Filter Universe By > Dynamic and Static"
@@ -399,6 +400,7 @@ namespace EllaRel.WatchListLibrary
                 if (schemaID == 3)
                 {
                     schemaID = 4;
+                    filterCheckedStateLoad(true);
                     // 03-May-2018 - Modified for WB3.5.29
                     // Unchecks the following filters unless the list was authored by Alvolix
                     // HHG Delisted
@@ -809,9 +811,9 @@ namespace EllaRel.WatchListLibrary
                         // if the dependent filter (OTHER FILTER) is gen, boo1 val1 based
                         // it will have Dependencys(dependent on other filters)
                         // they are resolved here.
-                        if (FilterList[otherfilterID].FiltDependency.Count > 0)
+                        if (FilterList[otherfilterID].FiltDependency.Count > 0 && !this.ChkFilterDependency(otherfilterID))
                         {
-                            dependencyFlag = this.ChkFilterDependency(otherfilterID);
+                            dependencyFlag = false;
                         }
 
                         // the reason why the other filter must be ACTIVE, is that 
@@ -829,7 +831,7 @@ namespace EllaRel.WatchListLibrary
                     {
                         if (Dep[otherfilterID] == false)
                         {
-                            dependencyFlag = true; // FilterGroup dependency maybe on a filter that is not there in this watch list
+                            // FilterGroup dependency maybe on a filter that is not there in this watch list: passes, an earlier failure stays
                         }
                         else
                         {
