@@ -351,6 +351,7 @@ namespace EllaRel.DataAccess
                     if (schemaID == 2)
                     {
                         schemaID = 3;
+                        this.filterCheckedStateLoad(true);
                         foreach (NavTreeFilter nt in FilterList.Values)
                         {
                             if (nt.FilterGroupID == 46)
@@ -364,6 +365,7 @@ namespace EllaRel.DataAccess
                     if (schemaID == 3)
                     {
                         schemaID = 4;
+                        this.filterCheckedStateLoad(true);
                         //uncheck some filters
                         if (Author != "Alvolix")
                         {
@@ -751,11 +753,10 @@ namespace EllaRel.DataAccess
                 {
                     if (FilterList.ContainsKey(oDepFilterID))
                     {
-                        // This assignment overwrites ret, so a later passing recursive check can
-                        // undo an earlier false. Missing ids resolve by the required value: false
-                        // passes, true fails.
-                        if (FilterList[oDepFilterID].FiltDependency.Count > 0)
-                            ret = this.ChkFilterDependency(oDepFilterID);
+                        // Any failing dependency keeps ret false. Missing ids resolve by the
+                        // required value: false passes, true fails.
+                        if (FilterList[oDepFilterID].FiltDependency.Count > 0 && !this.ChkFilterDependency(oDepFilterID))
+                            ret = false;
                         if (FilterList[oDepFilterID].IsActiveFilter)
                         {
                             if (FilterList[oDepFilterID].Checked != dependency[oDepFilterID])
@@ -764,7 +765,7 @@ namespace EllaRel.DataAccess
                     }
                     else if (dependency[oDepFilterID] == false)
                     {
-                        ret = true;
+                        // passes; ret keeps any earlier failure
                     }
                     else     // login filters dont exist on un-logged-in nduaq
                     {
