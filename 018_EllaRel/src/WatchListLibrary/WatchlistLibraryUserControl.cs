@@ -149,7 +149,6 @@ namespace EllaRel.WatchListLibrary
                 List<string> wlNames = new List<string>();
                 foreach (WatchlistItem w in lvwl.SelectedObjects)
                 {
-                    currentWatchlistFileName = w.Name + ".wld";
                     // Static lists use .wls and dynamic lists use .wld.
                     if (w.WatchlistType == WatchListType.Static)
                     {
@@ -179,7 +178,7 @@ namespace EllaRel.WatchListLibrary
         public string SelectedWatchlistName
         {
             // Strips the folder and extension, so "Tech.wls" gives "Tech".
-            get { return Path.GetFileName(currentWatchlistFileName).Replace(Path.GetExtension(currentWatchlistFileName), ""); }
+            get { return Path.GetFileNameWithoutExtension(currentWatchlistFileName); }
             set
             {
                 WatchlistItem wl = null;
@@ -584,6 +583,7 @@ namespace EllaRel.WatchListLibrary
                 ext = ".wls";
             }
             
+            if (e.Label == null) return;
             string oldFile = Path.Combine(Api.WatchlistPath, oldLabel + ext);
             string newFile = Path.Combine(Api.WatchlistPath, e.Label + ext);
             File.Move(oldFile, newFile);
