@@ -72,9 +72,10 @@ namespace Alvolix.Exporter
 		public bool FLIP_DivideEquitiesIntoAZSubFolders;
 
 		/// <summary>
-		/// Unlike the field above, this has no OptionalField attribute, so older files that lack it
-		/// may fail to deserialize.
+		/// Like the field above, this has an OptionalField attribute, so older files that lack it
+		/// load with the default.
 		/// </summary>
+		[OptionalField(VersionAdded = 8)]
 		public FutureMarketFolderStructureTypes FLIP_FutureMarketFolderStructureTypes;
 
 		[OptionalField(VersionAdded = 9)]
