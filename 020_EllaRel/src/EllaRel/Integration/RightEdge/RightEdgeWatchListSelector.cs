@@ -254,10 +254,10 @@ namespace EllaRel.Integration.RightEdge
 
 			if (all == true)
 			{
-				// There are 28 entries, so the loops make 784 lookups, one per ordered pair
+				// There are 27 entries, so the loops make 729 lookups, one per ordered pair
 				// including same-currency pairs. Only pairs the store knows (asset id > 0) are
 				// added.
-				const string FX_CCYS = "AUD CAD EUR GBP CHF JPY HKD KRW SGD USD BRL CLP CNY DKK HUF INR ILS MYR MXN NZD NOK PLN RUB SGD ZAR SEK TWD TRY";
+				const string FX_CCYS = "AUD CAD EUR GBP CHF JPY HKD KRW SGD USD BRL CLP CNY DKK HUF INR ILS MYR MXN NZD NOK PLN RUB ZAR SEK TWD TRY";
 				string[] fxCurrencies = FX_CCYS.Split(' ');
 
 				foreach (string ccy1 in fxCurrencies)
