@@ -139,20 +139,26 @@ namespace EllaRel.DataAccess
                 return res;
             }
 
-            NisDBDataReader dr;
-            dr = new NisDBCommand("SELECT a1.secondlastquoted FROM asset a1 WHERE a1.assetid=" + assetid + " " +
-                "AND a1.secondlastquoted IS NOT NULL" + String.Format(" AND (a1.pcode &{0}> 0)", Api.LastUpdate), dbCoreCon).ExecuteReader();
-            if (dr.Read())
+            NisDBDataReader dr = null;
+            try
             {
-                dr.GetDouble(0);
-                // The column holds a day count that is read as an integer and converted with
-                // FromOADate. Only whole days reach the result, so the time of day is always
-                // midnight.
-                res = DateTime.FromOADate(dr.GetInt32(0));
+                dr = new NisDBCommand("SELECT a1.secondlastquoted FROM asset a1 WHERE a1.assetid=" + assetid + " " +
+                    "AND a1.secondlastquoted IS NOT NULL" + String.Format(" AND (a1.pcode &{0}> 0)", Api.LastUpdate), dbCoreCon).ExecuteReader();
+                if (dr.Read())
+                {
+                    dr.GetDouble(0);
+                    // The column holds a day count that is read as an integer and converted with
+                    // FromOADate. Only whole days reach the result, so the time of day is always
+                    // midnight.
+                    res = DateTime.FromOADate(dr.GetInt32(0));
+                }
             }
-            dr.Close();
-
-            releaseLock();
+            finally
+            {
+                if (dr != null)
+                    dr.Close();
+                releaseLock();
+            }
 
             return res;
         }
@@ -324,29 +330,35 @@ namespace EllaRel.DataAccess
             }
 
             double? res = null;
-            // The field name is lowercased and matched exactly, so stored field names must be
-            // lowercase to be found. A null field throws here, before the lock is taken, so no
-            // lock is left held.
-            field = field.ToLower();
-            NisDBCommand myCommand = new NisDBCommand("SELECT value FROM assettrfundamentals a1,asset a2 WHERE a1.assetid=? AND field = ? AND a1.recordstatus=1 AND a1.assetid=a2.assetid AND (a2.pcode & ? > 0) ", dbCoreCon);
-            myCommand.Parameters.Add(new NisDBParameter(System.Data.DbType.Int32));//assetid
-            myCommand.Parameters.Add(new NisDBParameter(System.Data.DbType.String));
-            myCommand.Parameters.Add(new NisDBParameter(System.Data.DbType.UInt64));
-            myCommand.Parameters[0].Value = assetid;
-            myCommand.Parameters[1].Value = field;
-            myCommand.Parameters[2].Value = Api.LastUpdate;
-
-            NisDBDataReader dr;
-            dr = myCommand.ExecuteReader();
-
-            // A stored NULL value returns null, the same as when no row matches.
-            if (dr.Read() && !dr.IsDBNull(0))
+            NisDBDataReader dr = null;
+            try
             {
-                res = dr.GetDouble(0);
-            }
-            dr.Close();
+                // The field name is lowercased and matched exactly, so stored field names must be
+                // lowercase to be found. A null field throws here, and the lock is still
+                // released below.
+                field = field.ToLower();
+                NisDBCommand myCommand = new NisDBCommand("SELECT value FROM assettrfundamentals a1,asset a2 WHERE a1.assetid=? AND field = ? AND a1.recordstatus=1 AND a1.assetid=a2.assetid AND (a2.pcode & ? > 0) ", dbCoreCon);
+                myCommand.Parameters.Add(new NisDBParameter(System.Data.DbType.Int32));//assetid
+                myCommand.Parameters.Add(new NisDBParameter(System.Data.DbType.String));
+                myCommand.Parameters.Add(new NisDBParameter(System.Data.DbType.UInt64));
+                myCommand.Parameters[0].Value = assetid;
+                myCommand.Parameters[1].Value = field;
+                myCommand.Parameters[2].Value = Api.LastUpdate;
 
-            releaseLock();
+                dr = myCommand.ExecuteReader();
+
+                // A stored NULL value returns null, the same as when no row matches.
+                if (dr.Read() && !dr.IsDBNull(0))
+                {
+                    res = dr.GetDouble(0);
+                }
+            }
+            finally
+            {
+                if (dr != null)
+                    dr.Close();
+                releaseLock();
+            }
 
             return res;
         }
@@ -378,17 +390,23 @@ namespace EllaRel.DataAccess
             myCommand.Parameters[1].Value = field;
             myCommand.Parameters[2].Value = Api.LastUpdate;
 
-            NisDBDataReader dr;
+            NisDBDataReader dr = null;
 
-            dr = myCommand.ExecuteReader();
-            if (dr.Read() && !dr.IsDBNull(0))
+            try
             {
-                double dt = dr.GetDouble(0);
-                res = DateTime.FromOADate(dt);
+                dr = myCommand.ExecuteReader();
+                if (dr.Read() && !dr.IsDBNull(0))
+                {
+                    double dt = dr.GetDouble(0);
+                    res = DateTime.FromOADate(dt);
+                }
             }
-            dr.Close();
-
-            releaseLock();
+            finally
+            {
+                if (dr != null)
+                    dr.Close();
+                releaseLock();
+            }
             return res;
         }
 
@@ -485,18 +503,24 @@ namespace EllaRel.DataAccess
                 return res;
             }
 
-            NisDBDataReader dr;
-            dr = new NisDBCommand("SELECT f1.firstnoticedate,a1.lastquoted " +
-                "FROM asset a1,assetfuturedetail a2,issuerfuturesdetail i1,futuresdelivery f1 " +
-                "WHERE a1.assetid=" + assetid + " AND a2.assetid=a1.assetid AND i1.issuerid=a1.issuerid AND i1.futuresmarketid=f1.futuresmarketid " +
-                "AND f1.contractyear=a2.contractyear AND f1.contractmonth=a2.contractmonth AND f1.firstnoticedate IS NOT NULL " + String.Format(" AND (a1.pcode &{0}> 0)", Api.LastUpdate), dbCoreCon).ExecuteReader();
-            // Only the first matching delivery row is read. The lastquoted column is selected but
-            // not used.
-            if (dr.Read())
-                res = DateTime.FromOADate(dr.GetInt32(0));
-            dr.Close();
-
-            releaseLock();
+            NisDBDataReader dr = null;
+            try
+            {
+                dr = new NisDBCommand("SELECT f1.firstnoticedate,a1.lastquoted " +
+                    "FROM asset a1,assetfuturedetail a2,issuerfuturesdetail i1,futuresdelivery f1 " +
+                    "WHERE a1.assetid=" + assetid + " AND a2.assetid=a1.assetid AND i1.issuerid=a1.issuerid AND i1.futuresmarketid=f1.futuresmarketid " +
+                    "AND f1.contractyear=a2.contractyear AND f1.contractmonth=a2.contractmonth AND f1.firstnoticedate IS NOT NULL " + String.Format(" AND (a1.pcode &{0}> 0)", Api.LastUpdate), dbCoreCon).ExecuteReader();
+                // Only the first matching delivery row is read. The lastquoted column is selected but
+                // not used.
+                if (dr.Read())
+                    res = DateTime.FromOADate(dr.GetInt32(0));
+            }
+            finally
+            {
+                if (dr != null)
+                    dr.Close();
+                releaseLock();
+            }
 
             return res;
         }
@@ -513,16 +537,22 @@ namespace EllaRel.DataAccess
                 return res;
             }
 
-            NisDBDataReader dr;
-            dr = new NisDBCommand("SELECT f1.priordayfnd " +
-                "FROM asset a1,assetfuturedetail a2,issuerfuturesdetail i1,futuresdelivery f1 " +
-                "WHERE a1.assetid=" + assetid + " AND a2.assetid=a1.assetid AND i1.issuerid=a1.issuerid AND i1.futuresmarketid=f1.futuresmarketid " +
-                "AND f1.contractyear=a2.contractyear AND f1.contractmonth=a2.contractmonth AND f1.priordayfnd IS NOT NULL " + String.Format(" AND (a1.pcode &{0}> 0)", Api.LastUpdate), dbCoreCon).ExecuteReader();
-            if (dr.Read())
-                res = DateTime.FromOADate(dr.GetInt32(0));
-            dr.Close();
-
-            releaseLock();
+            NisDBDataReader dr = null;
+            try
+            {
+                dr = new NisDBCommand("SELECT f1.priordayfnd " +
+                    "FROM asset a1,assetfuturedetail a2,issuerfuturesdetail i1,futuresdelivery f1 " +
+                    "WHERE a1.assetid=" + assetid + " AND a2.assetid=a1.assetid AND i1.issuerid=a1.issuerid AND i1.futuresmarketid=f1.futuresmarketid " +
+                    "AND f1.contractyear=a2.contractyear AND f1.contractmonth=a2.contractmonth AND f1.priordayfnd IS NOT NULL " + String.Format(" AND (a1.pcode &{0}> 0)", Api.LastUpdate), dbCoreCon).ExecuteReader();
+                if (dr.Read())
+                    res = DateTime.FromOADate(dr.GetInt32(0));
+            }
+            finally
+            {
+                if (dr != null)
+                    dr.Close();
+                releaseLock();
+            }
 
             return res;
         }
@@ -659,6 +689,7 @@ namespace EllaRel.DataAccess
                 {
                     str = dr.GetString(0);
                 }
+                dr.Close();
             }
             catch { }
 
@@ -722,7 +753,7 @@ namespace EllaRel.DataAccess
                 }
                 if (!dr.IsDBNull(9))
                 {
-                    ticksize = dr.GetDouble(9);
+                    minimumvariation = dr.GetDouble(9);
                 }
                 if (!dr.IsDBNull(10))
                 {
