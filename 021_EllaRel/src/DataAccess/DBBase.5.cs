@@ -1006,7 +1006,7 @@ namespace EllaRel.DataAccess
                 // directory separator for the lock file to sit beside the database files.
                 fs = File.Open(this.NgdbPath + name + ".lock", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
 
-                int val = fs.ReadByte();
+                int val = Math.Max(fs.ReadByte(), 0);
 
                 // The counter in byte 0 is decremented but never taken below zero, so an extra
                 // release leaves it at 0.
