@@ -220,13 +220,16 @@ namespace EllaRel.DataAccess
             }
 
             // Runs after the lock file is closed, whether or not the shared lock was obtained.
-            // Clearing the flag means the next call reloads only if the revision changes again.
+            // The flag is cleared only when the reload succeeds; after a failure the next call
+            // tries again.
             if (databaseIsDirty)
             {
                 AppendToDBLog("Database " + DbName + " is dirty... reloading indexes");
 
-                this.loadCobraAllIndexes();
-                databaseIsDirty = false;
+                if (this.loadCobraAllIndexes())
+                {
+                    databaseIsDirty = false;
+                }
             }
 
             // Set on every path past the database-info check, including when re is false.
