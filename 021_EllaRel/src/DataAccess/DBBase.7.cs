@@ -25,6 +25,8 @@ namespace EllaRel.DataAccess
                 return (OperationResult.DatabaseNotAvailable, returnList);
             }
 
+            try
+            {
             RecAssetIndex assetid_asset_index = assetIdx.FindAssetObject(new RecAssetIndex(assetid));
             if (assetid_asset_index == null)
             {
@@ -169,7 +171,7 @@ namespace EllaRel.DataAccess
                     // if the padding setting is AllCalendarDays and the requested range is the entire dataset
                     // then ljd is set to maxvalue (preventing the assumption that the data is updated); we will assume as we are padding
                     // the entire dataset that the dataset should be padded to the last date in the database
-                    if (paddingsetting == PaddingType.AllCalendarDays || SetPaddingType == PaddingType.AllWeekDays)
+                    if (paddingsetting == PaddingType.AllCalendarDays || paddingsetting == PaddingType.AllWeekDays)
                         if (ljd.DateTime == DateTime.MaxValue)
                             ljd = prices[prices.Count - 1].Jd;
 
@@ -212,6 +214,7 @@ namespace EllaRel.DataAccess
 
                                 Console.WriteLine("Current date: " + prices[iCP].Jd.DateTime.ToString());
                                 returnList.Clear();
+                                releaseLock();
                                 return (OperationResult.DatabaseCorruption, returnList);
 
                             }
@@ -346,13 +349,11 @@ namespace EllaRel.DataAccess
                                     //ADJUST DIVIDEND PRICE
                                     double adjustDividendAmount = 0;
 
-                                    // Each distribution whose entitle date falls after the
-                                    // previous price and on or before this one is added to this
-                                    // record only, so no distribution is counted twice. On the
-                                    // first kept record there is no previous price to compare, so
+                                    // Each distribution not yet applied whose entitle date falls
+                                    // on or before this price is added to this record only, so no
+                                    // distribution is counted twice. On the first kept record
                                     // every entitle date up to this record is taken.
                                     while (rDDIndex < DilDivFactors.Count
-                                        && (iCP == fromCobraPriceindex || prices[iCP - 1].Jd.DateTime < DilDivFactors.Values[rDDIndex].entitleDate)
                                         && prices[iCP].Jd.DateTime >= DilDivFactors.Values[rDDIndex].entitleDate)
                                     {
                                         switch (stockPriceVolumeAdjustmentSetting)
@@ -411,7 +412,7 @@ namespace EllaRel.DataAccess
                     // CodeLock 650
                     // The 'blackline display' was due to price pad to last price, because we allow user to display the latest
                     // given the dividend adjustment.
-                    if (SetPaddingType == PaddingType.AllCalendarDays || SetPaddingType == PaddingType.AllWeekDays)
+                    if (paddingsetting == PaddingType.AllCalendarDays || paddingsetting == PaddingType.AllWeekDays)
                     {
                         if (returnList.Count > 0)
                         {
@@ -466,6 +467,12 @@ namespace EllaRel.DataAccess
                 #endregion
                 // Add records less than the FilterFromDate if required
             }// using fs
+            }
+            catch
+            {
+                releaseLock();
+                throw;
+            }
             releaseLock();
             return (OperationResult.Success, returnList);
         }
