@@ -78,10 +78,10 @@ namespace EllaRel.DataAccess
                 if (longval==0)
                 {
                     // The en-US culture fixes "." as the decimal separator that Replace strips
-                    // below. E9 gives one leading digit, nine decimals and an exponent that is
+                    // below. E8 gives one leading digit, eight decimals and an exponent that is
                     // always a sign plus three digits. So the last four characters are the
                     // exponent, and the last five include the 'E'.
-                    string strval = string.Format(CultureInfo.GetCultureInfo("en-US"), "{0:E9}", value);
+                    string strval = string.Format(CultureInfo.GetCultureInfo("en-US"), "{0:E8}", value);
                     int newpower;
                     newpower = int.Parse(strval.Substring(strval.Length - 4));
                     strval = strval.Remove(strval.Length - 5);
@@ -99,12 +99,12 @@ namespace EllaRel.DataAccess
                     howmanydigits = (int)Math.Ceiling(Math.Log10(longval));
                     if (howmanydigits > 9)
                     {
-                        string strval = string.Format(CultureInfo.GetCultureInfo("en-US"), "{0:E9}", value);
+                        string strval = string.Format(CultureInfo.GetCultureInfo("en-US"), "{0:E8}", value);
                         int newpower;
                         newpower = int.Parse(strval.Substring(strval.Length - 4));
                         strval = strval.Remove(strval.Length - 5);
                         strval = strval.TrimEnd('0');
-                        power = (newpower-9);
+                        power = (newpower + 2 - strval.Length);
                         rawValue = uint.Parse(strval.Replace(".", ""));
                     }
                     else if (howmanydigits == 9)
@@ -117,11 +117,11 @@ namespace EllaRel.DataAccess
                     }
                     else
                     {
-                        // Example: 123.45 formats as "1.234500000E+002". newpower is 2, the
+                        // Example: 123.45 formats as "1.23450000E+002". newpower is 2, the
                         // mantissa trims to "1.2345", rawValue is 12345 and power is 2 + 2 - 6 =
                         // -2. It is stored as 2 with the scaling bit, which reads back as 12345 ×
                         // 10^-2 = 123.45.
-                        string strval = string.Format(CultureInfo.GetCultureInfo("en-US"), "{0:E9}", value);
+                        string strval = string.Format(CultureInfo.GetCultureInfo("en-US"), "{0:E8}", value);
                         int newpower;
                         newpower = int.Parse(strval.Substring(strval.Length - 4));
                         strval = strval.Remove(strval.Length - 5);
@@ -134,7 +134,9 @@ namespace EllaRel.DataAccess
                 }
                 // The sign of the power is dropped here. The only direction the reader sees is the
                 // 0x80000000 bit set below.
+                needscaling = power < 0;
                 power = Math.Abs(power);
+                powersRaw |= (uint)power << (4 * fieldid);
                 // The flags are ORed in last, once rawValue is final. They take the two top bits
                 // that doubleField masks off before using the digits.
                 if (negpow) rawValue |= 0x40000000;
@@ -185,7 +187,7 @@ namespace EllaRel.DataAccess
                 power = 1.0;
                 if ((rawField & 0x80000000) > 0) power = -1.0;
 
-                power *= powersRaw & (0x000F >> (4 * fieldid));
+                power *= (powersRaw >> (4 * fieldid)) & 0x000F;
 
                 raw = ((double)(rawField & 0x3FFFFFFF)) * scale * Math.Pow(10.0, power);
 
@@ -811,7 +813,7 @@ namespace EllaRel.DataAccess
                             Int64 ld = r.ReadInt64();
                             // An out-of-range or unreadable stored date is replaced by the current
                             // UTC time rather than failing the load.
-                            if (ld >= DateTime.MinValue.Ticks && ld <= DateTime.MaxValue.Ticks)
+                            if ((ld & 0x3FFFFFFFFFFFFFFF) >= DateTime.MinValue.Ticks && (ld & 0x3FFFFFFFFFFFFFFF) <= DateTime.MaxValue.Ticks)
                             {
                                 try
                                 {
@@ -1078,7 +1080,8 @@ namespace EllaRel.DataAccess
             public int TotalRex(int assetID)
             {
                 int result = -1;
-                this.GetAidRec(assetID);
+                RecDilutionIndex r = this.GetAidRec(assetID);
+                if (r != null) result = r.DilutionsPopulated;
                 return result;
             }
 
