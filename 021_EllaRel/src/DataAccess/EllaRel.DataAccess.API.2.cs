@@ -50,6 +50,8 @@ namespace EllaRel.DataAccess
             FileStream fsRead;
             // One read-only handle is shared by every block read. FileShare.Read lets other
             // readers open the file at the same time.
+            try
+            {
             using (fsRead = new FileStream(cobraPriceDBPath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 if (ai.Blox.Count > 0)
@@ -168,7 +170,7 @@ namespace EllaRel.DataAccess
                             tailEnd--;
                         }
 
-                        if (paddingsetting == PaddingType.AllCalendarDays || this.SetPaddingType == PaddingType.AllWeekDays)
+                        if (paddingsetting == PaddingType.AllCalendarDays || paddingsetting == PaddingType.AllWeekDays)
                         {
                             if (ljd.DateTime == DateTime.MaxValue)
                             {
@@ -520,6 +522,12 @@ namespace EllaRel.DataAccess
                     }
                 }
             }
+            }
+            catch
+            {
+                this.releaseLock();
+                throw;
+            }
 
             this.releaseLock();
             return OperationResult.Success;
@@ -606,7 +614,7 @@ namespace EllaRel.DataAccess
             if (fjd.DateTime < minStartDate)
                 fjd = new CobraDateTimeRecordstatus(minStartDate);
 
-            List<RecOHLC> tmp = null;
+            List<RecOHLC> tmp = new List<RecOHLC>();
             List<RecIndicator> aux2 = new List<RecIndicator>();
             // Data is fetched only from a Cobra database.
             if (this.DBLoaded == TypeOfPriceDatabase.Cobra)
@@ -662,7 +670,7 @@ namespace EllaRel.DataAccess
             if (fjd.DateTime < minStartDate)
                 fjd = new CobraDateTimeRecordstatus(minStartDate);
 
-            List<RecOHLC> tmp = null;
+            List<RecOHLC> tmp = new List<RecOHLC>();
             List<RecIndicator> aux1 = new List<RecIndicator>();
 
             if (this.DBLoaded == TypeOfPriceDatabase.Cobra)
@@ -688,7 +696,7 @@ namespace EllaRel.DataAccess
             if (fjd.DateTime < minStartDate)
                 fjd = new CobraDateTimeRecordstatus(minStartDate);
 
-            List<RecOHLC> tmp = null;
+            List<RecOHLC> tmp = new List<RecOHLC>();
             List<RecIndicator> aux1 = new List<RecIndicator>();
 
             if (this.DBLoaded == TypeOfPriceDatabase.Cobra)
