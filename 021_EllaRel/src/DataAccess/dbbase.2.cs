@@ -21,10 +21,9 @@ namespace EllaRel.DataAccess
 			{
 				if (monthly == null)
 				{
-					// Volume, Aux2 and Aux3 start at 0 and Aux1 starts at the first bar's value.
-					// The first bar's Volume and Aux1 are then added again below, so Aux1 counts
-					// that bar twice except in contfuture.
-					monthly = new RecOHLC(ohlc.Date, ohlc.Open, ohlc.High, ohlc.Low, ohlc.Close, 0, ohlc.Aux1, 0, 0, ohlc.Status);
+					// Volume, Aux1, Aux2 and Aux3 start at 0. The accumulation below then adds
+					// the first bar once.
+					monthly = new RecOHLC(ohlc.Date, ohlc.Open, ohlc.High, ohlc.Low, ohlc.Close, 0, 0, 0, 0, ohlc.Status);
 					month = ohlc.Date.Month;
 					year = ohlc.Date.Year;
 				}
@@ -37,7 +36,7 @@ namespace EllaRel.DataAccess
 					year = ohlc.Date.Year;
 					ohlcMonthly.Add(monthly);
 
-					monthly = new RecOHLC(ohlc.Date, ohlc.Open, ohlc.High, ohlc.Low, ohlc.Close, 0, ohlc.Aux1, 0, 0, ohlc.Status);
+					monthly = new RecOHLC(ohlc.Date, ohlc.Open, ohlc.High, ohlc.Low, ohlc.Close, 0, 0, 0, 0, ohlc.Status);
 
 				}
 
@@ -219,9 +218,8 @@ namespace EllaRel.DataAccess
 					}
 					else if (now.DayOfWeek == DayOfWeek.Friday || now.DayOfWeek == DayOfWeek.Saturday)
 					{
-						// TimeSpan.Hours holds only the hours part, 0 to 23, so this test is never
-						// true and the week is not added on this branch.
-						if ((nextEdition - DateTime.Now).Hours > 24)
+						// The week is added when the next edition is more than 24 hours away.
+						if ((nextEdition - DateTime.Now).TotalHours > 24)
 						{
 							ohlcWeekly.Add(weekly);
 						}
@@ -475,9 +473,10 @@ namespace EllaRel.DataAccess
 				return null;
 			}
 
-			NGTable tbl = new NGTable(dbcGetAssetList);
+			NGTable tbl = null;
 			try
 			{
+				tbl = new NGTable(dbcGetAssetList);
 				while (!tbl.EOF)
 				{
 					DateTime? edate = tbl.FieldNAsDateTime(5);
@@ -514,7 +513,8 @@ namespace EllaRel.DataAccess
 			}
 			finally
 			{
-				tbl.Close();
+				if (tbl != null)
+					tbl.Close();
 			}
 
 			releaseLock();
