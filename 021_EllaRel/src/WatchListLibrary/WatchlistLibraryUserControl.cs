@@ -279,7 +279,8 @@ namespace EllaRel.WatchListLibrary
             get
             {
                 // Strips the folder and the extension, so "Tech.wld" becomes "Tech".
-                return Path.GetFileName(currentWatchlistFileName).Replace(Path.GetExtension(currentWatchlistFileName), "");
+                string ext = Path.GetExtension(currentWatchlistFileName);
+                return ext.Length == 0 ? Path.GetFileName(currentWatchlistFileName) : Path.GetFileName(currentWatchlistFileName).Replace(ext, "");
             }
             set
             {
@@ -1680,6 +1681,7 @@ namespace EllaRel.WatchListLibrary
 
             // Scrolls to the top for a descending sort on the check column or an ascending sort on
             // any other column, and to the last row otherwise.
+            if (dgvWatchlistLibrary.RowCount > 0)
             if ((e.ColumnIndex == (int)EColumns.colIsChecked && order == SortOrder.Descending) ||
                 (e.ColumnIndex != (int)EColumns.colIsChecked && order == SortOrder.Ascending))
             {
