@@ -487,6 +487,11 @@ namespace EllaRel.DataAccess.WebAPI
             List<string> Contracts;
             OperationResult op = op_Contracts.Item1;
             Contracts = op_Contracts.Item2;
+            if (!op.IsSuccess())
+            {
+                Response.Headers.Add("X-EllaRel-Error", $"{session_symbol} not found");
+                return NotFound();
+            }
 
             // The record count header equals the number of lines in the body, since each contract
             // is written as one line.
