@@ -56,7 +56,7 @@ namespace EllaRel.DataAccess.WebAPI {
       HashSet<string> fieldset = null;
       // With an empty field list, the set starts with the four price fields. Used extra columns
       // are added to it later, so the outputters see the full default set.
-      if (fields == "") {
+      if (string.IsNullOrEmpty(fields)) {
         fieldset = new HashSet<string>();
         fieldset.Add("Open");
         fieldset.Add("High");
