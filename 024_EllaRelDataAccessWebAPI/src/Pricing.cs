@@ -114,7 +114,7 @@ namespace EllaRel.DataAccess.WebAPI
 
             // With no fields given, the columns are Open, High, Low and Close. Volume and the aux
             // columns are added later from the asset's field descriptions.
-            if (fields == "")
+            if (string.IsNullOrEmpty(fields))
             {
                 // Show prices only
                 fieldsToDisplay = new HashSet<string> { "Open", "High", "Low", "Close" };
@@ -195,7 +195,7 @@ namespace EllaRel.DataAccess.WebAPI
                 }
                 else
                 {
-                    if (fieldsToDisplay.Contains("Date"))
+                    if (fieldsToDisplay.Contains("Date") && !includedFields.Contains("Date"))
                     {
                         includedFields.Add("Date");
                     }
