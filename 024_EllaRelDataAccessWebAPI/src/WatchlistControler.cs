@@ -58,9 +58,11 @@ namespace EllaRel.DataAccess.WebAPI
 
             if (operation.IsSuccess())
             {
-                // The operation result from GetSecurityList overwrites operation and is not
+                // The operation result from GetSecurityList overwrites operation and is
                 // checked before list is used.
                 operation = data.GetSecurityList(out SecurityList list);
+                if (!operation.IsSuccess())
+                    return NotFound();
 
                 if (format == "csv")
                 {
