@@ -211,12 +211,13 @@ namespace Distribution
                     {
                         // Trailing slashes are trimmed so C:\QMatix\ and C:\QMatix key the same
                         // row. A null path throws here and is logged by the catch below.
-                        sqlcmd = "INSERT OR REPLACE INTO applicationpaths (applicationname, applicationpath, applicationversion, installed, statusmsg, userdefinedinstall) VALUES('XLQ', '" + SqlText(path.TrimEnd(new Char[] { '\\', '/' })) + "', '" + SqlText(version) + "', 1, '', " + Convert.ToInt32(userinstalled).ToString() + ") ";
+                        sqlcmd = "INSERT OR IGNORE INTO applicationpaths (applicationname, applicationpath, applicationversion, installed, statusmsg, userdefinedinstall) VALUES('XLQ', '" + SqlText(path.TrimEnd(new Char[] { '\\', '/' })) + "', '" + SqlText(version) + "', 1, '', " + Convert.ToInt32(userinstalled).ToString() + ") ";
                         dest.ExecSQL(sqlcmd);
 
-                        // The insert does not set lastfound; this update stamps it. Invariant
-                        // culture keeps the decimal point a '.', which the SQL text needs.
-                        sqlcmd = " UPDATE applicationpaths SET lastfound=" + DateTime.Now.ToOADate().ToString(System.Globalization.CultureInfo.InvariantCulture) + ", applicationversion = '" + SqlText(version) + "', userdefinedinstall=" + Convert.ToInt32(userinstalled).ToString() + " WHERE applicationname='XLQ' AND applicationversion = '" + SqlText(version) + "' AND applicationpath = '" + SqlText(path.TrimEnd(new Char[] { '\\', '/' })) + "';";
+                        // The insert keeps an existing row; this update sets its version and state
+                        // and stamps lastfound. Invariant culture keeps the decimal point a '.',
+                        // which the SQL text needs.
+                        sqlcmd = " UPDATE applicationpaths SET lastfound=" + DateTime.Now.ToOADate().ToString(System.Globalization.CultureInfo.InvariantCulture) + ", applicationversion = '" + SqlText(version) + "', installed=1, statusmsg='', userdefinedinstall=" + Convert.ToInt32(userinstalled).ToString() + " WHERE applicationname='XLQ' AND applicationpath = '" + SqlText(path.TrimEnd(new Char[] { '\\', '/' })) + "';";
                         dest.ExecSQL(sqlcmd);
                     }
                     else
@@ -294,12 +295,12 @@ namespace Distribution
                 if (dest != null)
                 {
                     string sqlcmd;
-                    sqlcmd = "INSERT OR REPLACE INTO applicationpaths (applicationname, applicationpath, installed, pluginversion, statusmsg) VALUES('XLQ', '" + SqlText(path.TrimEnd(new Char[] { '\\', '/' })) + "', '" + SqlText(pluginversion) + "', " + Convert.ToInt32(installed).ToString() + ", '') ";
+                    sqlcmd = "INSERT OR IGNORE INTO applicationpaths (applicationname, applicationpath, installed, pluginversion, statusmsg) VALUES('XLQ', '" + SqlText(path.TrimEnd(new Char[] { '\\', '/' })) + "', " + Convert.ToInt32(installed).ToString() + ", '" + SqlText(pluginversion) + "', '') ";
                     dest.ExecSQL(sqlcmd);
                     
                     // The update sets installed, pluginversion and lastfound by path after the
                     // insert.
-                    sqlcmd = " UPDATE applicationpaths SET lastfound=" + DateTime.Now.ToOADate().ToString(System.Globalization.CultureInfo.InvariantCulture) + ", installed=" + Convert.ToInt32(installed).ToString() + ", pluginversion='" + SqlText(pluginversion) + "'  WHERE applicationname='XLQ' AND applicationpath = '" + SqlText(path.TrimEnd(new Char[] { '\\', '/' })) + "';";
+                    sqlcmd = " UPDATE applicationpaths SET lastfound=" + DateTime.Now.ToOADate().ToString(System.Globalization.CultureInfo.InvariantCulture) + ", installed=" + Convert.ToInt32(installed).ToString() + ", pluginversion='" + SqlText(pluginversion) + "', statusmsg=''  WHERE applicationname='XLQ' AND applicationpath = '" + SqlText(path.TrimEnd(new Char[] { '\\', '/' })) + "';";
                     dest.ExecSQL(sqlcmd);
                     dest.Close();
                 }
