@@ -178,6 +178,26 @@ namespace Alvolix.Tests
         }
 
         [Fact]
+        public void ExchangeBiasesAreReadFromTheRegistryAndAMissingOneIsZero()
+        {
+            string name = @"software\ndu\" + Alvolix.Utils.GlobalProcs.NduFlavorName + @"\tzi";
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(name))
+                key.SetValue("AUS Eastern Standard Time", 600);
+            try
+            {
+                var tzi = new Alvolix.UnixTzi.UnixTimeZoneInfo();
+                Assert.Equal(TimeSpan.FromHours(10), tzi.GetBias(Alvolix.UnixTzi.TZI.AUD));
+                // The load stopped at the missing USA value.
+                Assert.Equal(TimeSpan.Zero, tzi.GetBias(Alvolix.UnixTzi.TZI.USA));
+                Assert.Equal("Eastern Standard Time", tzi.GetDesription(Alvolix.UnixTzi.TZI.USA));
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(name, false);
+            }
+        }
+
+        [Fact]
         public void NduHttpReadsItsServersFromTheRegistryAndPostsDownTheCascade()
         {
             using (var a = new Server(_ => Encoding.ASCII.GetBytes("reply-a")))

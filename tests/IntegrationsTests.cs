@@ -90,6 +90,12 @@ namespace Alvolix.Tests
             Assert.Equal(File.ReadAllBytes(newer), File.ReadAllBytes(re + "/Plugins/EllaRel-RightEdge.dll"));
             Assert.Equal(File.ReadAllBytes(api), File.ReadAllBytes(re + "/Plugins/EllaRel.DataAccess.API.dll"));
             Assert.True(Assert.Single(Integration.GetPluginStatus("rightedge")).Installed);
+
+            // Versions are compared part by part: a bundled 13.0 is newer than the installed 2.9.
+            string newest = Path.Combine(testBin, "Newtonsoft.Json.dll");
+            File.Copy(newest, G.Cfg.BinPth + "EllaRel-RightEdge.dll", true);
+            Assert.Equal(1, RightEdgeTools.InstallPlugin(re));
+            Assert.Equal(File.ReadAllBytes(newest), File.ReadAllBytes(re + "/Plugins/EllaRel-RightEdge.dll"));
         }
 
         [Fact]

@@ -101,6 +101,12 @@ namespace Alvolix.Tests
             Assert.Equal(2, Run(out error, "update", "flavor=" + flavor));
             Assert.Equal("FormError", error);
             Assert.Equal("update=True", Flags()[0]);
+            // With WAIT too the error comes at once: no update run is waited for.
+            int rc = 0;
+            var run = new Thread(() => rc = Run(out _, "update", "wait", "flavor=" + flavor)) { IsBackground = true };
+            run.Start();
+            Assert.True(run.Join(30000));
+            Assert.Equal(2, rc);
         }
 
         [Fact]
