@@ -272,10 +272,11 @@ namespace Distribution
                 // On a mismatch the temporary file is deleted and the database is not activated.
                 G.Cfg.AddLogLine("MD5 error - no match between : " + currentmd51.ToString() + " and  " + newmd5.ToString());
                 cleanUpFiles();
+                decompressResult = false;
             }
 
-            // On a checksum match this is the result of the extraction just run. The
-            // checksum-mismatch branch does not assign it here.
+            // On a checksum match this is the result of the extraction just run; on a mismatch
+            // it is false.
             return decompressResult;
         }
         
@@ -316,6 +317,7 @@ namespace Distribution
             int badXML = 0;
             int cascadePos = -1;
             bool postRet = false;
+            string postBody = urlstring;
             // The loop runs again only while keepTrying is still false. A parsed response breaks
             // out directly.
             while (keepTrying == false)
@@ -332,10 +334,11 @@ namespace Distribution
                 int j = cascadeOrder[cascadePos];
 
                 // Note that the request and the response share urlstring through ref, so after the
-                // call it holds the server's reply rather than the encoded user details.
+                // call it holds the server's reply; each try starts again from the user details.
                 StringBuilder urlPath2 = new StringBuilder(((NgHttp)(G.Http)).ServerUrls[j]);
                 urlPath2.Append("pdu.historydownloads.cobra.01.php");
                 SimpleAsyncWebRequest sawr = new SimpleAsyncWebRequest();
+                urlstring = postBody;
                 postRet = sawr.Post(urlPath2.ToString(), ref urlstring);
                 if (cancelled)
                 {
@@ -343,8 +346,6 @@ namespace Distribution
                 }
                 if ((postRet) && (urlstring.Trim() != ""))
                 {
-                    keepTrying = true;
-
                     XmlDocument xDoc = new XmlDocument();
 
                     // remove whitespace
@@ -368,6 +369,7 @@ namespace Distribution
                         G.Cfg.AddLogLine(urlstring);
                         G.Cfg.AddLogLine("***.*");
                         badXML++;
+                        postRet = false;
                         if (badXML > 2) keepTrying = true;
                     }
 
@@ -406,16 +408,15 @@ namespace Distribution
                     if (badXML > 2) keepTrying = true;
                     else
                     {
-                        keepTrying = true;
                         continue;
                     }
                 }
             }
 
-            // A failed post is reported as DownloadNoMissingDbs rather than as an error.
+            // A failed post or an unreadable list after the retries is reported as an error.
             if (!postRet)
             {
-                goToFinished(CallbackFlag.DownloadNoMissingDbs);
+                goToFinished(CallbackFlag.DownloadError);
                 return;
             }
 
@@ -937,6 +938,7 @@ namespace Distribution
             {
                 FileStream streamIn = null;
                 FileStream streamOut = null;
+                bool keptOldDb = false;
 
                 G.Cfg.AddMbLine("Decompressing " + decompressNGDBLName, true);
                 if (File.Exists(decompressNGDBLName))
@@ -956,6 +958,7 @@ namespace Distribution
                             // The existing database is moved to .tmp before the new one is
                             // written, so File.Move does not fail on an existing target.
                             File.Move(decompressNGDBName, decompressNGDBName + ".tmp");
+                            keptOldDb = true;
                         }
                         streamIn = new FileStream(decompressNGDBLName, FileMode.Open, FileAccess.Read);
                         streamOut = new FileStream(decompressNGDBName, FileMode.Create, FileAccess.Write);
@@ -967,6 +970,9 @@ namespace Distribution
                     {
                         if (streamIn != null) streamIn.Close();
                         if (streamOut != null) streamOut.Close();
+                        // The partial output is removed and the kept database put back.
+                        if (streamOut != null) File.Delete(decompressNGDBName);
+                        if (keptOldDb) File.Move(decompressNGDBName + ".tmp", decompressNGDBName);
 
                         G.Cfg.AddMbLine("Exception extracting ngdbName", true);
                         G.Cfg.AddMbLine(e.ToString(), true);
