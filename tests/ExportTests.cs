@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using Alvolix.Exporter;
 using Alvolix.Exporter.GenericExport;
 using Alvolix.Exporter.GenericExport.Metastock.ExternalLibraries;
@@ -120,6 +121,30 @@ namespace Alvolix.Tests
             G.Cfg = old;
             Assert.Equal(CallbackFlag.PartialExportFail, calls.Last().Item1);
             Assert.Matches("succeeded.*</br>.*failed", calls.Last().Item2);
+        }
+
+        [Fact]
+        public void CancelledRunOfTasksReportsTheCancelAndNoCompletion()
+        {
+            List<CallbackFlag> calls = new List<CallbackFlag>();
+            ConfigNDU old = G.Cfg;
+            var run = new Distribution.ExportDataClassGeneric { ExportTaskClassToRun = new List<AlvolixTaskClass> { Task(OutputFileFormatTypes.Text) } };
+            G.Cfg = new ConfigNDU((flag, a, b, msg, log) => calls.Add(flag)) { DataPth = db.Dir, NgProgressProc = (bar, p) => run.Cancel() };
+            run.StartExportingData();
+            G.Cfg = old;
+            Assert.Equal(CallbackFlag.UserCancelledExport, calls.Last());
+            Assert.DoesNotContain(CallbackFlag.UpdateExportComplete, calls);
+        }
+
+        // A saved height of 0 (the editor closed maximized) leaves the task editor's height as it is.
+        [Fact]
+        public void ZeroSavedHeightKeepsTheFormsHeight()
+        {
+            using (Form f = new Form { Height = 300 })
+            {
+                Alvolix.Utils.GenUtils.OnFormLoadPersistSizeHeight(new FormDetails(), f);
+                Assert.Equal(300, f.Height);
+            }
         }
 
         // Pause/Unpause saves the ticked task's state to its .ntf; only Active tasks run after an
