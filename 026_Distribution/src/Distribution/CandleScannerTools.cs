@@ -185,15 +185,14 @@ namespace Distribution
                 db = new NGDB(databasepath);
                 if (db != null)
                 {
-                    // Generic insert of path...will replace if one already exists
-                    string sql = "INSERT OR REPLACE INTO applicationpaths (applicationname, applicationpath, applicationversion, installed, statusmsg, userdefinedinstall) VALUES('CandleScanner', '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "', '" + SqlText(reversion) +"', 1, '', " + Convert.ToInt32(userinstalled).ToString() +") ";
+                    // Generic insert of path...will ignore if one already exists
+                    string sql = "INSERT OR IGNORE INTO applicationpaths (applicationname, applicationpath, applicationversion, installed, statusmsg, userdefinedinstall) VALUES('CandleScanner', '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "', '" + SqlText(reversion) +"', 1, '', " + Convert.ToInt32(userinstalled).ToString() +") ";
                     db.ExecSQL(sql);
 
-                    // Update the lastfound date.
+                    // Update the lastfound date, the version and the state.
                     sql = " UPDATE applicationpaths SET lastfound=" + DateTime.Now.ToOADate().ToString(CultureInfo.InvariantCulture) +
-                            ", applicationversion = '" + SqlText(reversion) + "', userdefinedinstall=" + Convert.ToInt32(userinstalled).ToString() +
+                            ", applicationversion = '" + SqlText(reversion) + "', installed=1, statusmsg='', userdefinedinstall=" + Convert.ToInt32(userinstalled).ToString() +
                             " WHERE applicationname='CandleScanner'" +
-                            " AND applicationversion = '" + SqlText(reversion) + "'" +
                             " AND applicationpath = '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "';";
                     db.ExecSQL(sql);
 
@@ -273,14 +272,14 @@ namespace Distribution
                 db = new NGDB(databasepath);
                 if (db != null)
                 {
-                    // Generic insert of path...will replace if one already exists
-                    string sql = "INSERT OR REPLACE INTO applicationpaths (applicationname, applicationpath, installed, pluginversion, statusmsg) VALUES('CandleScanner', '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "', '" + SqlText(pluginversion) + "', " + Convert.ToInt32(installed).ToString() + ", '') ";
+                    // Generic insert of path...will ignore if one already exists
+                    string sql = "INSERT OR IGNORE INTO applicationpaths (applicationname, applicationpath, installed, pluginversion, statusmsg) VALUES('CandleScanner', '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "', " + Convert.ToInt32(installed).ToString() + ", '" + SqlText(pluginversion) + "', '') ";
                     db.ExecSQL(sql);
 
                     // Update the lastfound date.
                     sql = " UPDATE applicationpaths SET lastfound=" + DateTime.Now.ToOADate().ToString(CultureInfo.InvariantCulture) + ", installed=" + Convert.ToInt32(installed).ToString() +
                             ", pluginversion='" + SqlText(pluginversion) +
-                            "'  WHERE applicationname='CandleScanner' AND applicationpath = '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "';";
+                            "', statusmsg=''  WHERE applicationname='CandleScanner' AND applicationpath = '" + SqlText(path.TrimEnd(new char[] { '\\', '/' })) + "';";
                     db.ExecSQL(sql);
 
                     db.Close();
