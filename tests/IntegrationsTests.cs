@@ -102,13 +102,23 @@ namespace Alvolix.Tests
         public void PythonPluginSetupCopiesThePluginAndStoresTheInstall()
         {
             string python = Host("Python", "Python.exe");
-            PythonTools.StoreREExePath(python, "3.12");
+            PythonTools.StoreREExePath(python, "3.11");
+            PythonTools.StoreREExePath(python, "3.12");   // Python upgraded in place
+            PythonTools.UpdateREStatus();
+            Assert.Equal("3.12", Assert.Single(PythonTools.Status).REVersion);
             File.Copy(Path.Combine(testBin, "PluginSetup.exe"), G.Cfg.BinPth + "PluginSetup.exe");
             File.Copy(typeof(FactAttribute).Assembly.Location, G.Cfg.BinPth + "EllaRel-Python.dll");
 
             PythonTools.DoPluginSetup(python);
             Assert.True(File.Exists(python + "/Plugins/EllaRel-Python.dll"));
             Assert.Equal(ThirdPartyUsageState.Used, NDUThirdPartyControl.IsThirdPartyUsed(ThirdPartySources.Python));
+
+            // An older plug-in in the folder is replaced by the bundled one at the upgrade pass.
+            File.Copy(typeof(IntegrationsTests).Assembly.Location, python + "/Plugins/EllaRel-Python.dll", true);
+            File.Copy(typeof(FactAttribute).Assembly.Location, python + "/Python.exe", true);   // a versioned Python.exe
+            PythonTools.StoreREInstallState(python, true, "0.0.0.1");
+            PythonTools.EnsureAllInstallsAreUpgraded();
+            Assert.Equal(File.ReadAllBytes(G.Cfg.BinPth + "EllaRel-Python.dll"), File.ReadAllBytes(python + "/Plugins/EllaRel-Python.dll"));
         }
 
         [Fact]
