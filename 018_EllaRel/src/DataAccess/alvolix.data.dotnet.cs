@@ -31,6 +31,8 @@ namespace EllaRel.DataAccess
 			}
 
 			var dbBase = GetDBBaseFor(sd.Db);
+			if (dbBase == null)
+				return OperationResult.AccessDenied;
 
 			// The date is taken at UTC plus ten hours, so the day changes at that offset rather
 			// than at local midnight. The edition info is reloaded whenever that day-of-year
@@ -90,6 +92,8 @@ namespace EllaRel.DataAccess
 			}
 
 			var dbBase = GetDBBaseFor(sd.Db);
+			if (dbBase == null)
+				return OperationResult.AccessDenied;
 
 			var tn = DateTime.UtcNow.AddHours(10);
 			if (tn.DayOfYear != dbBase.NextTimeEditionInfoWasLoaded.DayOfYear)
@@ -131,6 +135,8 @@ namespace EllaRel.DataAccess
 			}
 
 			var dbBase = GetDBBaseFor(sd.Db);
+			if (dbBase == null)
+				return OperationResult.AccessDenied;
 
 			var tn = DateTime.UtcNow.AddHours(10);
 			if (tn.DayOfYear != dbBase.NextTimeEditionInfoWasLoaded.DayOfYear)
@@ -183,6 +189,11 @@ namespace EllaRel.DataAccess
 				return OperationResult.Warning;
 
 			}
+			if (GetDBBaseFor(ain.Db) == null)
+			{
+				result = new List<RecOHLC>();
+				return OperationResult.AccessDenied;
+			}
             var o = GetDBBaseFor(ain.Db).GetDataM(ain.AssetID, out result, globalPaddingType, globalAdjustmentType, -1);
 
 			sw.Stop();
@@ -217,6 +228,11 @@ namespace EllaRel.DataAccess
 			{
 				result = new List<RecOHLC>();
 				return OperationResult.Warning;
+			}
+			if (GetDBBaseFor(ain.Db) == null)
+			{
+				result = new List<RecOHLC>();
+				return OperationResult.AccessDenied;
 			}
 
 			if (limit > -1)
@@ -257,6 +273,11 @@ namespace EllaRel.DataAccess
 				result = new List<RecOHLC>();
 				return OperationResult.Warning;
 			}
+			if (GetDBBaseFor(ain.Db) == null)
+			{
+				result = new List<RecOHLC>();
+				return OperationResult.AccessDenied;
+			}
 
             var o = GetDBBaseFor(ain.Db).GetDataM(ain.AssetID, out result, fromDate, toDate, globalPaddingType, globalAdjustmentType, -1);
 
@@ -291,6 +312,11 @@ namespace EllaRel.DataAccess
 			{
 				result = new List<RecOHLC>();
 				return OperationResult.Warning;
+			}
+			if (GetDBBaseFor(ain.Db) == null)
+			{
+				result = new List<RecOHLC>();
+				return OperationResult.AccessDenied;
 			}
 
 			if (limit > -1)
@@ -336,6 +362,11 @@ namespace EllaRel.DataAccess
 				result = new List<RecOHLC>();
 				return OperationResult.Warning;
 			}
+			if (GetDBBaseFor(sd.Db) == null)
+			{
+				result = new List<RecOHLC>();
+				return OperationResult.AccessDenied;
+			}
             var o = GetDBBaseFor(sd.Db).GetDataM(assetinfo.AssetID, out result, globalPaddingType, globalAdjustmentType, limit: -1);
 
 			sw.Stop();
@@ -368,6 +399,11 @@ namespace EllaRel.DataAccess
 			{
 				result = new List<RecOHLC>();
 				return OperationResult.Warning;
+			}
+			if (GetDBBaseFor(sd.Db) == null)
+			{
+				result = new List<RecOHLC>();
+				return OperationResult.AccessDenied;
 			}
 
 			if (limit > -1)
@@ -409,6 +445,11 @@ namespace EllaRel.DataAccess
 				result = new List<RecOHLC>();
 				return OperationResult.Warning;
 			}
+			if (GetDBBaseFor(sd.Db) == null)
+			{
+				result = new List<RecOHLC>();
+				return OperationResult.AccessDenied;
+			}
 
             var o = GetDBBaseFor(sd.Db).GetDataM(assetinfo.AssetID, out result, fromDate, toDate, globalPaddingType, globalAdjustmentType, -1);
 
@@ -442,6 +483,11 @@ namespace EllaRel.DataAccess
 			{
 				result = new List<RecOHLC>();
 				return OperationResult.Warning;
+			}
+			if (GetDBBaseFor(sd.Db) == null)
+			{
+				result = new List<RecOHLC>();
+				return OperationResult.AccessDenied;
 			}
 
 			if (limit > -1)
