@@ -209,5 +209,16 @@ namespace Alvolix.Tests
             writer.Wait();
             Assert.Equal(0, File.ReadAllBytes(lockFile)[0]);  // no reader left counted
         }
+
+        [Fact]
+        public void AReadThatFailsReleasesTheLockFile()
+        {
+            string data = fx.Dir + "us.price.data.cobra";
+            File.Move(data, data + ".away");
+            try { Assert.ThrowsAny<Exception>(() => Daily(PaddingType.None, AdjustmentType.None, Jan2, Jan2)); }
+            finally { File.Move(data + ".away", data); }
+            Assert.Equal(0, File.ReadAllBytes(fx.Dir + "us.lock")[0]);
+            Assert.Single(Daily(PaddingType.None, AdjustmentType.None, Jan2, Jan2));
+        }
     }
 }
