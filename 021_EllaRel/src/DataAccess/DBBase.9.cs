@@ -246,11 +246,12 @@ namespace EllaRel.DataAccess
 
 			ICHComparer ichc = new ICHComparer();
 
-			///<summary>Looks up the record for the indicator specified by assetID and returns -1</summary>
+			///<summary>Looks up the record for the indicator specified by assetID and returns its IchPopulated, or -1 when absent</summary>
 			public int TotalRex(int assetID)
 			{
 				int result = -1;
 				RecICHIndex rici = GetAidRec(assetID);
+				if (rici != null) result = rici.IchPopulated;
 				return result;
 			}
 
