@@ -66,6 +66,7 @@ namespace Alvolix.Tests
             Assert.Equal(CloseOn(Jan2) - 0.1f, months[0].Open);
             Assert.Equal(CloseOn(new DateTime(2024, 1, 31)) + 0.2f, months[0].High);
             Assert.Equal(CloseOn(Jan2) - 0.3f, months[0].Low);
+            Assert.Equal(Daily(PaddingType.None, AdjustmentType.None, Jan2, new DateTime(2024, 1, 31)).Sum(b => b.Aux1.Value), months[0].Aux1.Value, 0);  // each day once
 
             Assert.Equal(OperationResult.Success, Api.GetDataW(Aaa, out List<RecOHLC> weeks, Jan2, Feb29, PaddingType.None, AdjustmentType.None));
             Assert.Equal(8, weeks.Count);  // the week of 26 Feb, without its Friday, is still open
@@ -211,13 +212,17 @@ namespace Alvolix.Tests
         }
 
         [Fact]
-        public void AReadThatFailsReleasesTheLockFile()
+        public void AFailedReadAndAReleaseOnANewLockFileLeaveNoReaderCounted()
         {
             string data = fx.Dir + "us.price.data.cobra";
+            string lockFile = fx.Dir + "us.lock";
             File.Move(data, data + ".away");
             try { Assert.ThrowsAny<Exception>(() => Daily(PaddingType.None, AdjustmentType.None, Jan2, Jan2)); }
             finally { File.Move(data + ".away", data); }
-            Assert.Equal(0, File.ReadAllBytes(fx.Dir + "us.lock")[0]);
+            Assert.Equal(0, File.ReadAllBytes(lockFile)[0]);
+            File.Delete(lockFile);
+            Api.GetDBBaseFor(Database.us).releaseLock();
+            Assert.Equal(0, File.ReadAllBytes(lockFile)[0]);
             Assert.Single(Daily(PaddingType.None, AdjustmentType.None, Jan2, Jan2));
         }
     }
