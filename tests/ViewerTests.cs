@@ -111,6 +111,8 @@ namespace Alvolix.Tests
                 OLVColumn turnover = F<OLVColumn>(f, "olvColumnAux1");
                 Assert.Equal("Turnover", turnover.Text);
                 Assert.Equal("10,500", turnover.GetStringValue(F<FastDataListView>(f, "fastDataListViewPriceData").GetItem(0).RowObject));  // 2 Jan: 10.5 * 1000
+                Assert.Equal(10500f, ((RecStringOHLC)F<FastDataListView>(f, "fastDataListViewPriceData").GetItem(0).RowObject).TurnOver);
+                Assert.Equal(7f, new ChartRecOHLC(DateTime.Today, 1, 1, 1, 1, 1, 7f, 0).TurnOver);
             }
         }
 

@@ -119,6 +119,7 @@ namespace Alvolix.Tests
             {
                 WatchlistLibraryUserControl lib = ShowLibrary(host);
                 Assert.True(lib.ContainsWatchlist("A") && lib.ContainsWatchlist("B"));
+                Assert.Equal("", lib.SelectedWatchlistName);  // nothing ticked yet
                 lib.SelectedWatchlistName = "A";
                 lib.SelectedWatchlistName = "B";
                 Answer<FormWatchListCombineEdit>(f => f.tbName.Text = "AB");

@@ -71,6 +71,10 @@ namespace Alvolix.Tests
             Assert.Equal("Date,Open,High,Low,Close,Volume,Turnover,Unadjusted Close,Dividend\n20240102,5.2,5.35,5.1,5.25,2000,10500,10.5,0\n",
                 Text(p.Prices("AAA", "csv", "2024-01-02", "2024-01-02")));
             Assert.Equal("S8,f4,f4,f4,f4,f4,f4,f4,f4", Header(p, "X-EllaRel-Field-Formats"));
+            p = Call(new Pricing());
+            Assert.Equal("Date,Close\n20240102,5.25\n", Text(p.Prices("AAA", "csv", "2024-01-02", "2024-01-02", fields: "Date,Close")));
+            Assert.Equal("Date,Close", Header(p, "X-EllaRel-Field-Names"));
+            Assert.StartsWith("Date,Open,High,Low,Close,Volume,", Text(Call(new Pricing()).Prices("AAA", "csv", "2024-01-02", "2024-01-02", fields: null)));  // "fields=" binds as null
 
             p = Call(new Pricing());
             byte[] raw = ((FileContentResult)p.Prices("AAA", "raw", "2024-01-02", "2024-01-03")).FileContents;
