@@ -1,7 +1,7 @@
 namespace Alvolix
 {
     // The designer's field half of MainForm: one field for each component that InitializeComponent
-    // (mainform.6.cs) creates, and the five DataTables that the constructor builds.
+    // (MainForm.InitializeComponent.cs) creates, and the five DataTables that the constructor builds.
     public partial class MainForm
     {
         private global::System.ComponentModel.IContainer components;
