@@ -1,6 +1,0 @@
-namespace Alvolix
-{
-    partial class MainForm
-    {
-    }
-}
