@@ -338,8 +338,7 @@ namespace Alvolix.Utils
 			{
 				connector = "?";
 			}
-			string returnSt = $"{url}{connector}rn={theRand.Next(0,32000)}";
-			return returnSt;
+			return $"{url}{connector}rn={theRand.Next(0,32000)}";
 		}
 
         /// <summary>
