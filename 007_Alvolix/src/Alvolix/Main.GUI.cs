@@ -842,18 +842,18 @@ namespace Alvolix
 
             if (this.cboSegmentedDownloadType.SelectedIndex == 0)
             {
-                return (int)0;
+                return 0;
             }
             else if (cboSegmentedDownloadType.SelectedIndex == 1) // New
             {
-                return (int)2;
+                return 2;
             }
             else if (this.cboSegmentedDownloadType.SelectedIndex == 2)
             {
-                return (int)1;
+                return 1;
             }
 
-            return (int)0;
+            return 0;
         }
 
 
