@@ -440,7 +440,7 @@ namespace Alvolix
             sis.HasPopupAlert = false;
             sis.AlertMessage = "";
             #region STATE ALERT TEXT
-            switch ((Flags.UpdateStateType)updateState)
+            switch (updateState)
             {
                 case Flags.UpdateStateType.couldNotConnect_BadHWKey:
                     sis.AlertMessage = "Too many connections using this username/password";

@@ -584,7 +584,7 @@ namespace Alvolix
 
             if (e.Column.FieldName == "dbstate")
             {
-                string val = (string)view.GetRowCellDisplayText(e.RowHandle, view.Columns["dbstate"]);
+                string val = view.GetRowCellDisplayText(e.RowHandle, view.Columns["dbstate"]);
 
                 if (val == "Missing" || val == "Out of Date" || val == "Unknown")
                     e.Appearance.ForeColor = System.Drawing.Color.Red;

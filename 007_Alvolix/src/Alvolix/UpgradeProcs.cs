@@ -746,7 +746,7 @@ public class UpgradeProcs
             DateTime dateTime = DateTime.MinValue;
             try
             {
-                dateTime = (DateTime)NduRegFuncs.ReadNduTradApps("DelayUpgradeTo", dateTime);
+                dateTime = NduRegFuncs.ReadNduTradApps("DelayUpgradeTo", dateTime);
             }
             catch
             {

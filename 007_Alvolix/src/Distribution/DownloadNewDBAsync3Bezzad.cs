@@ -571,25 +571,25 @@ namespace Distribution
                 for (int x = 0; x < dbDownloadLogging.DatabaseFiles.Count; x++)
                 {
                     // Is this the relevant file nane
-                    if (((DatabaseActivityItem)(dbDownloadLogging.DatabaseFiles[x])).DatabaseName == htd.Filename)
+                    if (dbDownloadLogging.DatabaseFiles[x].DatabaseName == htd.Filename)
                     {
-                        if (((DatabaseActivityItem)(dbDownloadLogging.DatabaseFiles[x])).Filename != fileNameServer)
+                        if (dbDownloadLogging.DatabaseFiles[x].Filename != fileNameServer)
                         {
-                            ((DatabaseActivityItem)(dbDownloadLogging.DatabaseFiles[x])).Filename = fileNameServer;
-                            ((DatabaseActivityItem)(dbDownloadLogging.DatabaseFiles[x])).Counter = 0;
+                            dbDownloadLogging.DatabaseFiles[x].Filename = fileNameServer;
+                            dbDownloadLogging.DatabaseFiles[x].Counter = 0;
                         }
                         else
                         {
-                            ((DatabaseActivityItem)(dbDownloadLogging.DatabaseFiles[x])).Counter++;
+                            dbDownloadLogging.DatabaseFiles[x].Counter++;
 
                             //Reset any counters for force downloads
                             if (G.Cfg.ForceDatabaseDownloads.Count > 0)
                             {
                                 foreach (string fdlcompare in G.Cfg.ForceDatabaseDownloads)
                                 {
-                                    if (("core_" + fdlcompare == ((DatabaseActivityItem)(dbDownloadLogging.DatabaseFiles[x])).DatabaseName.ToLower()) || ("price_" + fdlcompare == ((DatabaseActivityItem)(dbDownloadLogging.DatabaseFiles[x])).DatabaseName.ToLower()))
+                                    if (("core_" + fdlcompare == dbDownloadLogging.DatabaseFiles[x].DatabaseName.ToLower()) || ("price_" + fdlcompare == dbDownloadLogging.DatabaseFiles[x].DatabaseName.ToLower()))
                                     {
-                                        ((DatabaseActivityItem)(dbDownloadLogging.DatabaseFiles[x])).Counter = 0;
+                                        dbDownloadLogging.DatabaseFiles[x].Counter = 0;
                                         break;
                                     }
                                 }
@@ -598,9 +598,9 @@ namespace Distribution
                             // After more than 6 repeats of the same server file, a non-core
                             // database is paused and halted instead of being downloaded again.
                             // Core is never paused, and a forced download resets the count first.
-                            if ((cdbn != "core") && (((DatabaseActivityItem)(dbDownloadLogging.DatabaseFiles[x])).Counter > 6))
+                            if ((cdbn != "core") && (dbDownloadLogging.DatabaseFiles[x].Counter > 6))
                             {
-                                ((DatabaseActivityItem)(dbDownloadLogging.DatabaseFiles[x])).Counter = 0;
+                                dbDownloadLogging.DatabaseFiles[x].Counter = 0;
                                 G.Cfg.AddDBProblemEvent(htd.Group, htd.Filename, "Multiple download count registered and database was paused");
 
                                 bool processCounter = true;
