@@ -466,7 +466,7 @@ namespace Distribution
         {
             if (onMissingFile < G.Cfg.MissingFiles.Count)
             {
-                HistoryToDownload htd = (HistoryToDownload)(G.Cfg.MissingFiles[onMissingFile]);
+                HistoryToDownload htd = G.Cfg.MissingFiles[onMissingFile];
 
                 // A file the server list does not offer is skipped. It does not count as a
                 // connection failure, so the ping check is cleared.
