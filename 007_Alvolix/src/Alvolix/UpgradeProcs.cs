@@ -257,15 +257,15 @@ public class UpgradeProcs
         }
         stringBuilder.Length--;
         string post = "filedetails=" + crypto.Encrypt(stringBuilder.ToString());
-        bool flag = false;
-        List<string> list = new List<string>();
-        List<string> list2 = new List<string>();
+        bool upgradeFailed = false;
+        List<string> userLogLines = new List<string>();
+        List<string> upgradedFiles = new List<string>();
         Dictionary<string, string> tempfiles = new Dictionary<string, string>();
         List<Pairs> types3files = new List<Pairs>();
         string sUri = G.Http.GetCascadingURL(SvrNr) + "getupgradefiles.ndu.2.php";
-        byte[] array = new byte[16];
-        byte[] array2 = new byte[16];
-        int num = 0;
+        byte[] expectedMd5 = new byte[16];
+        byte[] downloadedMd5 = new byte[16];
+        int totalBytes = 0;
         byte[] bytes = new ASCIIEncoding().GetBytes(post);
         HttpWebRequest httpWebRequest = null;
         try
@@ -317,9 +317,9 @@ public class UpgradeProcs
         }
 
         stream.Close();
-        string text = ConfirmFolderIsOnWindowsDrive(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData)) + "\\NDU\\" + GlobalProcs.NduFlavorName + "\\temp\\";
-        Directory.CreateDirectory(text);
-        string text2 = text + DateTime.Now.ToString("yyyyMMdd") + "." + DateTime.Now.ToString("hhmmss") + ".tempfile.bin";
+        string tempFolder = ConfirmFolderIsOnWindowsDrive(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData)) + "\\NDU\\" + GlobalProcs.NduFlavorName + "\\temp\\";
+        Directory.CreateDirectory(tempFolder);
+        string tempFile = tempFolder + DateTime.Now.ToString("yyyyMMdd") + "." + DateTime.Now.ToString("hhmmss") + ".tempfile.bin";
         HttpWebResponse httpWebResponse = null;
         System.IO.Stream responseStream = null;
         BinaryReader binaryReader = null;
@@ -338,35 +338,35 @@ public class UpgradeProcs
             return DownloadAndInstallNewFilesResult.FailInternetConnection;
         }
 
-        int num2 = 0;
+        int fileCount = 0;
         try
         {
-            num2 = binaryReader.ReadInt32();
+            fileCount = binaryReader.ReadInt32();
         }
         catch (Exception exc)
         {
             string txt1 = "Logon was successful but there was interference to file download causing the upgrade attempt to fail";
             G.Cfg.AddUserLogLine(System.DateTime.Now, "Upgrading", txt1);
-            string text3 = "Error reading temp patch file " + text2 + ". File was likely corrupted during download";
+            string text3 = "Error reading temp patch file " + tempFile + ". File was likely corrupted during download";
             G.Cfg.IncErrorCount(20000, text3, ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
             G.Cfg.AddLogLine(exc.ToString());
             return DownloadAndInstallNewFilesResult.FailCorruptDownloadStream;
         }
 
-        int num3 = 0;
-        int num4 = 0;
+        int progressStep = 0;
+        int progress = 0;
         G.Cfg.UpdatePB(1, 101);
-        flag = false;
-        if (num2 > 0)
+        upgradeFailed = false;
+        if (fileCount > 0)
         {
-            num3 = (int)Math.Round(100.0 / num2);
-            string[] array3 = null;
-            int[] array4 = null;
+            progressStep = (int)Math.Round(100.0 / fileCount);
+            string[] fileNames = null;
+            int[] fileSizes = null;
             try
             {
-                array3 = new string[num2];
-                array4 = new int[num2];
-                for (int j = 0; j < num2; j++)
+                fileNames = new string[fileCount];
+                fileSizes = new int[fileCount];
+                for (int j = 0; j < fileCount; j++)
                 {
                     byte b = binaryReader.ReadByte();
                     char[] value = new char[250];
@@ -374,14 +374,14 @@ public class UpgradeProcs
                     StringBuilder stringBuilder2 = new StringBuilder();
                     stringBuilder2.Insert(0, value);
                     stringBuilder2.Length = (int)b;
-                    array3[j] = stringBuilder2.ToString();
-                    array4[j] = binaryReader.ReadInt32();
-                    num += array4[j];
+                    fileNames[j] = stringBuilder2.ToString();
+                    fileSizes[j] = binaryReader.ReadInt32();
+                    totalBytes += fileSizes[j];
                 }
             }
             catch (Exception exc)
             {
-                string txt1 = "Error reading temp patch file " + text2 + ". File was likely corrupted during download";
+                string txt1 = "Error reading temp patch file " + tempFile + ". File was likely corrupted during download";
                 G.Cfg.IncErrorCount(20000, txt1, ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
                 G.Cfg.AddLogLine(exc.ToString());
                 string txt = "Logon was successful but there was interference to file download causing the upgrade attempt to fail";
@@ -389,29 +389,29 @@ public class UpgradeProcs
                 return DownloadAndInstallNewFilesResult.FailCorruptDownloadStream;
             }
 
-            if (array3.Length != 0)
+            if (fileNames.Length != 0)
             {
-                int num5 = 0;
-                for (int j = 0; j < array3.Length; j++)
+                int bytesSoFar = 0;
+                for (int j = 0; j < fileNames.Length; j++)
                 {
                     upgradeFileRec upgradeFileRec;
                     try
                     {
-                        upgradeFileRec = (upgradeFileRec)filesToBeUpgraded[array3[j]];
-                        num5 += array4[j];
-                        array = binaryReader.ReadBytes(16);
-                        text2 = text + Guid.NewGuid().ToString() + ".bin";
-                        if (File.Exists(text2))
+                        upgradeFileRec = (upgradeFileRec)filesToBeUpgraded[fileNames[j]];
+                        bytesSoFar += fileSizes[j];
+                        expectedMd5 = binaryReader.ReadBytes(16);
+                        tempFile = tempFolder + Guid.NewGuid().ToString() + ".bin";
+                        if (File.Exists(tempFile))
                         {
                             try
                             {
-                                File.Delete(text2);
+                                File.Delete(tempFile);
                             }
                             catch { }
                         }
-                        FileStream fileStream = new FileStream(text2, System.IO.FileMode.Create);
+                        FileStream fileStream = new FileStream(tempFile, System.IO.FileMode.Create);
                         byte[] buffer = new byte[blockSize];
-                        for (int j2 = array4[j]; j2 > 0; )
+                        for (int j2 = fileSizes[j]; j2 > 0; )
                         {
                             int num6 = Math.Min(j2, blockSize);
                             int num7 = responseStream.Read(buffer, 0, num6);
@@ -427,7 +427,7 @@ public class UpgradeProcs
                     }
                     catch (Exception exc)
                     {
-                        string txt1 = "Error reading temp patch file " + text2 + ". File was likely corrupted during download";
+                        string txt1 = "Error reading temp patch file " + tempFile + ". File was likely corrupted during download";
                         G.Cfg.IncErrorCount(20000, txt1, ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
                         G.Cfg.AddLogLine(exc.ToString());
                         string txt = "Logon was successful but there was interference to file download causing the upgrade attempt to fail";
@@ -436,16 +436,16 @@ public class UpgradeProcs
                     }
 
                     //  verify the md5 of the temp file
-                    array2 = NgUtils.CalcMd5Digest(text2);
-                    if (NgUtils.Md5Compare(array, array2))
+                    downloadedMd5 = NgUtils.CalcMd5Digest(tempFile);
+                    if (NgUtils.Md5Compare(expectedMd5, downloadedMd5))
                     {
                         string localFolder = ConfirmFolderIsOnWindowsDrive(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData)) + "\\NDU\\" + GlobalProcs.NduFlavorName + "\\temp\\download\\";
                         Directory.CreateDirectory(upgradeFileRec.localFolder);
                         Directory.CreateDirectory(localFolder);
-                        Directory.CreateDirectory(text);
+                        Directory.CreateDirectory(tempFolder);
                         string downloadTempFile = localFolder + upgradeFileRec.serverfilename;
                         string localFile = upgradeFileRec.localFolder + upgradeFileRec.localfilename;
-                        string backupfile = text + upgradeFileRec.serverfilename + "." + upgradeFileRec.oldVer + ".oldversion";
+                        string backupfile = tempFolder + upgradeFileRec.serverfilename + "." + upgradeFileRec.oldVer + ".oldversion";
                         if (File.Exists(backupfile))
                         {
                             try
@@ -457,7 +457,7 @@ public class UpgradeProcs
                                 string txt1 = string.Format("Could not delete old backup file {0}", backupfile);
                                 G.Cfg.IncErrorCount(20000, txt1, ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
                                 r = DownloadAndInstallNewFilesResult.FailErrorMovingUpgradeFiles;
-                                flag = true;
+                                upgradeFailed = true;
                                 break;
                             }
                         }
@@ -472,7 +472,7 @@ public class UpgradeProcs
                                 string txt1 = string.Format("Could not delete old download file {0}", downloadTempFile);
                                 G.Cfg.IncErrorCount(20000, txt1, ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
                                 r = DownloadAndInstallNewFilesResult.FailErrorMovingUpgradeFiles;
-                                flag = true;
+                                upgradeFailed = true;
                                 break;
                             }
                         }
@@ -487,22 +487,22 @@ public class UpgradeProcs
                                 string txt1 = string.Format("Could not move file from {0} to backup {1}", localFile, backupfile);
                                 G.Cfg.IncErrorCount(20000, txt1, ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
                                 r = DownloadAndInstallNewFilesResult.FailErrorMovingUpgradeFiles;
-                                flag = true;
+                                upgradeFailed = true;
                                 break;
                             }
                         }
-                        System.IO.FileStream downloadStream = new FileStream(text2, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                        System.IO.FileStream downloadStream = new FileStream(tempFile, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                         System.IO.FileStream outStream = new System.IO.FileStream(downloadTempFile, System.IO.FileMode.Create, System.IO.FileAccess.Write);
                         Compress.LzmaDecode(downloadStream, outStream, null);
                         downloadStream.Close();
                         string sizeadds = "";
-                        if (File.Exists(text2))
+                        if (File.Exists(tempFile))
                         {
-                            FileInfo downloadFileInfo = new FileInfo(text2);
+                            FileInfo downloadFileInfo = new FileInfo(tempFile);
                             sizeadds += ".  File size of downloaded compressed file is " + downloadFileInfo.Length.ToString();
                             try
                             {
-                                File.Delete(text2);
+                                File.Delete(tempFile);
                             }
                             catch { }
                         }
@@ -512,13 +512,13 @@ public class UpgradeProcs
                         }
                         outStream.Close();
                         addLine(1, "Attempting upgrade on " + upgradeFileRec.localfilename + " in " + upgradeFileRec.localFolder, 1000);
-                        list.Add("Attempting upgrade on " + upgradeFileRec.localfilename + " in " + upgradeFileRec.localFolder + " to " + upgradeFileRec.verNr);
+                        userLogLines.Add("Attempting upgrade on " + upgradeFileRec.localfilename + " in " + upgradeFileRec.localFolder + " to " + upgradeFileRec.verNr);
                         NduGlobals.UpgradeCount++;
                         if (upgradeFileRec.upgradeType != 3 && !Alvolix.Utils.Volid.VerStrLong(downloadTempFile).Equals(upgradeFileRec.verNr))
                         {
                             string txt1 = string.Format("Incorrect version number downloaded on {0} (full path {3} unexpected {1} found {2}", upgradeFileRec.serverfilename, upgradeFileRec.verNr, Alvolix.Utils.Volid.VerStrLong(downloadTempFile), downloadTempFile);
-                            list.Clear();
-                            list.Add("Upgrade failure! Incorrect version number for file " + upgradeFileRec.serverfilename);
+                            userLogLines.Clear();
+                            userLogLines.Add("Upgrade failure! Incorrect version number for file " + upgradeFileRec.serverfilename);
                             r = DownloadAndInstallNewFilesResult.FailMismatchVersions;
                             txt1 += sizeadds;
                             if (File.Exists(downloadTempFile))
@@ -539,7 +539,7 @@ public class UpgradeProcs
                             catch { }
                             string txt = txt1;
                             G.Cfg.IncErrorCount(20000, txt, ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
-                            flag = true;
+                            upgradeFailed = true;
                             break;
                         }
                         else
@@ -551,7 +551,7 @@ public class UpgradeProcs
                                 {
                                     G.ForcePostUpdate();
                                 }
-                                list2.Add(localFile);
+                                upgradedFiles.Add(localFile);
                                 tempfiles[localFile] = backupfile;
                                 G.Cfg.AddLogLine("Success:  Upgraded " + upgradeFileRec.localfilename + " in " + upgradeFileRec.localFolder + " to " + upgradeFileRec.verNr);
                             }
@@ -561,7 +561,7 @@ public class UpgradeProcs
                                 string txt = txt1;
                                 G.Cfg.IncErrorCount(20000, txt, ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
                                 r = DownloadAndInstallNewFilesResult.FailErrorMovingUpgradeFiles;
-                                flag = true;
+                                upgradeFailed = true;
                                 break;
                             }
 
@@ -569,8 +569,8 @@ public class UpgradeProcs
                             {
                                 NduGlobals.RequireRestart++;
                             }
-                            G.Cfg.UpdatePB(1, num4);
-                            num4 += num3;
+                            G.Cfg.UpdatePB(1, progress);
+                            progress += progressStep;
                         }
                     }
                     else
@@ -578,15 +578,15 @@ public class UpgradeProcs
                         string txt1 = string.Format("MD5 error for downloaded file {0}", upgradeFileRec.serverfilename);
                         G.Cfg.IncErrorCount(20000, txt1, ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
                         r = DownloadAndInstallNewFilesResult.FailCorruptFileBadMD5;
-                        flag = true;
+                        upgradeFailed = true;
                         break;
                     }
                 }
-                if (flag)
+                if (upgradeFailed)
                 {
                     NduGlobals.RequireRestart = 0;
                     NduGlobals.UpgradeCount = 0;
-                    foreach (string item in list2)
+                    foreach (string item in upgradedFiles)
                     {
                         string sourceFileName = tempfiles[item];
                         bool gotError = false;
@@ -624,7 +624,7 @@ public class UpgradeProcs
 
                         if (gotError)
                         {
-                            list.Add("Upgrade failure! Unable to correctly rollback to original files!");
+                            userLogLines.Add("Upgrade failure! Unable to correctly rollback to original files!");
                             r = DownloadAndInstallNewFilesResult.FailCorruptDownloadFailRollback;
                             G.Cfg.IncErrorCount(50000, "Bad Upgrade! Unable to rollback", ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
                             new Distribution.SendLog("NDU: " + G.Cfg.UserName + "; Upgrade failure, critical! Unable to rollback", "Bad Upgrade, unable to rollback", false, "NduLog");
@@ -641,7 +641,7 @@ public class UpgradeProcs
                     }
                     string txt = "";
                     string separatorTxt = "";
-                    foreach (string item in list2)
+                    foreach (string item in upgradedFiles)
                     {
                         txt = txt + separatorTxt + item;
                         separatorTxt = ",";
@@ -649,14 +649,14 @@ public class UpgradeProcs
                     NduRegFuncs.WriteNduTradApps("LastUpgradedFiles", txt);
                 }
             }
-            foreach (string item in list)
+            foreach (string item in userLogLines)
             {
                 G.Cfg.AddUserLogLine(System.DateTime.Now, "Upgrading", item);
             }
         }
         else
         {
-            flag = true;
+            upgradeFailed = true;
         }
 
         if (httpWebResponse != null)
