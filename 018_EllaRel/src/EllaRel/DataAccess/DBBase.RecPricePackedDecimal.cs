@@ -3,7 +3,7 @@ namespace EllaRel.DataAccess
     public partial class DBBase
     {
         /// <summary>
-        /// The fields of the packed price record; DBBase.8.cs holds its methods.
+        /// The fields of the packed price record; 021 DBBase.RecordsAndIndexLists.cs holds its methods.
         /// </summary>
         internal partial struct RecPricePackedDecimal
         {
