@@ -17,7 +17,7 @@ namespace EllaRel.DataAccess.Custom
 
             // Check that database is valid
             Database db = Api.GetDatabaseFromName(databaseName);
-            if ((Database)db == Database.Invalid)
+            if (db == Database.Invalid)
                 return (OperationResult.DatabaseNotAvailable, divInfos);
 
             // Unadjusted versions of databases should get adjusted data for dividend calculations

@@ -333,7 +333,7 @@ namespace EllaRel.DataAccess
 
                     // Defaults: padding falls back to value 0 and adjustment to CapitalSpecial,
                     // the same adjustment the static constructor starts with.
-                    PaddingType padID = (PaddingType)NduRegFuncs.ReadNduTradApps(appname + "PadID", (int)0);
+                    PaddingType padID = (PaddingType)NduRegFuncs.ReadNduTradApps(appname + "PadID", 0);
                     AdjustmentType adjID = (AdjustmentType)NduRegFuncs.ReadNduTradApps(appname + "AdjID", (int)AdjustmentType.CapitalSpecial);
 
                     if (globalPaddingType != padID)
@@ -1242,7 +1242,7 @@ namespace EllaRel.DataAccess
             // plastupdate is used as a bit mask. Only predefined lists whose pcode shares at least
             // one set bit with it are returned; for example, mask 6 matches pcode 2 but not pcode
             // 1.
-            int plastupdate = (int)NgRegUtils.readRegValue(Registry.CurrentUser, NduApiGlobals.NduRegistryHive, "plastupdate", (int)0);
+            int plastupdate = (int)NgRegUtils.readRegValue(Registry.CurrentUser, NduApiGlobals.NduRegistryHive, "plastupdate", 0);
             string query = string.Format("SELECT description,navid,clientdbs FROM predefinedwatchlists WHERE recordstatus=1 AND pcode & {0} > 0 ORDER BY description;", plastupdate);
 
             List<RecWatchlist> watchlists = new List<RecWatchlist>();

@@ -29,7 +29,7 @@ namespace EllaRel.DataAccess
                         // A truncated buffer returns fewer bytes than the length asks for rather
                         // than throwing, so the item gets a short array. A missing length or count
                         // field throws EndOfStreamException.
-                        this.Add(new AssetidLvItem(br.ReadBytes((int)b)));
+                        this.Add(new AssetidLvItem(br.ReadBytes(b)));
                     }
                 }
             }

@@ -752,8 +752,8 @@ namespace EllaRel.DataAccess
         {
             // The out values are set first so that every early return leaves them at 0 rather than
             // unassigned, which the compiler requires anyway.
-            fractiondisplayid = (int) 0;
-            ticksize = (int) 0;
+            fractiondisplayid = 0;
+            ticksize = 0;
             bool ret = false;
 
             var sd = GetSymbolAndDatabase(assetID);

@@ -268,7 +268,7 @@ namespace EllaRel.WatchListLibrary
                 scRHS.Panel2Collapsed = true;
                 gbCandidates.Hide();
 
-                p = (Panel)this.panelBottomRight ;
+                p = this.panelBottomRight ;
                 p.Parent = scLHS.Panel2;
                 p.Dock = DockStyle.Fill;
 

@@ -243,11 +243,11 @@ namespace EllaRel.WatchListLibrary {
             g.WatchList.SearchState = null;
             if (!codeMask.Equals("Search"))
             {
-                g.WatchList.SearchState = new SearchState((byte)lvNr, 0, codeMask);
+                g.WatchList.SearchState = new SearchState(lvNr, 0, codeMask);
             }
             if (!nameMask.Equals("Search"))
             {
-                g.WatchList.SearchState = new SearchState((byte)lvNr, 1, nameMask);
+                g.WatchList.SearchState = new SearchState(lvNr, 1, nameMask);
             }
             checkBtnEnablement();
         }
@@ -574,7 +574,7 @@ namespace EllaRel.WatchListLibrary {
             lvSelectedAssets.PreviousRowClicked = -1;
             lvSelectedAssets.VirtualListDataSource = vds2;
             lvSelectedAssets.BuildList();
-            gbContents.Text = "Contents" + " (" + (int)vds2.GetObjectCount() + " securities)"; ;
+            gbContents.Text = "Contents" + " (" + vds2.GetObjectCount() + " securities)"; ;
             lvSelectedAssets.CheckedCount = vds2.GetObjectCount();
             lvSelectedAssets.Invalidate();
             checkBtnEnablement();
@@ -613,9 +613,9 @@ namespace EllaRel.WatchListLibrary {
                 ObjectListView nlv = lvSelectedAssets as ObjectListView;
                 TextMatchFilter filter = TextMatchFilter.Contains(nlv, new string[] { txt });
 
-                ((ObjectListView)nlv).GetColumn(0).Renderer = null;
-                ((ObjectListView)nlv).GetColumn(1).Renderer = null;
-                OLVColumn cl = ((ObjectListView)nlv).GetColumn(searchState.ColNr);
+                nlv.GetColumn(0).Renderer = null;
+                nlv.GetColumn(1).Renderer = null;
+                OLVColumn cl = nlv.GetColumn(searchState.ColNr);
                 // The placeholder "Search" means no search, so the renderers stay cleared.
                 if (!txt.Equals("Search"))
                 {
@@ -1109,7 +1109,7 @@ namespace EllaRel.WatchListLibrary {
             shrinking = true;
             if (OnPanelSizeChange != null)
             {
-                OnPanelSizeChange((int)scMain.Width, false);
+                OnPanelSizeChange(scMain.Width, false);
                 scMain.Panel2Collapsed = false;
             }
             shrinking = false;

@@ -338,7 +338,7 @@ namespace EllaRel.WatchListLibrary
                             {
                                 // When no version field is present, schemaID keeps its field
                                 // initializer of 4, so no upgrade step below runs for such a file.
-                                this.schemaID = (ushort)fReader.ReadUInt16();
+                                this.schemaID = fReader.ReadUInt16();
                             }
 
                             fReader.Close();

@@ -31,7 +31,7 @@ namespace EllaRel.DataAccess
 
             ListPrice tmp;
             // An unknown asset is reported as Warning with an empty result, not as an error.
-            RecAssetIndex ai = (RecAssetIndex)assetIdx.FindAssetObject(new RecAssetIndex(assetid));
+            RecAssetIndex ai = assetIdx.FindAssetObject(new RecAssetIndex(assetid));
             if (ai == null)
             {
                 this.AppendToDBLog("GetCobraPriceData: Unable to find assetindex for assetid " + assetid.ToString() + " on database " + this.DbName + " this is probably a new listing - returning empty list");

@@ -246,13 +246,13 @@ namespace EllaRel.DataAccess
                                             // close for all four prices, and its Aux2. This
                                             // indexing is valid because the check above guarantees
                                             // that returnList is not empty at this point.
-                                            price.Op = (float)returnList[returnList.Count - 1].Close.Value;
-                                            price.Hi = (float)returnList[returnList.Count - 1].Close.Value;
-                                            price.Lo = (float)returnList[returnList.Count - 1].Close.Value;
-                                            price.Cl = (float)returnList[returnList.Count - 1].Close.Value;
-                                            price.A2 = (float)returnList[returnList.Count - 1].Aux2.Value;
+                                            price.Op = returnList[returnList.Count - 1].Close.Value;
+                                            price.Hi = returnList[returnList.Count - 1].Close.Value;
+                                            price.Lo = returnList[returnList.Count - 1].Close.Value;
+                                            price.Cl = returnList[returnList.Count - 1].Close.Value;
+                                            price.A2 = returnList[returnList.Count - 1].Aux2.Value;
                                             if (DB == Database.contfuture)
-                                                price.A1 = (float)returnList[returnList.Count - 1].Aux1.Value;
+                                                price.A1 = returnList[returnList.Count - 1].Aux1.Value;
                                         }
                                         break;
                                     case PaddingType.AllWeekDays:

@@ -215,140 +215,140 @@ namespace EllaRel.DataAccess
             {
                 get
                 {
-                    return floatField(ref openRaw, (int)0);
+                    return floatField(ref openRaw, 0);
                 }
             }
             public double OpenDouble
             {
                 get
                 {
-                    return doubleField(ref openRaw, (int)0);
+                    return doubleField(ref openRaw, 0);
                 }
             }
             public decimal OpenDecimal
             {
                 get
                 {
-                    return deciamalField(ref openRaw, (int)0);
+                    return deciamalField(ref openRaw, 0);
                 }
             }
             public float HighFloat
             {
                 get
                 {
-                    return floatField(ref highRaw, (int)1);
+                    return floatField(ref highRaw, 1);
                 }
             }
             public double HighDouble
             {
                 get
                 {
-                    return doubleField(ref highRaw, (int)1);
+                    return doubleField(ref highRaw, 1);
                 }
             }
             public decimal HighDecimal
             {
                 get
                 {
-                    return deciamalField(ref highRaw, (int)1);
+                    return deciamalField(ref highRaw, 1);
                 }
             }
             public float LowFloat
             {
                 get
                 {
-                    return floatField(ref lowRaw, (int)2);
+                    return floatField(ref lowRaw, 2);
                 }
             }
             public double LowDouble
             {
                 get
                 {
-                    return doubleField(ref lowRaw, (int)2);
+                    return doubleField(ref lowRaw, 2);
                 }
             }
             public decimal LowDecimal
             {
                 get
                 {
-                    return deciamalField(ref lowRaw, (int)2);
+                    return deciamalField(ref lowRaw, 2);
                 }
             }
             public float CloseFloat
             {
                 get
                 {
-                    return floatField(ref closeRaw, (int)3);
+                    return floatField(ref closeRaw, 3);
                 }
             }
             public double CloseDouble
             {
                 get
                 {
-                    return doubleField(ref closeRaw, (int)3);
+                    return doubleField(ref closeRaw, 3);
                 }
             }
             public decimal CloseDecimal
             {
                 get
                 {
-                    return deciamalField(ref closeRaw, (int)3);
+                    return deciamalField(ref closeRaw, 3);
                 }
             }
             public float VolumeFloat
             {
                 get
                 {
-                    return floatField(ref volumeRaw, (int)4);
+                    return floatField(ref volumeRaw, 4);
                 }
             }
             public double VolumeDouble
             {
                 get
                 {
-                    return doubleField(ref volumeRaw, (int)4);
+                    return doubleField(ref volumeRaw, 4);
                 }
             }
             public decimal VolumeDecimal
             {
                 get
                 {
-                    return deciamalField(ref volumeRaw, (int)4);
+                    return deciamalField(ref volumeRaw, 4);
                 }
             }
             public decimal VolumeLong
             {
                 get
                 {
-                    return longField(ref volumeRaw, (int)4);
+                    return longField(ref volumeRaw, 4);
                 }
             }
             public float A1Float
             {
                 get
                 {
-                    return floatField(ref a1Raw, (int)5);
+                    return floatField(ref a1Raw, 5);
                 }
             }
             public double A1Double
             {
                 get
                 {
-                    return doubleField(ref a1Raw, (int)5);
+                    return doubleField(ref a1Raw, 5);
                 }
             }
             public decimal A1Decimal
             {
                 get
                 {
-                    return deciamalField(ref a1Raw, (int)5);
+                    return deciamalField(ref a1Raw, 5);
                 }
             }
             public decimal A1Long
             {
                 get
                 {
-                    return longField(ref a1Raw, (int)5);
+                    return longField(ref a1Raw, 5);
                 }
             }
         }
@@ -699,7 +699,7 @@ namespace EllaRel.DataAccess
                 List<int> retVal = new List<int>();
                 foreach (RecBlockIndex r in localBlox)
                 {
-                    retVal.Add((int)r.BlockNr);
+                    retVal.Add(r.BlockNr);
                 }
                 return retVal;
             }

@@ -137,7 +137,7 @@ namespace EllaRel.DataAccess
 							RecICHIndex rec = new RecICHIndex();
 							rec.AssetID = reader.ReadInt32();
 							rec.IchPopulated = reader.ReadInt32();
-							int blocksize = (int)reader.ReadInt32();
+							int blocksize = reader.ReadInt32();
 							
 							for (int i = 0; i < blocksize; i++)
 							{
