@@ -26,8 +26,7 @@ namespace EllaRel.DataAccess
                 return OperationResult.AccessDenied;
             // The database layer assigns the out list again, so the list created above is only
             // what callers get on the early returns.
-            var x = db.GetDividendTimeSeries(ai.AssetID, out dividendTimeSeries, startDate, endDate);
-            return x;
+            return db.GetDividendTimeSeries(ai.AssetID, out dividendTimeSeries, startDate, endDate);
         }
 
         [Obsolete("Use OperationResult and assetid/symbol variant of this method - this method will be removed 2020-03-31")]
