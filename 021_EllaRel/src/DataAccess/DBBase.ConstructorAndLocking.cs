@@ -571,11 +571,11 @@ namespace EllaRel.DataAccess
 
                 // Only schema version 13 is accepted. The lock has already been released here, so
                 // this throw needs no cleanup.
-                if (dbInfo.SchemaVersion != 13)
+                if (dbInfo.SchemaVersion != Constants.SchemaVersion)
                 {
                     this.databaseIsValid = false;
 
-                    string errStr = "InitDB: Expected database schema version " + 13.ToString() + " but found database schema version " +
+                    string errStr = "InitDB: Expected database schema version " + Constants.SchemaVersion.ToString() + " but found database schema version " +
                         dbInfo.SchemaVersion.ToString() + " ... skppping opening of database " + db.ToString() + "... Perhaps an update needs to be run in NDU and/or this app needs to be restarted";
 
                     this.AppendToDBLog(errStr);
