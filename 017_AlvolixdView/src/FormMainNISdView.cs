@@ -165,8 +165,7 @@ namespace Alvolix.dView
             if (assemblyName == "alvolix.data.dotnet" && isAPIavailable)
             {
                 // Loads the API dll from the installed bin folder that actualAPILocation found.
-                Assembly apiAssembly = Assembly.LoadFrom(actualAPILocation);
-                return apiAssembly;
+                return Assembly.LoadFrom(actualAPILocation);
             }
             else return null;
         }
@@ -915,8 +914,7 @@ namespace Alvolix.dView
             if (dllPath != "")
             {
                 FileVersionInfo myFileVersionInfo = FileVersionInfo.GetVersionInfo(dllPath);
-                string str = myFileVersionInfo.ProductVersion;
-                return str;
+                return myFileVersionInfo.ProductVersion;
             }
             else
             {
