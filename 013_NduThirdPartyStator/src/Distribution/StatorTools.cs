@@ -385,8 +385,7 @@ namespace Distribution
 
         private static bool CheckInstallFolder(string targetFolder)
         {
-            bool foundStator = false;
-            return foundStator;
+            return false;
         }
 
         /// <summary>

@@ -377,8 +377,7 @@ namespace Distribution
 
         private static bool CheckInstallFolder(string targetFolder)
         {
-            bool success = false;
-            return success;
+            return false;
         }
 
         /// <summary>

@@ -386,8 +386,7 @@ namespace Distribution
         {
             try
             {
-                bool retval = false;
-                return retval;
+                return false;
             }
             catch
             {
