@@ -1885,8 +1885,8 @@ namespace Alvolix.dView
             Properties.Settings.Default.LastNumCount = numericUpDown1.Value;
             Properties.Settings.Default.SidebarSplitter = splitContainerSideBar.SplitterDistance;
             Properties.Settings.Default.MainSplitter = splitContainerMain.SplitterDistance;
-            Properties.Settings.Default.ColNameWidth = (int)olvColumnName.Width;
-            Properties.Settings.Default.ColSymbolWidth = (int)olvColumnCode.Width;
+            Properties.Settings.Default.ColNameWidth = olvColumnName.Width;
+            Properties.Settings.Default.ColSymbolWidth = olvColumnCode.Width;
             Properties.Settings.Default.MainWindowPlacement = WindowPlacement.GetPlacement(this.Handle);
             Properties.Settings.Default.Save();
         }
