@@ -244,7 +244,7 @@ namespace EllaRel.Integration.RightEdge
                 foreach (RecIndicator indicator in indicatorList)
                 {
                     bw.Write(indicator.Date.ToBinary());
-                    bw.Write((double)indicator.value.Value);
+                    bw.Write(indicator.value.Value);
                 }
                 bw.Close();
                 fs.Close();
