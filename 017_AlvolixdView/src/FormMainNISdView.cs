@@ -165,8 +165,7 @@ namespace Alvolix.dView
             if (assemblyName == "alvolix.data.dotnet" && isAPIavailable)
             {
                 // Loads the API dll from the installed bin folder that actualAPILocation found.
-                Assembly apiAssembly = Assembly.LoadFrom(actualAPILocation);
-                return apiAssembly;
+                return Assembly.LoadFrom(actualAPILocation);
             }
             else return null;
         }
@@ -915,8 +914,7 @@ namespace Alvolix.dView
             if (dllPath != "")
             {
                 FileVersionInfo myFileVersionInfo = FileVersionInfo.GetVersionInfo(dllPath);
-                string str = myFileVersionInfo.ProductVersion;
-                return str;
+                return myFileVersionInfo.ProductVersion;
             }
             else
             {
@@ -1887,8 +1885,8 @@ namespace Alvolix.dView
             Properties.Settings.Default.LastNumCount = numericUpDown1.Value;
             Properties.Settings.Default.SidebarSplitter = splitContainerSideBar.SplitterDistance;
             Properties.Settings.Default.MainSplitter = splitContainerMain.SplitterDistance;
-            Properties.Settings.Default.ColNameWidth = (int)olvColumnName.Width;
-            Properties.Settings.Default.ColSymbolWidth = (int)olvColumnCode.Width;
+            Properties.Settings.Default.ColNameWidth = olvColumnName.Width;
+            Properties.Settings.Default.ColSymbolWidth = olvColumnCode.Width;
             Properties.Settings.Default.MainWindowPlacement = WindowPlacement.GetPlacement(this.Handle);
             Properties.Settings.Default.Save();
         }
