@@ -347,8 +347,8 @@ public class UpgradeProcs
         {
             string txt1 = "Logon was successful but there was interference to file download causing the upgrade attempt to fail";
             G.Cfg.AddUserLogLine(System.DateTime.Now, "Upgrading", txt1);
-            string text3 = "Error reading temp patch file " + tempFile + ". File was likely corrupted during download";
-            G.Cfg.IncErrorCount(20000, text3, ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
+            string errorText = "Error reading temp patch file " + tempFile + ". File was likely corrupted during download";
+            G.Cfg.IncErrorCount(20000, errorText, ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
             G.Cfg.AddLogLine(exc.ToString());
             return DownloadAndInstallNewFilesResult.FailCorruptDownloadStream;
         }
@@ -411,17 +411,17 @@ public class UpgradeProcs
                         }
                         FileStream fileStream = new FileStream(tempFile, System.IO.FileMode.Create);
                         byte[] buffer = new byte[blockSize];
-                        for (int j2 = fileSizes[j]; j2 > 0; )
+                        for (int bytesLeft = fileSizes[j]; bytesLeft > 0; )
                         {
-                            int num6 = Math.Min(j2, blockSize);
-                            int num7 = responseStream.Read(buffer, 0, num6);
-                            if (num7 <= 0)
+                            int chunkSize = Math.Min(bytesLeft, blockSize);
+                            int bytesRead = responseStream.Read(buffer, 0, chunkSize);
+                            if (bytesRead <= 0)
                             {
                                 fileStream.Close();
                                 throw new EndOfStreamException("Download stream ended before the file was complete");
                             }
-                            fileStream.Write(buffer, 0, num7);
-                            j2 -= num7;
+                            fileStream.Write(buffer, 0, bytesRead);
+                            bytesLeft -= bytesRead;
                         }
                         fileStream.Close();
                     }
@@ -684,8 +684,8 @@ public class UpgradeProcs
         {
             return false;
         }
-        string text2 = localFolder + fn;
-        return !File.Exists(text2) || versionIsSmaller(fn, text2, verNr, ugType, ref localversion);
+        string localFile = localFolder + fn;
+        return !File.Exists(localFile) || versionIsSmaller(fn, localFile, verNr, ugType, ref localversion);
     }
 
     private bool versionIsSmaller(string fn, string localFile, string versionNum, int type, ref string localversion)
@@ -693,39 +693,39 @@ public class UpgradeProcs
         localversion = "";
         try
         {
-            System.Version version5;
-            System.Version version6;
+            System.Version installedVersion;
+            System.Version serverVersion;
             if (type == 3)
             {
-                string text = null;
+                string storedVersion = null;
                 RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("Software\\NDU\\" + GlobalProcs.NduFlavorName + "\\type3versions");
                 if (registryKey != null)
                 {
-                    text = (string)registryKey.GetValue(fn);
+                    storedVersion = (string)registryKey.GetValue(fn);
                     registryKey.Close();
                 }
-                if (text == null)
+                if (storedVersion == null)
                 {
-                    text = "0.0.0.0";
+                    storedVersion = "0.0.0.0";
                 }
-                version5 = new System.Version(text);
-                localversion = version5.ToString();
+                installedVersion = new System.Version(storedVersion);
+                localversion = installedVersion.ToString();
             }
             else
             {
                 FileVersionInfo fvi = System.Diagnostics.FileVersionInfo.GetVersionInfo(localFile);
-                string text2 = "0.0.0.0";
+                string fileVersion = "0.0.0.0";
                 if (fvi.FileVersion != null)
                 {
-                    text2 = string.Format("{0}.{1}.{2}.{3}", fvi.FileMajorPart, fvi.FileMinorPart, fvi.FileBuildPart, fvi.FilePrivatePart);
+                    fileVersion = string.Format("{0}.{1}.{2}.{3}", fvi.FileMajorPart, fvi.FileMinorPart, fvi.FileBuildPart, fvi.FilePrivatePart);
                 }
-                version5 = new System.Version(text2);
-                localversion = version5.ToString();
+                installedVersion = new System.Version(fileVersion);
+                localversion = installedVersion.ToString();
             }
-            version6 = new System.Version(versionNum);
-            if (version5 < version6)
+            serverVersion = new System.Version(versionNum);
+            if (installedVersion < serverVersion)
             {
-                G.Cfg.AddLogLine(fn + " needs upgrading.  Local version: " + version5.ToString() + " Server: " + version6.ToString());
+                G.Cfg.AddLogLine(fn + " needs upgrading.  Local version: " + installedVersion.ToString() + " Server: " + serverVersion.ToString());
                 return true;
             }
             return false;
@@ -743,50 +743,50 @@ public class UpgradeProcs
         try
         {
             callback(CallbackFlag.ShowMiscStatusWindow, 1, 0, "", false);
-            DateTime dateTime = DateTime.MinValue;
+            DateTime delayUpgradeTo = DateTime.MinValue;
             try
             {
-                dateTime = NduRegFuncs.ReadNduTradApps("DelayUpgradeTo", dateTime);
+                delayUpgradeTo = NduRegFuncs.ReadNduTradApps("DelayUpgradeTo", delayUpgradeTo);
             }
             catch
             {
             }
-            bool flag = G.Cfg.AllowUpgrade && DateTime.Now > dateTime;
+            bool upgradeAllowed = G.Cfg.AllowUpgrade && DateTime.Now > delayUpgradeTo;
             if (!G.Cfg.AllowUpgrade)
             {
                 G.Cfg.AddLogLine("Upgrading was disabled in Global Config");
             }
-            if (DateTime.Now < dateTime)
+            if (DateTime.Now < delayUpgradeTo)
             {
-                TimeSpan ts = dateTime.Subtract(DateTime.Now);
+                TimeSpan ts = delayUpgradeTo.Subtract(DateTime.Now);
                 G.Cfg.AddLogLine("Upgrading is delayed for " + ((int)ts.TotalMinutes).ToString() + " minutes due to DelayUpgradeTo being set");
             }
-            if (flag)
+            if (upgradeAllowed)
             {
                 addLine(1, "Checking Application modules");
                 string upgradeMessage;
-                int num = upgrade(out upgradeMessage);
-                addLine(1, "Application upgrade check complete. " + num.ToString() + " files found to upgrade");
-                if (num < 0)
+                int upgradeCount = upgrade(out upgradeMessage);
+                addLine(1, "Application upgrade check complete. " + upgradeCount.ToString() + " files found to upgrade");
+                if (upgradeCount < 0)
                 {
                     G.Cfg.IncErrorCount(10000, "Failed Upgrade", ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
                     NduRegFuncs.WriteNduTradApps("DelayUpgradeTo", DateTime.Now.AddHours(3.0));
                     callback(CallbackFlag.ErrorCloseWindowFailedDownload, 1, 0, upgradeMessage, true);
                     G.Cfg.AddUserLogLine(System.DateTime.Now, "Upgrading", "Failed to upgrade! " + upgradeMessage);
                 }
-                else if (num == 0)
+                else if (upgradeCount == 0)
                 {
                     callback(CallbackFlag.AttemptCloseUpgradeStatusWindow, 1, 0, "", false);
                 }
                 else
                 {
                     callback(CallbackFlag.ShowUpgradingStatusWindow, 1, 0, "", false);
-                    G.Cfg.AddUserLogLine(System.DateTime.Now, "Upgrading", num.ToString() + " files upgraded.");
+                    G.Cfg.AddUserLogLine(System.DateTime.Now, "Upgrading", upgradeCount.ToString() + " files upgraded.");
                 }
             }
             else
             {
-                G.Cfg.AddLogLine("Upgrading has been temporarly disabled until " + dateTime.ToString());
+                G.Cfg.AddLogLine("Upgrading has been temporarly disabled until " + delayUpgradeTo.ToString());
                 callback(CallbackFlag.AttemptCloseUpgradeStatusWindow, 1, 0, "", false);
             }
         }
