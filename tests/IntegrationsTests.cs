@@ -9,7 +9,7 @@ using Xunit;
 namespace Alvolix.Tests
 {
     // The plug-in hub (CalriNex) and the plug-in tools against a temporary data folder, bin folder
-    // and host folders; PluginSetup.exe is run from the test output folder. They share G.Cfg with
+    // and host folders; PluginSetup.exe is copied from the test output folder. They share G.Cfg with
     // the core tests, so they run in the same collection.
     [Collection("Core")]
     public class IntegrationsTests : IDisposable
@@ -17,7 +17,6 @@ namespace Alvolix.Tests
         readonly string dir = Path.Combine(Path.GetTempPath(), "integ-" + Guid.NewGuid().ToString("N"));
         readonly string oldXdg = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
         readonly string oldProgramFiles = Environment.GetEnvironmentVariable("ProgramFiles");
-        readonly string oldCwd = Environment.CurrentDirectory;
         readonly string testBin = AppDomain.CurrentDomain.BaseDirectory;
 
         public IntegrationsTests()
@@ -36,7 +35,6 @@ namespace Alvolix.Tests
             NduRegFuncs.DeleteNduTradApps("DataPath");
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", oldXdg);
             Environment.SetEnvironmentVariable("ProgramFiles", oldProgramFiles);
-            Environment.CurrentDirectory = oldCwd;
             G.Cfg = null;
             Directory.Delete(dir, true);
         }
@@ -76,13 +74,13 @@ namespace Alvolix.Tests
             Assert.True(RightEdgeTools.FindInstallations());
             Assert.Contains(re, Integration.GetApplicationPaths("rightedge", false));
 
-            // The plug-in files in BinPth (any versioned assemblies); PluginSetup.exe from the current folder.
+            // The plug-in files and PluginSetup.exe in BinPth (any versioned assemblies).
             Assert.True(RightEdgeTools.InstallPlugin(re) < 0);   // nothing in BinPth yet
             string older = typeof(IntegrationsTests).Assembly.Location, newer = typeof(FactAttribute).Assembly.Location;
             string api = typeof(EllaRel.DataAccess.Api).Assembly.Location;   // the data library the build makes
             File.Copy(api, G.Cfg.BinPth + "EllaRel.DataAccess.API.dll");
             File.Copy(newer, G.Cfg.BinPth + "EllaRel-RightEdge.dll");
-            Environment.CurrentDirectory = testBin;
+            File.Copy(Path.Combine(testBin, "PluginSetup.exe"), G.Cfg.BinPth + "PluginSetup.exe");
             Directory.CreateDirectory(re + "/Plugins");
             File.Copy(older, re + "/Plugins/EllaRel-RightEdge.dll");
 

@@ -786,10 +786,10 @@ namespace OBVEREN
 
                 arguments = arguments + " logfile=\"" + Alvolix.G.Cfg.LogFn + "\"";
                 //Run for the plugin setup with these arguements
-                // try to get it from the current directory
-                string pluginsetuploc = System.IO.Path.Combine(Environment.CurrentDirectory, "PluginSetup.exe");
+                // try to get it from the program folder
+                string pluginsetuploc = System.IO.Path.Combine(Alvolix.G.Cfg.BinPth, "PluginSetup.exe");
                 if (!File.Exists(pluginsetuploc)){
-                    //failed to find it in the current directory. Cannot install
+                    //failed to find it in the program folder. Cannot install
                     StorePluginMessage(thirdpartyname, programpath, "Failed to find plugin installer");
                     Alvolix.G.Cfg.AddLogLine("Failed to find plugin installer PluginSetup.exe");
                     return false;
