@@ -55,8 +55,6 @@ namespace EllaRel.WatchListLibrary
         private CellBorderDecoration cellDecoration;
 
         bool modified = false;
-        
-        bool saved = false;
 
         private bool processingNavtreeChange = false;
 
@@ -1200,8 +1198,7 @@ namespace EllaRel.WatchListLibrary
         g.WatchList.AssetIdList = aidl;
 
         g.WatchList.FilterCheckedStateSave();
-        saved = g.WatchList.Save();
-        if (saved)
+        if (g.WatchList.Save())
         {
         modified = false;
         // Constituent text files are regenerated only when Save reports success.
