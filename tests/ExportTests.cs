@@ -136,6 +136,21 @@ namespace Alvolix.Tests
             Assert.DoesNotContain(CallbackFlag.UpdateExportComplete, calls);
         }
 
+        // A list with no entry of the wanted group (active, or delisted for the delisted export)
+        // gives no symbol, within a few seconds (the first call has opened the symbol map).
+        [Fact]
+        public void SymbolListWithoutAnEntryOfTheWantedGroupGivesNoSymbol()
+        {
+            List<EllaRel.DataAccess.AssetInfo> active = new List<EllaRel.DataAccess.AssetInfo> { new EllaRel.DataAccess.AssetInfo { AssetID = DataAccessFixture.Aaa, StatusCode = 1 } };
+            List<EllaRel.DataAccess.AssetInfo> delisted = new List<EllaRel.DataAccess.AssetInfo> { new EllaRel.DataAccess.AssetInfo { AssetID = DataAccessFixture.Bbb, StatusCode = 100 } };
+            Assert.Equal("AAA", new AssetSymbolList(delisted.Concat(active).ToList(), false).GetNextSymbol());
+            var normal = System.Threading.Tasks.Task.Run(() => new AssetSymbolList(delisted, false).GetNextSymbol());
+            var delist = System.Threading.Tasks.Task.Run(() => new AssetSymbolList(active, true).GetNextSymbol());
+            Assert.True(normal.Wait(5000) && delist.Wait(5000));
+            Assert.Null(normal.Result);
+            Assert.Null(delist.Result);
+        }
+
         // A saved height of 0 (the editor closed maximized) leaves the task editor's height as it is.
         [Fact]
         public void ZeroSavedHeightKeepsTheFormsHeight()

@@ -47,15 +47,16 @@ namespace Alvolix.Exporter
         internal string GetNextSymbol()
         {
 
-            // The value stays -1 when the list is empty or is neither of the two handled types,
-            // and it is still passed to GetSymbol.
+            // The value stays -1 when the list is empty, holds no entry of the wanted group (see
+            // the status codes below), or is neither of the two handled types, and it is still
+            // passed to GetSymbol.
             int assetID = -1;
 
             // The counter is wrapped before indexing because the previous call may have left it
             // one past the last entry. For example, with 3 entries, a counter of 3 becomes 0.
             if (SecurityList is List<AssetInfo>)
             {
-                if (((List<AssetInfo>)SecurityList).Count > 0)
+                if (((List<AssetInfo>)SecurityList).Any(a => (a.StatusCode >= 100) == DoDelisted))
                 {
                     // check the counter against the number of entries we have
                     if (InternalCounter >= ((List<AssetInfo>)SecurityList).Count)
