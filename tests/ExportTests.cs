@@ -108,6 +108,16 @@ namespace Alvolix.Tests
             Assert.False(Directory.Exists(Path.Combine(dest, "us")));
         }
 
+        // A cancel once the first security is being written returns Cancelled, and the MASTER
+        // index lists every data file written.
+        [Fact]
+        public void MetastockCancelWhileWritingSavesTheIndex()
+        {
+            Assert.Same(ExportOperationResult.Cancelled, Run(Task(OutputFileFormatTypes.Metastock971), x => x.Progress_SubTotal += p => { if (p > 15) x.Cancel(); }));
+            string us = Path.Combine(dest, "us");
+            Assert.Equal(Directory.GetFiles(us, "F*.DAT").Length, ReadMaster(us).Count);
+        }
+
         [Fact]
         public void RunOfTasksReportsPartialFailureWithTheTasksText()
         {

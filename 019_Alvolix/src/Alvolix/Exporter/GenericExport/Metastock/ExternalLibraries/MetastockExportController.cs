@@ -1322,10 +1322,11 @@ namespace Alvolix.Exporter.GenericExport.Metastock.ExternalLibraries
                         po.CancellationToken = cts.Token;
                         // Securities within one folder are written in parallel, at most one per
                         // processor. Cancelling the token makes Parallel.ForEach throw
-                        // OperationCanceledException.
+                        // OperationCanceledException; it is caught, so the index of the securities
+                        // already written is still saved, and the run then returns Cancelled.
                         po.MaxDegreeOfParallelism = System.Environment.ProcessorCount;
                         AddToExporterLog("  Exporting " +  folder.ExpectedSubfolderAssetidCodes.Count + " securities' price data to " + folder.Path);
-                        Parallel.ForEach(folder.ExpectedSubfolderAssetidCodes, po, (assetPair) =>
+                        try { Parallel.ForEach(folder.ExpectedSubfolderAssetidCodes, po, (assetPair) =>
                         {
                             string filename = "";
 
@@ -1549,9 +1550,10 @@ namespace Alvolix.Exporter.GenericExport.Metastock.ExternalLibraries
                                     folder.ExportedAssets.Add(buildexportedasset);
                                 }
                             }
-                        });
+                        }); }
+                        catch (OperationCanceledException) { }
                         // The directory index is saved once, after every security in the folder
-                        // has been added.
+                        // has been added or the run was cancelled.
                         lock (metastockfolderlock)
                         {
                             msDirectory.Save();
