@@ -118,6 +118,17 @@ namespace Alvolix.Tests
             Assert.Equal(Directory.GetFiles(us, "F*.DAT").Length, ReadMaster(us).Count);
         }
 
+        // An existing output folder without its master file is flagged for a complete rewrite.
+        [Fact]
+        public void IntegrityCheckFlagsAnOutputFolderWithoutItsMaster()
+        {
+            AlvolixTaskClass task = Task(OutputFileFormatTypes.Metastock971, t => t.DataFolders = new List<GenericExportFolderControl> {
+                new GenericExportFolderControl { FolderName = "us", Path = Path.Combine(dest, "us") } });
+            task.DataFolders.ForEach(f => Directory.CreateDirectory(f.Path));
+            new MetastockExportController(db.Dir).PerformIntegrityCheck(task);
+            Assert.All(task.DataFolders, f => Assert.True(f.DoCompleteUpdate));
+        }
+
         [Fact]
         public void RunOfTasksReportsPartialFailureWithTheTasksText()
         {

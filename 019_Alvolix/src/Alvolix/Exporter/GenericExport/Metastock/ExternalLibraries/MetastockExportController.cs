@@ -2050,7 +2050,7 @@ namespace Alvolix.Exporter.GenericExport.Metastock.ExternalLibraries
             foreach (GenericExportFolderControl folder in etask.DataFolders)
             {
                 string tempstr = Path.Combine(etask.DestinationFolder, folder.FolderName);
-                if (File.Exists(tempstr))
+                if (Directory.Exists(tempstr))
                 {
                     string mastername = Path.Combine(tempstr, @"master");
                     string emastername = Path.Combine(tempstr, @"emaster");
