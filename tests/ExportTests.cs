@@ -118,12 +118,14 @@ namespace Alvolix.Tests
             Assert.Equal(Directory.GetFiles(us, "F*.DAT").Length, ReadMaster(us).Count);
         }
 
-        // An existing output folder without its master file is flagged for a complete rewrite.
+        // An existing output folder, an A-Z subfolder too, without its master file is flagged for
+        // a complete rewrite.
         [Fact]
         public void IntegrityCheckFlagsAnOutputFolderWithoutItsMaster()
         {
             AlvolixTaskClass task = Task(OutputFileFormatTypes.Metastock971, t => t.DataFolders = new List<GenericExportFolderControl> {
-                new GenericExportFolderControl { FolderName = "us", Path = Path.Combine(dest, "us") } });
+                new GenericExportFolderControl { FolderName = "us", Path = Path.Combine(dest, "us") },
+                new GenericExportFolderControl { FolderName = "A", Path = Path.Combine(dest, "us", "A") } });
             task.DataFolders.ForEach(f => Directory.CreateDirectory(f.Path));
             new MetastockExportController(db.Dir).PerformIntegrityCheck(task);
             Assert.All(task.DataFolders, f => Assert.True(f.DoCompleteUpdate));

@@ -2049,7 +2049,7 @@ namespace Alvolix.Exporter.GenericExport.Metastock.ExternalLibraries
         {
             foreach (GenericExportFolderControl folder in etask.DataFolders)
             {
-                string tempstr = Path.Combine(etask.DestinationFolder, folder.FolderName);
+                string tempstr = folder.Path;
                 if (Directory.Exists(tempstr))
                 {
                     string mastername = Path.Combine(tempstr, @"master");
