@@ -112,5 +112,23 @@ namespace Alvolix.Tests
             Assert.Equal(bars.Select(b => (double)CloseOn(b.BarStartTime)), closes);
             Assert.NotEqual(bars[0].Close, closes[0]);  // before the 2-for-1 split the bars are adjusted
         }
+
+        // The platform data helpers are asked for by plain name; the file in the vendor bin folder
+        // carries the process's bitness ("64"/"32") and ".dll".
+        [Fact]
+        public void PlatformHelperAssembliesResolveFromTheBinFolder()
+        {
+            string bin = Path.Combine(Path.GetTempPath(), "ndu-bin-" + Guid.NewGuid().ToString("N"));
+            string bits = Environment.Is64BitProcess ? "64" : "32";
+            Directory.CreateDirectory(bin);
+            File.Copy(typeof(Symbol).Assembly.Location, Path.Combine(bin, "alvolix.data.win" + bits + ".dll"));
+            string old = AssemblyResolver.StaticPluginAssemblyResolver.NduBinPath;
+            AssemblyResolver.StaticPluginAssemblyResolver.NduBinPath = bin;
+            try
+            {
+                Assert.NotNull(AssemblyResolver.StaticPluginAssemblyResolver.OnResolveAssembly(null, new ResolveEventArgs("alvolix.data.win, Version=1.0.0.0")));
+            }
+            finally { AssemblyResolver.StaticPluginAssemblyResolver.NduBinPath = old; }
+        }
     }
 }

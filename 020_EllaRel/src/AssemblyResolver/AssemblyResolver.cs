@@ -109,16 +109,14 @@ namespace AssemblyResolver
                             assemblyShortname = finalAssemblyname + "32";
                         }
                     }
-                    else
+
+                    // Every name, suffixed or not, is looked for in the vendor bin folder first, then
+                    // in the working directory.
+                    assemblyShortname += ".dll";
+                    pluginPath = Path.Combine(NduBinPath, assemblyShortname);
+                    if (!File.Exists(pluginPath))
                     {
-                        // Other names are looked for in the vendor bin folder first, then in the
-                        // working directory.
-                        assemblyShortname += ".dll";
-                        pluginPath = Path.Combine(NduBinPath, assemblyShortname);
-                        if (!File.Exists(pluginPath))
-                        {
-                            pluginPath = Path.Combine(currentFolder, assemblyShortname);
-                        }
+                        pluginPath = Path.Combine(currentFolder, assemblyShortname);
                     }
 
                     if (dllInfo == null)
