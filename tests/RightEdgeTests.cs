@@ -129,6 +129,13 @@ namespace Alvolix.Tests
                 Assert.NotNull(AssemblyResolver.StaticPluginAssemblyResolver.OnResolveAssembly(null, new ResolveEventArgs("alvolix.data.win, Version=1.0.0.0")));
             }
             finally { AssemblyResolver.StaticPluginAssemblyResolver.NduBinPath = old; }
+
+            // The per-instance resolver reads the nis key, which may exist without a BasePath.
+            File.Copy(typeof(Symbol).Assembly.Location, Path.Combine(bin, "nis.data.4.win" + bits + ".dll"));
+            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Ndu\nis").Close();
+            AssemblyResolver.PluginAssemblyResolver resolver = new AssemblyResolver.PluginAssemblyResolver(0);
+            resolver.NduBinPath = bin;
+            Assert.NotNull(resolver.OnResolveAssembly(null, new ResolveEventArgs("nis.data.4.win, Version=1.0.0.0")));
         }
     }
 }

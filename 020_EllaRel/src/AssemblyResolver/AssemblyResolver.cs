@@ -165,7 +165,7 @@ namespace AssemblyResolver
             RegistryKey StartPath = Registry.CurrentUser.OpenSubKey(KeyName);
             if (StartPath != null)
             {
-                NduBinPath = (string)StartPath.GetValue("BasePath");
+                NduBinPath = (string)StartPath.GetValue("BasePath", "");
             }
             if (NduBinPath.Length > 0)
             {
