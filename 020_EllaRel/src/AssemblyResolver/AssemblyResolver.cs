@@ -109,16 +109,14 @@ namespace AssemblyResolver
                             assemblyShortname = finalAssemblyname + "32";
                         }
                     }
-                    else
+
+                    // Every name, suffixed or not, is looked for in the vendor bin folder first, then
+                    // in the working directory.
+                    assemblyShortname += ".dll";
+                    pluginPath = Path.Combine(NduBinPath, assemblyShortname);
+                    if (!File.Exists(pluginPath))
                     {
-                        // Other names are looked for in the vendor bin folder first, then in the
-                        // working directory.
-                        assemblyShortname += ".dll";
-                        pluginPath = Path.Combine(NduBinPath, assemblyShortname);
-                        if (!File.Exists(pluginPath))
-                        {
-                            pluginPath = Path.Combine(currentFolder, assemblyShortname);
-                        }
+                        pluginPath = Path.Combine(currentFolder, assemblyShortname);
                     }
 
                     if (dllInfo == null)
@@ -167,7 +165,7 @@ namespace AssemblyResolver
             RegistryKey StartPath = Registry.CurrentUser.OpenSubKey(KeyName);
             if (StartPath != null)
             {
-                NduBinPath = (string)StartPath.GetValue("BasePath");
+                NduBinPath = (string)StartPath.GetValue("BasePath", "");
             }
             if (NduBinPath.Length > 0)
             {
