@@ -171,6 +171,11 @@ namespace Alvolix.Tests
             byte[] dual = Outputters.GetDataPandasOrNumpyDualArray(bars, new HashSet<string> { "Close" }, false, false, false, false, DateTimeStyle.yyyymmddascii, 8).ToArray();
             Assert.Equal("19700102", Encoding.ASCII.GetString(dual, 0, 8));
             Assert.Equal(4f, BitConverter.ToSingle(dual, 8));
+            dual = Outputters.GetDataPandasOrNumpyDualArray(bars, new HashSet<string> { "Close" }, false, false, false, false, DateTimeStyle.isoyyyymmdd, 10).ToArray();
+            Assert.Equal("1970-01-02", Encoding.ASCII.GetString(dual, 0, 10));
+            byte[] single = Outputters.GetDataNumpySingleArray(bars, new HashSet<string> { "Close" }, false, false, false, false, DateTimeStyle.yyyymmdd, 8).ToArray();
+            Assert.Equal("19700102", Encoding.ASCII.GetString(single, 0, 8));
+            Assert.Equal(4f, BitConverter.ToSingle(single, 8));
         }
     }
 }

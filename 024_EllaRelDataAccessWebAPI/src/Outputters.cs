@@ -139,12 +139,13 @@ namespace EllaRel.DataAccess.WebAPI
 
             foreach (var rec in result)
             {
-                // The ascii (byte[]) date styles cannot go through BitConverter, so they are split
-                // off here. Every numeric style is converted to bytes and cut to datestructlength.
+                // The text and ascii (byte[]) date styles cannot go through BitConverter, so they
+                // are split off here and written as their ascii characters. Every numeric style is
+                // converted to bytes and cut to datestructlength.
                 dynamic dateval = getDateTime(rec.Date, datetimestyle);
-                if (datetimestyle == DateTimeStyle.isoyyyymmddascii || datetimestyle == DateTimeStyle.yyyymmddascii)
+                if (datetimestyle == DateTimeStyle.isoyyyymmddascii || datetimestyle == DateTimeStyle.yyyymmddascii || datetimestyle == DateTimeStyle.isoyyyymmdd || datetimestyle == DateTimeStyle.yyyymmdd)
                 {
-                    ms.Write(dateval, 0, datestructlength);
+                    ms.Write(dateval is string ? Encoding.ASCII.GetBytes(dateval) : dateval, 0, datestructlength);
                 }
                 else
                 {
@@ -190,11 +191,12 @@ namespace EllaRel.DataAccess.WebAPI
             foreach (var rec in result)
             {
                 dynamic dateval = getDateTime(rec.Date, datetimestyle);
-                // The ascii styles already return bytes and are written as they are, 8 or 10 bytes
-                // per date. The other styles pass through BitConverter.
-                if (datetimestyle == DateTimeStyle.isoyyyymmddascii || datetimestyle == DateTimeStyle.yyyymmddascii)
+                // The ascii styles already return bytes and are written as they are, and the text
+                // styles as their ascii characters, 8 or 10 bytes per date. The other styles pass
+                // through BitConverter.
+                if (datetimestyle == DateTimeStyle.isoyyyymmddascii || datetimestyle == DateTimeStyle.yyyymmddascii || datetimestyle == DateTimeStyle.isoyyyymmdd || datetimestyle == DateTimeStyle.yyyymmdd)
                 {
-                    ms.Write(dateval, 0, datestructlength);
+                    ms.Write(dateval is string ? Encoding.ASCII.GetBytes(dateval) : dateval, 0, datestructlength);
                 }
                 else
                 {
