@@ -14,6 +14,7 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Abstractions;
 using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.AspNetCore.Routing;
+using Nis.Data;
 using Xunit;
 using static Alvolix.Tests.DataAccessFixture;
 
@@ -24,6 +25,9 @@ namespace Alvolix.Tests
     // 1 Feb, so earlier prices are halved and volumes doubled).
     public class WebApiTests : IClassFixture<DataAccessFixture>
     {
+        readonly DataAccessFixture fx;
+        public WebApiTests(DataAccessFixture fx) { this.fx = fx; }
+
         static T Call<T>(T controller) where T : ControllerBase
         {
             controller.ControllerContext = new ControllerContext { HttpContext = new DefaultHttpContext() };
@@ -148,6 +152,28 @@ namespace Alvolix.Tests
             Assert.Equal(39.5f, r.data.Last().close);
             Assert.Equal("NYSE", r.metadata.exchange);
             Assert.NotNull(r.metadata.return1m);
+
+            // An EPS fundamental (shown with the us fundamentals bit in the package mask): P/E and
+            // earnings yield come from the last close, and stay unset when the series has no bar.
+            using (NisDBConnection con = new NisDBConnection("Data Source=" + fx.Dir + "core_us.ngdb;version=3"))
+            {
+                con.Open();
+                new NisDBCommand("INSERT INTO assettrfundamentals VALUES (1001, 'ttmepsxclx', 2.0, 45292.0, 1)", con).ExecuteNonQuery();
+                uint mask = Api.LastUpdate;
+                Api.LastUpdate = 8192 | 1;
+                try
+                {
+                    r = (ProTraderResult)Value(Call(new ProTraderController()).protrader("AAA"));
+                    Assert.Equal<(double?, double?, double?)>((2.0, 19.8, 5.1), (r.metadata.eps, r.metadata.peRatio, r.metadata.earningYield));
+                    r = (ProTraderResult)Value(Call(new ProTraderController()).protrader("AAA", end_date: "2023-12-29"));
+                    Assert.Empty(r.data);
+                    Assert.Equal<(double?, double?, double?)>((2.0, null, null), (r.metadata.eps, r.metadata.peRatio, r.metadata.earningYield));
+                }
+                finally
+                {
+                    Api.LastUpdate = mask;
+                }
+            }
         }
 
         [Fact]

@@ -196,16 +196,19 @@ namespace EllaRel.DataAccess.WebAPI
                 if (retd != null)
                 {
                     tempout.metadata.eps = Math.Round(retd.Value, 3);
-                    // A zero EPS skips P/E, which would otherwise divide by zero, but earnings
-                    // yield is still computed.
-                    if (retd != 0.0)
+                    // P/E and earnings yield use the close of the last bar in whichever series was
+                    // used for returns. When that series is empty or its last bar has no close,
+                    // both stay unset.
+                    if (ohlc.Count > 0 && ohlc[ohlc.Count - 1].Close.HasValue)
                     {
-                        // P/E and earnings yield use the close of the last bar in whichever series
-                        // was used for returns. This assumes that series has at least one bar with
-                        // a close.
-                        tempout.metadata.peRatio = Math.Round(ohlc[ohlc.Count - 1].Close.Value / retd.Value, 1);
+                        // A zero EPS skips P/E, which would otherwise divide by zero, but earnings
+                        // yield is still computed.
+                        if (retd != 0.0)
+                        {
+                            tempout.metadata.peRatio = Math.Round(ohlc[ohlc.Count - 1].Close.Value / retd.Value, 1);
+                        }
+                        tempout.metadata.earningYield = Math.Round(100.0 * retd.Value / ohlc[ohlc.Count - 1].Close.Value, 1);
                     }
-                    tempout.metadata.earningYield = Math.Round(100.0 * retd.Value / ohlc[ohlc.Count - 1].Close.Value, 1);
                 }
                 (result, retd, asof) = Api.GetFundamentals(assetid, "ttmdivshr");
                 if (retd != null)
