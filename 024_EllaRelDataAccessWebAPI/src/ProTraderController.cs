@@ -116,17 +116,6 @@ namespace EllaRel.DataAccess.WebAPI
                 DateTime _3mcomp = DateTime.MaxValue;
                 DateTime _6mcomp = DateTime.MaxValue;
                 DateTime _12mcomp = DateTime.MaxValue;
-                if (ohlc.Count > 0)
-                {
-                    // Comparison dates are taken from the last bar, going back the given months
-                    // plus one more day. Example: a last bar on 31 March gives 28 February (or 29
-                    // in a leap year) for 1m, and then 27 or 28 February after subtracting the
-                    // extra day.
-                    _1mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-1).AddDays(-1);
-                    _3mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-3).AddDays(-1);
-                    _6mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-6).AddDays(-1);
-                    _12mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-12).AddDays(-1);
-                }
 
                 for (int i = 0; i < ohlc.Count; ++i)
                 {
@@ -152,6 +141,17 @@ namespace EllaRel.DataAccess.WebAPI
                 else
                 {
                     (result, ohlc) = Api.GetData(assetid, DateTime.Now.AddMonths(-24), DateTime.UtcNow, PaddingType.AllMarketDays, AdjustmentType.TotalReturn, -1, "D", getmetadata: true);
+                }
+                if (ohlc.Count > 0)
+                {
+                    // Comparison dates are taken from the last bar of the series used for returns,
+                    // going back the given months plus one more day. Example: a last bar on 31 March
+                    // gives 28 February (or 29 in a leap year) for 1m, and then 27 or 28 February
+                    // after subtracting the extra day.
+                    _1mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-1).AddDays(-1);
+                    _3mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-3).AddDays(-1);
+                    _6mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-6).AddDays(-1);
+                    _12mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-12).AddDays(-1);
                 }
                 // For each horizon, the base is the last bar on or before its comparison date,
                 // found as the point where the next bar crosses that date. The check on HasValue
