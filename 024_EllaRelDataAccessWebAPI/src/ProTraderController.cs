@@ -116,17 +116,6 @@ namespace EllaRel.DataAccess.WebAPI
                 DateTime _3mcomp = DateTime.MaxValue;
                 DateTime _6mcomp = DateTime.MaxValue;
                 DateTime _12mcomp = DateTime.MaxValue;
-                if (ohlc.Count > 0)
-                {
-                    // Comparison dates are taken from the last bar, going back the given months
-                    // plus one more day. Example: a last bar on 31 March gives 28 February (or 29
-                    // in a leap year) for 1m, and then 27 or 28 February after subtracting the
-                    // extra day.
-                    _1mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-1).AddDays(-1);
-                    _3mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-3).AddDays(-1);
-                    _6mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-6).AddDays(-1);
-                    _12mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-12).AddDays(-1);
-                }
 
                 for (int i = 0; i < ohlc.Count; ++i)
                 {
@@ -152,6 +141,17 @@ namespace EllaRel.DataAccess.WebAPI
                 else
                 {
                     (result, ohlc) = Api.GetData(assetid, DateTime.Now.AddMonths(-24), DateTime.UtcNow, PaddingType.AllMarketDays, AdjustmentType.TotalReturn, -1, "D", getmetadata: true);
+                }
+                if (ohlc.Count > 0)
+                {
+                    // Comparison dates are taken from the last bar of the series used for returns,
+                    // going back the given months plus one more day. Example: a last bar on 31 March
+                    // gives 28 February (or 29 in a leap year) for 1m, and then 27 or 28 February
+                    // after subtracting the extra day.
+                    _1mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-1).AddDays(-1);
+                    _3mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-3).AddDays(-1);
+                    _6mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-6).AddDays(-1);
+                    _12mcomp = ohlc[ohlc.Count - 1].Date.AddMonths(-12).AddDays(-1);
                 }
                 // For each horizon, the base is the last bar on or before its comparison date,
                 // found as the point where the next bar crosses that date. The check on HasValue
@@ -196,16 +196,19 @@ namespace EllaRel.DataAccess.WebAPI
                 if (retd != null)
                 {
                     tempout.metadata.eps = Math.Round(retd.Value, 3);
-                    // A zero EPS skips P/E, which would otherwise divide by zero, but earnings
-                    // yield is still computed.
-                    if (retd != 0.0)
+                    // P/E and earnings yield use the close of the last bar in whichever series was
+                    // used for returns. When that series is empty or its last bar has no close,
+                    // both stay unset.
+                    if (ohlc.Count > 0 && ohlc[ohlc.Count - 1].Close.HasValue)
                     {
-                        // P/E and earnings yield use the close of the last bar in whichever series
-                        // was used for returns. This assumes that series has at least one bar with
-                        // a close.
-                        tempout.metadata.peRatio = Math.Round(ohlc[ohlc.Count - 1].Close.Value / retd.Value, 1);
+                        // A zero EPS skips P/E, which would otherwise divide by zero, but earnings
+                        // yield is still computed.
+                        if (retd != 0.0)
+                        {
+                            tempout.metadata.peRatio = Math.Round(ohlc[ohlc.Count - 1].Close.Value / retd.Value, 1);
+                        }
+                        tempout.metadata.earningYield = Math.Round(100.0 * retd.Value / ohlc[ohlc.Count - 1].Close.Value, 1);
                     }
-                    tempout.metadata.earningYield = Math.Round(100.0 * retd.Value / ohlc[ohlc.Count - 1].Close.Value, 1);
                 }
                 (result, retd, asof) = Api.GetFundamentals(assetid, "ttmdivshr");
                 if (retd != null)
