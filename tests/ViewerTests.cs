@@ -104,6 +104,19 @@ namespace Alvolix.Tests
         }
 
         [Fact]
+        public void PreviousAfterChoosingTheDatabaseAgainShowsTheLastSecurity()
+        {
+            using (FormMainNISdView f = OpenOnAaa())
+            {
+                FastDataListView databases = F<FastDataListView>(f, "fastDataListViewDatabases");
+                Call(f, "fastDataListViewDatabases_SelectedIndexChanged", databases, EventArgs.Empty);  // deselects the securities
+                Call(f, "ribbonButtonScrollPrevious_Click", null, EventArgs.Empty);
+                Assert.Equal(1, F<FastDataListView>(f, "fastDataListViewSecurities").SelectedIndex);
+                Assert.Equal("Symbol: BBB", F<ToolStripStatusLabel>(f, "toolStripStatusLabelCode").Text);
+            }
+        }
+
+        [Fact]
         public void ShowsTheTurnoverColumnInTheLibrarysFormat()
         {
             using (FormMainNISdView f = OpenOnAaa())

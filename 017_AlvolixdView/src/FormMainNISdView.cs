@@ -1812,13 +1812,13 @@ namespace Alvolix.dView
         }
 
         /// <summary>
-        /// Wraps from the first row to the last: with 5 rows, 0 goes to 4.
+        /// Wraps from the first row to the last: with 5 rows, 0 goes to 4, and so does no selection (-1).
         /// </summary>
         private void ribbonButtonScrollPrevious_Click(object sender, EventArgs e)
         {
             if (fastDataListViewSecurities.Items.Count == 0) return;
 
-            if (fastDataListViewSecurities.SelectedIndex == 0)
+            if (fastDataListViewSecurities.SelectedIndex <= 0)
             {
                 fastDataListViewSecurities.SelectedIndex = fastDataListViewSecurities.Items.Count - 1;
             }
