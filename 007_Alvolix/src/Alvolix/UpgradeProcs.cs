@@ -557,6 +557,12 @@ public class UpgradeProcs
                             }
                             catch
                             {
+                                // The file moved to backup goes back with the rollback below.
+                                if (File.Exists(backupfile) && !upgradedFiles.Contains(localFile))
+                                {
+                                    upgradedFiles.Add(localFile);
+                                    tempfiles[localFile] = backupfile;
+                                }
                                 string txt1 = string.Format("Unable to move new downloaded file {0} to BIN folder {1}", downloadTempFile, localFile);
                                 string txt = txt1;
                                 G.Cfg.IncErrorCount(20000, txt, ConfigNDU.NDUErrorType.Failure, ConfigNDU.NDUErrorArea.AMQ);
