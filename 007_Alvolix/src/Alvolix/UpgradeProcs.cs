@@ -558,7 +558,7 @@ public class UpgradeProcs
                             catch
                             {
                                 // The file moved to backup goes back with the rollback below.
-                                if (File.Exists(backupfile) && !upgradedFiles.Contains(localFile))
+                                if (File.Exists(backupfile))
                                 {
                                     upgradedFiles.Add(localFile);
                                     tempfiles[localFile] = backupfile;
