@@ -282,9 +282,7 @@ namespace EllaRel.WatchListLibrary
                 }
                 catch
                 {
-                    // Any file that throws while being read is deleted from the watchlist folder,
-                    // not just left out of the list.
-                    wl.Delete();
+                    // A file that throws while being read is left out of the list, and kept on disk.
                 }
                 lvwl.BuildList();
             }
