@@ -355,11 +355,10 @@ namespace Distribution
                     @"HKEY_CURRENT_USER\Software\QMatix XLQ", @"XLQVERSION32", "");
                 if (versionPath32 != null && versionPath32 != "")
                 {
-                    StoreXLQExePath("", versionPath32, true);
+                    StoreXLQExePath("32", versionPath32, true);
                 }
-
-                // Runs whether or not a 32-bit version was found, unlike the 64-bit branch below.
-                StoreXLQInstallState("32", false, "N/A");
+                else
+                { StoreXLQInstallState("32", false, "N/A"); }
             }
 
             catch { StoreXLQInstallState("32", false, "N/A"); }
