@@ -279,7 +279,7 @@ namespace Alvolix.Utils
 
 			if (startcascade <= 0) startcascade = 1;
 			if (startcascade > 5) startcascade = 1;
-			int quickest = cascadeOrder[startcascade];
+			int quickest = cascadeOrder[startcascade - 1];
 			var sb = new StringBuilder(ServerUrls[quickest]);
 			sb.Replace("datafeed/", "");
 			sb.Append(url);
