@@ -216,6 +216,10 @@ namespace Alvolix.Tests
                 Assert.Equal(new[] { "/datafeed/userlogoffpdu2.php userdetails=x" }, a.Hits);
                 Assert.Empty(b.Hits);
                 Assert.Equal(new List<int> { 2, 1, 3, 4, 5 }, http.cascadeOrder);
+
+                string msg = null;
+                Assert.False(http.SendPostData(DeadUrl() + "userlogoffpdu2.php", "application/x-www-form-urlencoded", Encoding.ASCII.GetBytes(post), ref msg));
+                Assert.Null(msg);
             }
         }
 

@@ -414,7 +414,8 @@ namespace Alvolix.Utils
 			}
 			catch(WebException webex)
 			{
-				Console.WriteLine("This program is expected to throw WebException on successful run.\n\nException Message :" + webex.Message);
+				retStatus = false;
+				Console.WriteLine("The POST failed with a WebException.\n\nException Message :" + webex.Message);
 				if(webex.Status == WebExceptionStatus.ProtocolError) 
 				{
 					Console.WriteLine("Status Code : {0}", ((HttpWebResponse)webex.Response).StatusCode);
