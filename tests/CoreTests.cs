@@ -250,6 +250,25 @@ namespace Alvolix.Tests
         }
 
         [Fact]
+        public void APageThatStallsPartWayIsAFailedFetch()
+        {
+            string url = DeadUrl();
+            var l = new HttpListener();
+            l.Prefixes.Add(url);
+            l.Start();
+            new Thread(() =>
+            {
+                HttpListenerContext c = l.GetContext();
+                c.Response.ContentLength64 = 100;
+                c.Response.OutputStream.Write(new byte[10], 0, 10);
+                Thread.Sleep(3000);   // the rest never comes within the timeout
+                c.Response.Abort();
+            }) { IsBackground = true }.Start();
+            Assert.False(new NDUHttp { Timeout = 1000 }.rawGetString(url + "news.htm", out string page));
+            l.Close();
+        }
+
+        [Fact]
         public void FetchedFilesWithABadDigestAreRefused()
         {
             byte[] good = Encoding.ASCII.GetBytes("good update file"), bad = Encoding.ASCII.GetBytes("damaged file");

@@ -169,19 +169,30 @@ namespace Alvolix.Utils
 			    Console.WriteLine($"Error:  {response.StatusDescription}");
 			}
 
-			ms = new MemoryStream();
-			br = new BinaryReader(response.GetResponseStream());
-			data = new byte[4096];
-			bytesRead = 1;
-
-			while (bytesRead > 0)
+			try
 			{
-				bytesRead = br.Read(data, 0, 4096);
-                if (bytesRead > 0) 
-					ms.Write(data, 0, bytesRead);
+				ms = new MemoryStream();
+				br = new BinaryReader(response.GetResponseStream());
+				data = new byte[4096];
+				bytesRead = 1;
+
+				while (bytesRead > 0)
+				{
+					bytesRead = br.Read(data, 0, 4096);
+					if (bytesRead > 0) 
+						ms.Write(data, 0, bytesRead);
+				}
+				br.Close();
+				methodReturn = true;
 			}
-			br.Close();
-			methodReturn = true;
+			catch
+			{
+				methodReturn = false;
+			}
+			finally
+			{
+				response.Close();
+			}
 
 			return methodReturn;
 		}
