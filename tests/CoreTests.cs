@@ -250,6 +250,27 @@ namespace Alvolix.Tests
         }
 
         [Fact]
+        public void FileFetchGoesThroughTheProxyInTheSettings()
+        {
+            int port = FreePort();
+            var proxy = new HttpListener();
+            proxy.Prefixes.Add($"http://*:{port}/");
+            proxy.Start();
+            new Thread(() =>
+            {
+                HttpListenerContext c = proxy.GetContext();
+                byte[] data = Encoding.ASCII.GetBytes("via " + c.Request.Url.Host);
+                c.Response.OutputStream.Write(data, 0, data.Length);
+                c.Response.Close();
+            }) { IsBackground = true }.Start();
+            var http = new NDUHttp { AccessType = Utils.AccessTypes.Proxy, ProxyServerURI = "127.0.0.1", ProxyPort = port };
+            string pn = Path.Combine(dir, "f.txt");
+            Assert.True(http.rawGetFile("http://www.feedserver-one.example/datafeed/list.txt", pn));
+            Assert.Equal("via www.feedserver-one.example", File.ReadAllText(pn));
+            proxy.Close();
+        }
+
+        [Fact]
         public void APageThatStallsPartWayIsAFailedFetch()
         {
             string url = DeadUrl();

@@ -232,8 +232,23 @@ namespace Alvolix.Utils
 			try
 			{
                 var ah = "User-Agent: " + UserAgent;
-			    var wc = new WebClient {Headers = {ah}};
-			    wc.DownloadFile(url, pn); bReturn = true;
+			    using (var wc = new WebClient {Headers = {ah}})
+			    {
+			        if (AccessType == AccessTypes.Proxy && ProxyServerURI != "")
+			        {
+			            var proxy = new WebProxy(ProxyServerURI + ":" + ProxyPort, true);
+			            if (ProxyPassword != "" && ProxyUsername != "")
+			            {
+			                proxy.Credentials = new NetworkCredential(ProxyUsername, ProxyPassword, ProxyDomain);
+			            }
+			            wc.Proxy = proxy;
+			        }
+			        else if (AccessType == AccessTypes.windowsDefault)
+			        {
+			            wc.Proxy = null;
+			        }
+			        wc.DownloadFile(url, pn); bReturn = true;
+			    }
 			}
 			catch (Exception e)
 			{
