@@ -216,6 +216,10 @@ namespace Alvolix.Tests
                 Assert.Equal(new[] { "/datafeed/userlogoffpdu2.php userdetails=x" }, a.Hits);
                 Assert.Empty(b.Hits);
                 Assert.Equal(new List<int> { 2, 1, 3, 4, 5 }, http.cascadeOrder);
+
+                string msg = null;
+                Assert.False(http.SendPostData(DeadUrl() + "userlogoffpdu2.php", "application/x-www-form-urlencoded", Encoding.ASCII.GetBytes(post), ref msg));
+                Assert.Null(msg);
             }
         }
 
@@ -243,6 +247,46 @@ namespace Alvolix.Tests
                 Assert.Equal(10, cfg.Errors);
                 Assert.Empty(b.Hits);
             }
+        }
+
+        [Fact]
+        public void FileFetchGoesThroughTheProxyInTheSettings()
+        {
+            int port = FreePort();
+            var proxy = new HttpListener();
+            proxy.Prefixes.Add($"http://*:{port}/");
+            proxy.Start();
+            new Thread(() =>
+            {
+                HttpListenerContext c = proxy.GetContext();
+                byte[] data = Encoding.ASCII.GetBytes("via " + c.Request.Url.Host);
+                c.Response.OutputStream.Write(data, 0, data.Length);
+                c.Response.Close();
+            }) { IsBackground = true }.Start();
+            var http = new NDUHttp { AccessType = Utils.AccessTypes.Proxy, ProxyServerURI = "127.0.0.1", ProxyPort = port };
+            string pn = Path.Combine(dir, "f.txt");
+            Assert.True(http.rawGetFile("http://www.feedserver-one.example/datafeed/list.txt", pn));
+            Assert.Equal("via www.feedserver-one.example", File.ReadAllText(pn));
+            proxy.Close();
+        }
+
+        [Fact]
+        public void APageThatStallsPartWayIsAFailedFetch()
+        {
+            string url = DeadUrl();
+            var l = new HttpListener();
+            l.Prefixes.Add(url);
+            l.Start();
+            new Thread(() =>
+            {
+                HttpListenerContext c = l.GetContext();
+                c.Response.ContentLength64 = 100;
+                c.Response.OutputStream.Write(new byte[10], 0, 10);
+                Thread.Sleep(3000);   // the rest never comes within the timeout
+                c.Response.Abort();
+            }) { IsBackground = true }.Start();
+            Assert.False(new NDUHttp { Timeout = 1000 }.rawGetString(url + "news.htm", out string page));
+            l.Close();
         }
 
         [Fact]

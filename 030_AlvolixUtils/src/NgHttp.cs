@@ -169,19 +169,30 @@ namespace Alvolix.Utils
 			    Console.WriteLine($"Error:  {response.StatusDescription}");
 			}
 
-			ms = new MemoryStream();
-			br = new BinaryReader(response.GetResponseStream());
-			data = new byte[4096];
-			bytesRead = 1;
-
-			while (bytesRead > 0)
+			try
 			{
-				bytesRead = br.Read(data, 0, 4096);
-                if (bytesRead > 0) 
-					ms.Write(data, 0, bytesRead);
+				ms = new MemoryStream();
+				br = new BinaryReader(response.GetResponseStream());
+				data = new byte[4096];
+				bytesRead = 1;
+
+				while (bytesRead > 0)
+				{
+					bytesRead = br.Read(data, 0, 4096);
+					if (bytesRead > 0) 
+						ms.Write(data, 0, bytesRead);
+				}
+				br.Close();
+				methodReturn = true;
 			}
-			br.Close();
-			methodReturn = true;
+			catch
+			{
+				methodReturn = false;
+			}
+			finally
+			{
+				response.Close();
+			}
 
 			return methodReturn;
 		}
@@ -221,8 +232,23 @@ namespace Alvolix.Utils
 			try
 			{
                 var ah = "User-Agent: " + UserAgent;
-			    var wc = new WebClient {Headers = {ah}};
-			    wc.DownloadFile(url, pn); bReturn = true;
+			    using (var wc = new WebClient {Headers = {ah}})
+			    {
+			        if (AccessType == AccessTypes.Proxy && ProxyServerURI != "")
+			        {
+			            var proxy = new WebProxy(ProxyServerURI + ":" + ProxyPort, true);
+			            if (ProxyPassword != "" && ProxyUsername != "")
+			            {
+			                proxy.Credentials = new NetworkCredential(ProxyUsername, ProxyPassword, ProxyDomain);
+			            }
+			            wc.Proxy = proxy;
+			        }
+			        else if (AccessType == AccessTypes.windowsDefault)
+			        {
+			            wc.Proxy = null;
+			        }
+			        wc.DownloadFile(url, pn); bReturn = true;
+			    }
 			}
 			catch (Exception e)
 			{
@@ -279,7 +305,7 @@ namespace Alvolix.Utils
 
 			if (startcascade <= 0) startcascade = 1;
 			if (startcascade > 5) startcascade = 1;
-			int quickest = cascadeOrder[startcascade];
+			int quickest = cascadeOrder[startcascade - 1];
 			var sb = new StringBuilder(ServerUrls[quickest]);
 			sb.Replace("datafeed/", "");
 			sb.Append(url);
@@ -414,7 +440,8 @@ namespace Alvolix.Utils
 			}
 			catch(WebException webex)
 			{
-				Console.WriteLine("This program is expected to throw WebException on successful run.\n\nException Message :" + webex.Message);
+				retStatus = false;
+				Console.WriteLine("The POST failed with a WebException.\n\nException Message :" + webex.Message);
 				if(webex.Status == WebExceptionStatus.ProtocolError) 
 				{
 					Console.WriteLine("Status Code : {0}", ((HttpWebResponse)webex.Response).StatusCode);
