@@ -84,12 +84,32 @@ namespace Alvolix.Tests
         }
 
         [Fact]
-        public void GetsUnadjustedDividends()
+        public void GetsUnadjustedAndAggregatedDividends()
         {
             Assert.Equal(OperationResult.Success, Api.GetUnadjustedDividendList(Aaa, out List<DividendInfo> divs, Jan2, Feb29));
             DividendInfo d = Assert.Single(divs);
             Assert.Equal(new DateTime(2024, 2, 15), d.ExDate);
             Assert.Equal(0.25, d.DivAmount);
+            Assert.Equal(OperationResult.Success, Api.GetAggregatedUnadjustedDividendList(Aaa, out List<AggregatedDividendInfo> aggregated));
+            Assert.Equal(0.25, Assert.Single(aggregated).DivAmount);
+
+            // An old Sqlite layout (no Cobra price files) keeps its dividends in price_<db>.ngdb.
+            string dir = Path.Combine(Path.GetTempPath(), "sqlite-" + Guid.NewGuid().ToString("N")) + "/";
+            Directory.CreateDirectory(dir);
+            foreach (string f in new[] { "core.ngdb", "core_au.ngdb", "au.databaseinfo.cobra" })
+                File.WriteAllBytes(dir + f, new byte[0]);
+            using (var con = new Nis.Data.NisDBConnection("Data Source=" + dir + "price_au.ngdb;version=3"))
+            {
+                con.Open();
+                foreach (string sql in new[] { "CREATE TABLE dividendtype(divtypeid INTEGER, specialdistribution INTEGER)", "INSERT INTO dividendtype VALUES (1, 0)",
+                    "CREATE TABLE dividend(assetid INTEGER, exdate REAL, divamt REAL, frankedpct REAL, divtypeid INTEGER, recordstatus INTEGER)",
+                    "INSERT INTO dividend VALUES (7, 45337, 0.3, 100, 1, 1)", "INSERT INTO dividend VALUES (7, 45337, 0.1, 0, 1, 1)" })
+                    new Nis.Data.NisDBCommand(sql, con).ExecuteNonQuery();
+            }
+            DBBase au = new DBBase(dir, Database.au);
+            Assert.Equal(OperationResult.Success, au.GetAggregatedDividendInfo(7, out List<AggregatedDividendInfo> old));
+            au.Close();
+            Assert.Equal(new[] { 0.4, 75.0 }, new[] { Math.Round(Assert.Single(old).DivAmount.Value, 6), old[0].FrankedPct.Value });
         }
 
         [Fact]
@@ -117,6 +137,10 @@ namespace Alvolix.Tests
             Assert.Equal(new[] { Aaa, Bbb }, back.AssetIdList.OrderBy(i => i));
             Assert.Equal(WatchListType.Static, back.WatchListType);
             Assert.Contains("Mine", Api.GetAllWatchlists(out List<Watchlist> all) == OperationResult.Success ? all.Select(w => w.Name) : null);
+
+            // A list file outside the library folder is read from where it is.
+            Assert.True(wl.Save(Path.Combine(fx.Dir, "Elsewhere.wls")));
+            Assert.Equal(new[] { Aaa, Bbb }, new Watchlist(Path.Combine(fx.Dir, "Elsewhere.wls")).AssetIdList.OrderBy(i => i));
         }
 
         [Fact]

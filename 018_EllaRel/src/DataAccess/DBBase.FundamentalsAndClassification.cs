@@ -880,38 +880,34 @@ namespace EllaRel.DataAccess
         }
 
         /// <summary>
-        /// Reads aggregated dividends only from the core database, and only when no price
-        /// connection is configured. With a price connection, the result is an empty list with
-        /// Success. Columns 1 and 3 are read as nullable doubles.
+        /// Reads aggregated dividends from the price database when one is open, else from the
+        /// core database, as GetDividendInfo does. Columns 1 and 2 are read as nullable doubles.
         /// </summary>
         internal OperationResult GetAggregatedDividendInfo(int assetID, out List<AggregatedDividendInfo> dfl)
         {
             dfl = new List<AggregatedDividendInfo>();
 
-            if (dbPriceCon == null)
+            try
             {
-                try
+                NisDBCommand cmd = new NisDBCommand(getAggregatedDividendInfo, dbPriceCon ?? dbCoreCon);
+                cmd.Parameters.Add(new NisDBParameter(DbType.Int64));
+                cmd.Parameters[0].Value = assetID;
+                NGTable dividendTable = new NGTable(cmd);
+                while (!dividendTable.EOF)
                 {
-                    NisDBCommand cmd = new NisDBCommand(getAggregatedDividendInfo, dbCoreCon);
-                    cmd.Parameters.Add(new NisDBParameter(DbType.Int64));
-                    cmd.Parameters[0].Value = assetID;
-                    NGTable dividendTable = new NGTable(cmd);
-                    while (!dividendTable.EOF)
-                    {
-                        AggregatedDividendInfo divident = new AggregatedDividendInfo(assetID,
-                                                                                     dividendTable.FieldAsDateTime(0),
-                                                                                     dividendTable.FieldNAsDouble(1),
-                                                                                     dividendTable.FieldNAsDouble(3));
-                        dfl.Add(divident);
-                        dividendTable.Next();
-                    } //while
+                    AggregatedDividendInfo divident = new AggregatedDividendInfo(assetID,
+                                                                                 dividendTable.FieldAsDateTime(0),
+                                                                                 dividendTable.FieldNAsDouble(1),
+                                                                                 dividendTable.FieldNAsDouble(2));
+                    dfl.Add(divident);
+                    dividendTable.Next();
+                } //while
 
-                    dividendTable.Close();
-                }
-                catch
-                {
-                    return OperationResult.ErrorAccessingItem;
-                }
+                dividendTable.Close();
+            }
+            catch
+            {
+                return OperationResult.ErrorAccessingItem;
             }
 
             return OperationResult.Success;

@@ -105,7 +105,7 @@ namespace EllaRel.WatchListLibrary
             Name = fiFile.Name.Replace(fiFile.Extension, "");
             if (fiFile.Exists)
             {
-                this.load(true);
+                this.load(true, fiFile.FullName);
             }
         }
         public string FullPathName
@@ -113,7 +113,7 @@ namespace EllaRel.WatchListLibrary
             get
             {
                 // Name and ext together determine the file, so changing either points Save and
-                // load at a different file.
+                // a load by name at a different file.
                 return Path.Combine(Api.WatchlistPath, Name + ext);
             }
         }
@@ -263,13 +263,14 @@ namespace EllaRel.WatchListLibrary
         /// byte with its payload, then schemaID. Later fields are read only if bytes remain, so
         /// shorter files from earlier schemas still load.
         /// </summary>
-        private void load(bool setAllFiltersAsUncheckedIfNotExplicitlyChecked = false)
+        private void load(bool setAllFiltersAsUncheckedIfNotExplicitlyChecked = false, string fullPath = null)
         {
             Api.RefreshPlastupdate();
-            if (File.Exists(FullPathName))
+            fullPath = fullPath ?? FullPathName;
+            if (File.Exists(fullPath))
             {
                 Found = true;
-                using (fs = new FileStream(FullPathName, FileMode.Open))
+                using (fs = new FileStream(fullPath, FileMode.Open))
                 {
                     using (System.IO.BinaryReader fReader = new System.IO.BinaryReader(fs))
                     {

@@ -96,7 +96,7 @@ namespace EllaRel.DataAccess
             Name = fi.Name.Replace(fi.Extension, "");
             if (fi.Exists)
             {
-                load(true);
+                load(true, fi.FullName);
             }
         }
 
@@ -247,15 +247,16 @@ namespace EllaRel.DataAccess
         }
 
 
-        void load(bool setAllFiltersAsUncheckedIfNotExplicitlyChecked = false)
+        void load(bool setAllFiltersAsUncheckedIfNotExplicitlyChecked = false, string fullPath = null)
         {
             EllaRel.DataAccess.Api.RefreshPlastupdate();
-            if (File.Exists(FullPathName))
+            fullPath = fullPath ?? FullPathName;
+            if (File.Exists(fullPath))
             {
                 Found = true;
                 try
                 {
-                    using (fs = new FileStream(FullPathName, FileMode.Open))
+                    using (fs = new FileStream(fullPath, FileMode.Open))
                     {
                         using (BinaryReader br = new BinaryReader(fs))
                         {

@@ -890,39 +890,35 @@ namespace EllaRel.DataAccess
             }
 
 
-            // The core connection is queried only when there is no price connection. Otherwise
-            // Success is returned with an empty list.
-            if (dbPriceCon == null)
+            // A Cobra database holds its dividends in the core file, an old Sqlite one in its
+            // price file (dbPriceCon is set only for that layout).
+            try
             {
-                try
+                NisDBCommand myCommand = new NisDBCommand(getAggregatedDividendInfo, dbPriceCon ?? dbCoreCon);
+
+                myCommand.Parameters.Add(new NisDBParameter(System.Data.DbType.Int64));
+                myCommand.Parameters[0].Value = assetID;
+
+                NGTable dt = new NGTable(myCommand);
+
+                while (!dt.EOF)
                 {
-                    NisDBCommand myCommand = new NisDBCommand(getAggregatedDividendInfo, dbCoreCon);
+                    AggregatedDividendInfo di = new AggregatedDividendInfo(
+                        assetID , dt.FieldAsDateTime(0), dt.FieldNAsDouble(1 ), dt.FieldNAsDouble(2));
 
-                    myCommand.Parameters.Add(new NisDBParameter(System.Data.DbType.Int64));
-                    myCommand.Parameters[0].Value = assetID;
+                    dfl.Add(di);
 
-                    NGTable dt = new NGTable(myCommand);
-
-                    while (!dt.EOF)
-                    {
-                        // Columns 0, 1 and 3 are used, and column 2 is not read.
-                        AggregatedDividendInfo di = new AggregatedDividendInfo(
-                            assetID , dt.FieldAsDateTime(0), dt.FieldNAsDouble(1 ), dt.FieldNAsDouble(3));
-
-                        dfl.Add(di);
-
-                        dt.Next();
-                    }
-                    dt.Close();
+                    dt.Next();
                 }
-                catch
-                { 
-                    // release the lock on the database
-                    releaseLock();
-                    return OperationResult.ErrorAccessingItem;
-                }
-
+                dt.Close();
             }
+            catch
+            { 
+                // release the lock on the database
+                releaseLock();
+                return OperationResult.ErrorAccessingItem;
+            }
+
 
 
             releaseLock();

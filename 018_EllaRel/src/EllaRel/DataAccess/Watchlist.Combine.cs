@@ -26,7 +26,7 @@ namespace EllaRel.DataAccess
             Name = fi.Name.Replace(fi.Extension, "");
             if (fi.Exists)
             {
-                load(true);
+                load(true, fi.FullName);
             }
         }
 

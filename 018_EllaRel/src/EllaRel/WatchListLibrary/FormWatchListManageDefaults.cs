@@ -46,8 +46,8 @@ namespace EllaRel.WatchListLibrary
         }
 
         /// <summary>
-        /// A Watchlist always reads the file of its name in the library folder, so the copies in
-        /// "predefined" (saved there only as defaults) are taken by their file names.
+        /// The copies in "predefined" are saved there only as defaults, so they are taken by their
+        /// file names.
         /// </summary>
         private static void findDefaults(string folder, Dictionary<string, string> found, bool allAreDefaults)
         {
