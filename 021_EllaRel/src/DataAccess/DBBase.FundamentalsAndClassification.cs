@@ -920,7 +920,6 @@ namespace EllaRel.DataAccess
             }
 
 
-
             releaseLock();
             return OperationResult.Success;
 
